@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class Inventory
 {
+    public static class t_item { public const int Tutorial = InventoryItem.kiTutorialDisplayed; }
     static Inventory instance = null;
     InventoryItem[] m_InventoryItems;
     bool m_onlineDirty;

@@ -216,6 +216,7 @@ public class FacebookPlatformGamesRoom : FacebookPlatformBase
 			m_AccessToken = PlayerPrefs.GetString("FacebookToken");
 		}
 		Debug.Log("Facebook Start Init");
+		FB.Init(onInitComplete);
     }
 
 	/// <summary>
@@ -245,11 +246,18 @@ public class FacebookPlatformGamesRoom : FacebookPlatformBase
 			forceLoginOnInit = forceLogin;
 			return;
         }
-        
+        FB.LogInWithReadPermissions(null, result =>
+        {
+            if (result.Cancelled) { m_LoginCallback(facebookManager.FACEBOOK_LOGIN_RESULT_CANCELLED); return; }
+            StoreFacebookID(result.AccessToken.UserId, result.AccessToken.TokenString);
+            connected = true;
+            m_LoginCallback(facebookManager.FACEBOOK_LOGIN_RESULT_SUCCESS);
+        });
 	}
 
 	public override void Logout()
 	{
-
+		FB.LogOut();
+		connected = false;
 	}
 }

@@ -15,7 +15,7 @@ public class globals
     /// -1 means no map page chosen yet.
     /// </summary>
     public static int currentMapScreenPage = -1;
-    public static puzzleData currentPuzzleData;
+    public static PuzzleData currentPuzzleData;
 
     /// <summary>
     /// Level state codes; values 0 to 3 must stay distinct.

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 
 public class helper
 {
+    public enum Difficulty { Easy, Medium, Hard }
     public static void VerifyTextFits(Text textObject)
     {
         string words = textObject.text;

@@ -4,7 +4,7 @@ using System;
 using UnityEngine.SceneManagement;
 using FrameworkOverlay;
 using CoreFramework;
-using UnityEngine.Purchasing.IAPButton;
+using static UnityEngine.Purchasing.IAPButton;
 
 public class startupScript : MonoBehaviour
 {

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace CoreFramework.Json
+{
+    public class JsonDictionary : Dictionary<string, object>
+    {
+        public JsonDictionary()
+        {
+        }
+
+        public JsonDictionary(IDictionary<string, object> source) : base(source)
+        {
+        }
+    }
+}

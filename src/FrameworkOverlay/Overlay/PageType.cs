@@ -1,0 +1,10 @@
+namespace FrameworkOverlay
+{
+    public enum PageType
+    {
+        Achievements,
+        AchievementDetail,
+        GameDetail,
+        Friends
+    }
+}

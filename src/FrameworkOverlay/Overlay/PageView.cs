@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace FrameworkOverlay
+{
+    public abstract class PageView : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for the ad network SDK behind the framework's AdService: no fill, so no banner or
+// interstitial shows, unless a test's own call (GiveBannerFill, GiveInterstitialFill) gives one.
+using System;
+using UnityEngine;
+
+namespace Ads
+{
+    public static class AdNetwork
+    {
+        public static bool s_bannerFill;
+        public static bool s_bannerVisible;
+        public static int s_interstitialFill;
+        public static bool s_interstitialShowing;
+        public static int s_interstitialsShown;
+
+        public static void GiveBannerFill()
+        {
+            s_bannerFill = true;
+        }
+
+        public static void GiveInterstitialFill(int count = 1)
+        {
+            s_interstitialFill += count;
+        }
+
+        public static void ShowBanner()
+        {
+            s_bannerVisible = s_bannerFill;
+        }
+
+        public static void HideBanner()
+        {
+            s_bannerVisible = false;
+        }
+
+        public static bool IsInterstitialLoaded()
+        {
+            return s_interstitialFill > 0;
+        }
+
+        /// <summary>
+        /// Shows a loaded interstitial, which the player closes on the next frame. False when none is loaded.
+        /// </summary>
+        public static bool ShowInterstitial(Action onClosed)
+        {
+            if (s_interstitialFill <= 0)
+            {
+                return false;
+            }
+            s_interstitialFill--;
+            s_interstitialShowing = true;
+            s_interstitialsShown++;
+            Engine.Post(() =>
+            {
+                s_interstitialShowing = false;
+                if (onClosed != null)
+                {
+                    onClosed();
+                }
+            });
+            return true;
+        }
+
+        public static void Reset()
+        {
+            s_bannerFill = false;
+            s_bannerVisible = false;
+            s_interstitialFill = 0;
+            s_interstitialShowing = false;
+            s_interstitialsShown = 0;
+        }
+    }
+}
