@@ -1,13 +1,95 @@
 using System;
+using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using WordBling;
 
-// The start: does the engine's part and runs frames.
+/// <summary>
+/// The start. It does the engine's part: builds the first scene, Splash_Logo_Screen, and the Startup scene from the
+/// game's classes (only the objects and fields their scripts look up or bind), then runs frames until the game reaches
+/// the main menu or the daily reward, or a popup waits for an answer. It prints what the player would see: the
+/// loading texts, the popups with their buttons, and each scene change. The menus' scenes are not written.
+/// </summary>
 public static class Program
 {
+    const int k_maxFrames = 60 * 300;
+
     public static int Main(string[] args)
     {
-        Engine.Run(60);
-        Console.WriteLine("Ran 60 frames of an empty scene.");
+        TextWriter screen = Console.Out;
+        // The game's own log stays out of what the player sees; only the popups' lines pass.
+        Console.SetOut(new PopupLines(screen));
+
+        Engine.RegisterScene("Splash_Logo_Screen", BuildSplash);
+        Engine.RegisterScene("Startup", BuildStartup);
+        SceneManager.LoadScene("Splash_Logo_Screen");
+
+        string scene = null;
+        string stop = "stopped after " + k_maxFrames + " frames";
+        for (int frame = 0; frame < k_maxFrames; frame++)
+        {
+            Engine.Step();
+            if (Engine.ActiveScene != scene)
+            {
+                scene = Engine.ActiveScene;
+                screen.WriteLine("[Scene] " + scene);
+            }
+            if (scene == "Menu_Main_Layout" || scene == "Menu_DailyReward")
+            {
+                stop = "reached " + scene;
+                break;
+            }
+            if (GameObject.Find("Popup_Question") != null || GameObject.Find("Popup_Notification") != null)
+            {
+                stop = "a popup waits for an answer";
+                break;
+            }
+        }
+        // Unity writes PlayerPrefs when the application quits.
+        PlayerPrefs.Save();
+        screen.WriteLine("[Host] " + stop + "; PlayerPrefs and the backend's file are in " + Engine.DataFolder);
         return 0;
+    }
+
+    static void BuildSplash()
+    {
+        var music = new GameObject("FrontendMusic");
+        music.AddComponent<AudioSource>();
+
+        var splash = new GameObject("Splash");
+        splash.AddComponent<Animator>().Play("Splash");
+        splash.AddComponent<Menu_SplashScreen>();
+        new GameObject("Singletons").AddComponent<SingletonScript>();
+        var player = new GameObject("MusicPlayer");
+        player.AddComponent<AudioSource>();
+        player.AddComponent<MusicPlayer>();
+    }
+
+    static void BuildStartup()
+    {
+        new GameObject("GlobalDirector").AddComponent<WordblingGlobalDirector>();
+        var director = new GameObject("StartupLocalDirector").AddComponent<WordblingStartupLocalDirector>();
+
+        var startup = new GameObject("Startup");
+        startup.SetActive(false);
+        var script = startup.AddComponent<startupScript>();
+        script.playfabGameId = FrameworkOverlay.GameSettings.Instance().m_gameID;
+        script.m_VersionNumber = FrameworkOverlay.GameSettings.Instance().GetCurrentVersion().ToString();
+        typeof(startupScript).GetField("m_startupLocalDirector", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(script, director);
+        startup.AddComponent<startup_DebugScript>();
+        startup.SetActive(true);
+    }
+
+    sealed class PopupLines : TextWriter
+    {
+        readonly TextWriter m_screen;
+        public PopupLines(TextWriter screen) { m_screen = screen; }
+        public override System.Text.Encoding Encoding { get { return m_screen.Encoding; } }
+        public override void Write(char value) { }
+        public override void WriteLine(string value)
+        {
+            if (value != null && value.StartsWith("[Popup]")) m_screen.WriteLine(value);
+        }
     }
 }

@@ -58,7 +58,12 @@ namespace CoreFramework
 
         static IEnumerator WaitForEnd(Animator animator, string state, Action onComplete)
         {
-            yield return null;
+            const int k_maxFramesToEnter = 10;
+            int frames = 0;
+            while (animator != null && !animator.GetCurrentAnimatorStateInfo(0).IsName(state) && frames++ < k_maxFramesToEnter)
+            {
+                yield return null;
+            }
             while (animator != null)
             {
                 AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);

@@ -1,18 +1,17 @@
 using CoreFramework;
-using UnityEngine;
 
 namespace FrameworkOverlay
 {
     /// <summary>
-    /// The player's consent to personalised ads, kept in PlayerPrefs; off until given.
+    /// The player's consent to personalised ads. Nothing asks for it here, so it stays off.
     /// </summary>
     public class LegalService : Service
     {
-        const string k_keyPersonalisedAds = "Legal_PersonalisedAds";
+        bool m_personalisedAdsEnabled;
 
         public bool PersonalisedAdsEnabled
         {
-            get { return PlayerPrefs.GetInt(k_keyPersonalisedAds, 0) == 1; }
+            get { return m_personalisedAdsEnabled; }
         }
     }
 }

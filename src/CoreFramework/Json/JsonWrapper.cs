@@ -134,7 +134,13 @@ namespace CoreFramework.Json
             Dictionary<string, object> dict = value as Dictionary<string, object>;
             if (dict == null && value is string)
             {
-                dict = Deserialize((string)value) as Dictionary<string, object>;
+                try
+                {
+                    dict = Deserialize((string)value) as Dictionary<string, object>;
+                }
+                catch (JsonException)
+                {
+                }
             }
             if (dict == null && assert)
             {
