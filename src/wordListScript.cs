@@ -70,8 +70,7 @@ public class wordListScript : MonoBehaviour {
         {
             if (wordData[word].type == WORDTYPE.SECRET)
             {
-                // The second argument is true only for SECRET entries.
-                m_pWordPanels[numPanels].SetWord(wordData[word].wordName, true, false, wordData[word].gridPosition);
+                m_pWordPanels[numPanels].SetWord(wordData[word].wordName, false, true, wordData[word].gridPosition);
                 numPanels++;
             }
         }

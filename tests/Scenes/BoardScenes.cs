@@ -266,7 +266,20 @@ public static class BoardScenes
         TestWorld.Frames(2);
     }
 
-    public static void DragWord(Board b, WordData word) { Drag(b, Cells(word)); }
+    /// <summary>Drags across a placed word (end to start when reverse); a drag that meets a shorter listed word on
+    /// the way stops there, as on the device.</summary>
+    public static void DragWord(Board b, WordData word, bool reverse = false)
+    {
+        List<Vector2> cells = Cells(word);
+        if (reverse) cells.Reverse();
+        Drag(b, cells);
+    }
+
+    /// <summary>The placed words of the loaded puzzle of one type.</summary>
+    public static List<WordData> Words(WORDTYPE type)
+    {
+        return globals.currentPuzzleData.GetWordData().FindAll(w => w.type == type);
+    }
 
     static GameObject Ui(string name, Transform parent, bool active = true)
     {
