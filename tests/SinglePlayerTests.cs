@@ -154,4 +154,137 @@ public class SinglePlayerTests
         Assert.Equal("Menu_MapScreen", Engine.ActiveScene);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static T Svc<T>() where T : CoreFramework.Service { return CoreFramework.GlobalDirector.Service<T>(); }
+
+    [Fact]
+    public void MainMenuStartsItsServicesAndItsButtonsReachTheirScenes()
+    {
+        TestWorld.Fresh();
+        Engine.RegisterScene("Menu_Main_Layout", () => MenuScenes.MainMenu());
+        BoardScenes.BootToMenu();
+        Svc<FrameworkOverlay.UserMessageService>().m_messages.Add("News");
+        var buttons = new (Action<Menu_Main> click, string scene)[]
+        {
+            (m => m.StartSinglePlayer(), "Menu_MapScreen"),
+            (m => m.DailyChallengeClicked(), "Gameboard_2d_Layout"),
+            (m => m.StoreClicked(), "Menu_Store"),
+            (m => m.OptionsClicked(), "Menu_Options"),
+            (m => m.PlayRandomClicked(), "Multiplayer_JoinRandomRoom"),
+        };
+        foreach (var button in buttons)
+        {
+            SceneManager.LoadScene("Menu_Main_Layout");
+            TestWorld.Frames(2);
+            Assert.True(Svc<FrameworkOverlay.AdService>().m_bannerShown);
+            Assert.True(Svc<FrameworkOverlay.AttributionService>().m_listening);
+            Assert.Empty(Svc<FrameworkOverlay.UserMessageService>().m_messages);
+            Menu_Main menu = GameObject.Find("MainMenu").GetComponent<Menu_Main>();
+            button.click(menu);
+            // The menu is locked while the button's animation plays; its end loads the scene.
+            menu.OptionsClicked();
+            TestWorld.Frames(2);
+            Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
+            menu.AnimationEnded();
+            TestWorld.Frames(1);
+            Assert.Equal(button.scene, Engine.ActiveScene);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void States(params int[] states)
+    {
+        for (int i = 0; i < states.Length; i++) saveDataManager.Instance.SetLevelState(i, states[i]);
+    }
+
+    static int SavedState(int level)
+    {
+        return PlayerPrefsX.GetIntArray(spLevelData.DATA_KEY)[level + 3];
+    }
+
+    [Fact]
+    public void MapFocusesTheLastOpenLevelAndItsTilesAnswerAsTheirStateSays()
+    {
+        TestWorld.Fresh();
+        MenuScenes.RegisterAll();
+        BoardScenes.BootToMenu();
+        States(2, 2, 2, 3, 0);
+        SceneManager.LoadScene("Menu_MapScreen");
+        TestWorld.Frames(2);
+        var scroll = GameObject.Find("Vertical Scroll Snap").GetComponent<Menu_MapScreenScrollScript>();
+        Assert.Equal(3, (int)TestWorld.Get(scroll, "m_iButtonInFocus"));
+        Assert.Equal(177, GameObject.Find("Vertical Scroll Snap").GetComponentsInChildren<MapScreen_LevelButtonScript>(true).Length);
+        Assert.Equal("3", MenuScenes.MapTile(2).levelPackNumber.text);
+
+        // A locked tile tells how to open it; a pack tile (past 98) stays locked until its pack is bought.
+        MenuScenes.Tap(MenuScenes.MapTile(4).gameObject);
+        Assert.Equal("This level is locked. Complete a puzzle on the previous level to unlock.", PopupText("Popup_Notification"));
+        Popup("Popup_Notification").onOKClick();
+        GameObject.Find("Canvas").GetComponent<Menu_MapScreenScript>().SelectionPageChangedEvent(28);
+        TestWorld.Frames(1);
+        MenuScenes.Tap(MenuScenes.MapTile(99).gameObject);
+        Assert.Equal("This level is part of a puzzle pack which can be unlocked by purchasing from the store menu", PopupText("Popup_Notification"));
+        Assert.Equal("LOCKED LEVEL PACK (PACK 0)", MenuScenes.MapTile(99).levelPackText.text);
+
+        // An open tile selects its level (medium) and loads the board 2.5 s later.
+        GameObject.Find("Canvas").GetComponent<Menu_MapScreenScript>().SelectionPageChangedEvent(62);
+        MenuScenes.Tap(MenuScenes.MapTile(3).gameObject);
+        TestWorld.Frames(60 * 2);
+        Assert.Equal("Menu_MapScreen", Engine.ActiveScene);
+        TestWorld.Until(() => Engine.ActiveScene != "Menu_MapScreen", 60);
+        Assert.Equal("Gameboard_2d_Layout", Engine.ActiveScene);
+        Assert.Equal(3, globals.selectedLevel);
+        Assert.Equal(dataStore.Instance.GetPuzzleOrderFromIndex(3), globals.selectedLevelIndex);
+        Assert.Equal(1, globals.selectedDifficulty);
+
+        // Level 0 goes to the tutorial before it has been seen; a bought pack's tile opens its level.
+        saveDataManager.Instance.purchases.PurchaseItem(0);
+        foreach (int level in new[] { 0, 99 })
+        {
+            SceneManager.LoadScene("Menu_MapScreen");
+            TestWorld.Frames(2);
+            GameObject.Find("Canvas").GetComponent<Menu_MapScreenScript>().SelectionPageChangedEvent(level == 0 ? 62 : 28);
+            MenuScenes.Tap(MenuScenes.MapTile(level).gameObject);
+            TestWorld.Until(() => Engine.ActiveScene != "Menu_MapScreen", 200);
+            Assert.Equal(level == 0 ? "Menu_Tutorial" : "Gameboard_2d_Layout", Engine.ActiveScene);
+            Assert.Equal(level, globals.selectedLevel);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void UnlockingIsFreeFiveTimesThenCostsTenCredits()
+    {
+        TestWorld.Fresh();
+        MenuScenes.RegisterAll();
+        BoardScenes.BootToMenu();
+        States(2, 2, 2, 2, 1, 1, 1, 1, 1, 1);
+        saveDataManager.Instance.PlayerData.UseCredits(45);
+        SceneManager.LoadScene("Menu_MapScreen");
+        TestWorld.Frames(2);
+        for (int level = 4; level < 9; level++) Assert.Equal(2, SavedState(level));
+        Assert.Equal(1, SavedState(9));
+        Assert.Equal(0, saveDataManager.Instance.TimeData.LevelUnlocksLeft());
+        Assert.StartsWith("WAIT ", MenuScenes.MapTile(9).transform.Find("InfoBackground").Find("Text").GetComponent<Text>().text);
+
+        // At the wall the tile offers an unlock for 10 credits; with 5 the "buy more" question opens.
+        MenuScenes.Tap(MenuScenes.MapTile(9).gameObject);
+        Assert.Contains("UNLOCK PUZZLES NOW FOR 10 CREDITS?", PopupText("Popup_Purchase"));
+        Assert.EndsWith("You have 5 Credits.", PopupText("Popup_Purchase"));
+        Popup("Popup_Purchase").onYesClick();
+        Assert.Equal("You don't have enough credits! Buy more?", PopupText("Popup_Question"));
+        Popup("Popup_Question").onNoClick();
+        TestWorld.Frames(1);
+        Assert.Equal(1, SavedState(9));
+
+        saveDataManager.Instance.PlayerData.AddCredits(10);
+        MenuScenes.Tap(MenuScenes.MapTile(9).gameObject);
+        Popup("Popup_Purchase").onYesClick();
+        TestWorld.Frames(1);
+        Assert.Equal(2, SavedState(9));
+        Assert.Equal(5, saveDataManager.Instance.PlayerData.GetCredits());
+        Assert.Equal(4, saveDataManager.Instance.TimeData.LevelUnlocksLeft());
+        Assert.Null(GameObject.Find("Popup_Question"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

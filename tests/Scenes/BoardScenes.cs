@@ -35,12 +35,15 @@ public static class BoardScenes
     {
         Engine.RegisterScene("Splash_Logo_Screen", () =>
         {
-            new GameObject("FrontendMusic").AddComponent<AudioSource>();
             new GameObject("Splash").AddComponent<Animator>().Play("Splash");
             GameObject.Find("Splash").AddComponent<Menu_SplashScreen>();
             new GameObject("Singletons").AddComponent<SingletonScript>();
+            // The music object rides along with the player, which is kept across scenes.
             var player = new GameObject("MusicPlayer");
             player.AddComponent<AudioSource>();
+            var music = new GameObject("FrontendMusic");
+            music.transform.SetParent(player.transform, false);
+            music.AddComponent<AudioSource>();
             player.AddComponent<MusicPlayer>();
         });
         Engine.RegisterScene("Startup", () =>
