@@ -42,6 +42,7 @@ public class Debug_LevelSelectScript : MonoBehaviour {
 	public void StartGame()
 	{
 		globals.selectedLevel = levelIndex;
+		globals.selectedLevelIndex = levelIndex;
 		SceneManager.LoadScene("Debug_DifficultySelect");
 	}
 

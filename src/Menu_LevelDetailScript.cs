@@ -170,9 +170,9 @@ public class Menu_LevelDetailScript : MonoBehaviour {
 		// did you unlock a puzzle pack
 		if( iLevelIndex > 98 ) {
             int pack = 0;
-			if( iLevelIndex <= 173 ) { pack = 2; }
-			if( iLevelIndex <= 148 ) { pack = 1; }
-			if( iLevelIndex <= 123 ) { pack = 0; }
+			if( iLevelIndex <= 176 ) { pack = 2; }
+			if( iLevelIndex <= 150 ) { pack = 1; }
+			if( iLevelIndex <= 124 ) { pack = 0; }
 			if( saveDataManager.Instance.purchases.HasPurchasedItem( pack ) ) {
 				return true;
 			}

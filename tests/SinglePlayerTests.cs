@@ -287,4 +287,168 @@ public class SinglePlayerTests
         Assert.Null(GameObject.Find("Popup_Question"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void HintsShowOneAndSaveOneFewerOrAskToBuyMore()
+    {
+        TestWorld.Fresh();
+        BoardScenes.BootToMenu();
+        Level(2, 1);
+        BoardScenes.Board b = BoardScenes.Play();
+        int hints = saveDataManager.Instance.PlayerData.GetHints();
+        b.Main.HintClicked();
+        tile2DScript[] shown = Array.FindAll(b.Active.GetComponentsInChildren<tile2DScript>(), t => t.IsShowingHint());
+        tile2DScript tile = Assert.Single(shown);
+        Assert.Contains(BoardScenes.Words(WORDTYPE.HIDDEN), w => w.gridPosition[0] == tile.GetGridPosition().y && w.gridPosition[1] == tile.GetGridPosition().x);
+        Assert.Equal(hints - 1, PlayerPrefsX.GetIntArray(playerData.DATA_KEY)[3]);
+        Assert.Equal((hints - 1).ToString(), b.Main.numHintsText.text);
+
+        saveDataManager.Instance.PlayerData.AddHints(-(hints - 1));
+        b.Main.HintClicked();
+        Assert.Equal("You’re out of hints! Do you want to buy more now?", PopupText("Popup_Question"));
+        Assert.Equal(0, saveDataManager.Instance.PlayerData.GetHints());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TutorialPagesThenLevelZero()
+    {
+        TestWorld.Fresh();
+        MenuScenes.RegisterAll();
+        BoardScenes.BootToMenu();
+        Level(0, 1);
+        SceneManager.LoadScene("Menu_Tutorial");
+        TestWorld.Frames(2);
+        Menu_TutorialScript tutorial = GameObject.Find("Canvas").GetComponent<Menu_TutorialScript>();
+        for (int page = 0; page < 3; page++)
+        {
+            for (int i = 0; i < 3; i++) Assert.Equal(i == page, tutorial.tutorialPages[i].activeSelf);
+            Assert.False(Inventory.Instance.HasItem(0, false));
+            tutorial.ClickedImage();
+        }
+        TestWorld.Frames(3);
+        Assert.Equal(1, PlayerPrefs.GetInt("SD_inventory_item_0"));
+        Assert.Equal("Gameboard_2d_Layout", Engine.ActiveScene);
+        Assert.Equal(dataStore.Instance.GetLevelName(dataStore.Instance.GetPuzzleOrderFromIndex(0)), GameObject.Find("ThemeName").GetComponent<Text>().text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LevelDetailShowsScoresStartsEachDifficultyAndBrowsesOpenLevels()
+    {
+        TestWorld.Fresh();
+        MenuScenes.RegisterAll();
+        BoardScenes.BootToMenu();
+        States(2, 2, 2);
+        saveDataManager.Instance.SetScore(2, 0, 7);
+        saveDataManager.Instance.SetScore(2, 2, 12);
+        string[] board = { "GameBoard_8x8", "GameBoard_10x10", "GameBoard_12x12" };
+        for (int d = 0; d < 3; d++)
+        {
+            SceneManager.LoadScene("Menu_LevelDetail");
+            TestWorld.Frames(1);
+            Level(2, 1);
+            Menu_LevelDetailScript detail = MenuScenes.LevelDetail();
+            TestWorld.Frames(1);
+            Assert.Equal("Level 3", detail.levelNumberText.text);
+            Assert.Equal(dataStore.Instance.GetLevelName(globals.selectedLevelIndex), detail.levelNameText.text);
+            Assert.Equal("7000", detail.easyScoreText.text);
+            Assert.False(detail.medPanel.activeSelf);
+            Assert.Equal("12000", detail.hardScoreText.text);
+            (d == 0 ? (Action)detail.Easy : d == 1 ? detail.Medium : detail.Hard)();
+            TestWorld.Frames(2);
+            Assert.Equal(d, globals.selectedDifficulty);
+            Assert.True(GameObject.Find(board[d]).activeSelf);
+            Assert.Equal(detail.levelNameText.text, GameObject.Find("ThemeName").GetComponent<Text>().text);
+        }
+
+        // Next and previous step over closed levels, wrapping at the ends; a bought pack's levels are open.
+        SceneManager.LoadScene("Menu_LevelDetail");
+        TestWorld.Frames(1);
+        Menu_LevelDetailScript browse = MenuScenes.LevelDetail();
+        TestWorld.Frames(1);
+        browse.NextLevel();
+        Assert.Equal("Level 1", browse.levelNumberText.text);
+        browse.PrevLevel();
+        Assert.Equal("Level 3", browse.levelNumberText.text);
+        Assert.Equal(dataStore.Instance.GetPuzzleOrderFromIndex(2), globals.selectedLevelIndex);
+        saveDataManager.Instance.purchases.PurchaseItem(0);
+        browse.ReloadLevel(123);
+        browse.NextLevel();
+        Assert.Equal("Level 125", browse.levelNumberText.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DailyChallengeAwardsCreditsOncePerDay()
+    {
+        TestWorld.Fresh();
+        MenuScenes.RegisterAll();
+        BoardScenes.BootToMenu();
+        TestWorld.Frames(1);
+        int credits = saveDataManager.Instance.PlayerData.GetCredits();
+        Menu_Main menu = GameObject.Find("MainMenu").GetComponent<Menu_Main>();
+        menu.DailyChallengeClicked();
+        menu.AnimationEnded();
+        TestWorld.Frames(3);
+        Assert.Equal("Gameboard_2d_Layout", Engine.ActiveScene);
+        Assert.Equal(2, globals.selectedDifficulty);
+        Assert.Equal(dataStore.Instance.GetPuzzleOrderFromIndex(saveDataManager.Instance.DailyChallengeLevel()), globals.selectedLevelIndex);
+        var b = new BoardScenes.Board { Main = GameObject.Find("Canvas").GetComponent<mainloop>(), WordList = GameObject.Find("WordList").GetComponent<wordListScript>() };
+        b.Boards[2] = GameObject.Find("GameBoard_12x12").GetComponent<boardScript>();
+        Assert.True(b.Main.dailyPuzzlePanel.activeSelf);
+        b.Main.IntroFinishedTrigger();
+
+        Find(b, BoardScenes.Words(WORDTYPE.ONE_WORD)[0]);
+        Assert.True(b.Main.hiddenWordDailyRewardPanel.activeSelf);
+        foreach (WordData w in BoardScenes.Words(WORDTYPE.HIDDEN)) Find(b, w);
+        TestWorld.Frames(2);
+        Assert.Equal("You had " + credits + " Credits.\nYou now have " + (credits + 6) + " Credits.", b.Main.dailyPuzzleText.text);
+        Assert.Equal("+6", b.Main.dailyPuzzleIconText.text);
+        Assert.Equal(credits + 6, PlayerPrefsX.GetIntArray(playerData.DATA_KEY)[2]);
+        Assert.Null(GameObject.Find("ScorePanel"));
+
+        TestWorld.Frames(60 * 7);
+        Assert.True(b.Main.gameOverDP.activeSelf);
+        foreach (popupAchievementScript popup in GameObject.Find("CeremonyManager").GetComponentsInChildren<popupAchievementScript>()) popup.ExitClicked();
+        TestWorld.Frames(1);
+        while (GameObject.Find("CeremonyManager").GetComponentsInChildren<popupAchievementScript>().Length > 0)
+        {
+            GameObject.Find("CeremonyManager").GetComponentsInChildren<popupAchievementScript>()[0].ExitClicked();
+            TestWorld.Frames(1);
+        }
+        b.Main.EndGameClicked();
+        TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 200);
+        TestWorld.Frames(2);
+        Assert.True(GameObject.Find("DailyPanelHide").activeSelf);
+        GameObject.Find("MainMenu").GetComponent<Menu_Main>().DailyChallengeClicked();
+        Assert.Equal("You have played today’s challenge. Come back tomorrow for a new puzzle.", PopupText("Popup_Notification"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DebugLevelSelectOpensThePickedPuzzle()
+    {
+        TestWorld.Fresh();
+        MenuScenes.RegisterAll();
+        BoardScenes.BootToMenu();
+        SceneManager.LoadScene("Debug_LevelSelect");
+        TestWorld.Frames(2);
+        Debug_LevelSelectScript select = GameObject.Find("Canvas").GetComponent<Debug_LevelSelectScript>();
+        select.PuzzleNumberValueChanged("7");
+        TestWorld.Frames(1);
+        Assert.Equal("7", select.levelSelect.text);
+        Assert.Equal(dataStore.Instance.GetLevelName(6), select.levelName.text);
+        Assert.Equal(6, PlayerPrefs.GetInt("debug_puzzleindex"));
+        select.StartGame();
+        TestWorld.Frames(1);
+        Assert.Equal("Debug_DifficultySelect", Engine.ActiveScene);
+        GameObject.Find("Canvas").GetComponent<Debug_DifficultySelectScript>().Hard();
+        TestWorld.Frames(2);
+        Assert.Equal(2, globals.selectedDifficulty);
+        Assert.True(GameObject.Find("GameBoard_12x12").activeSelf);
+        Assert.Equal(dataStore.Instance.GetLevelName(6), GameObject.Find("ThemeName").GetComponent<Text>().text);
+        Assert.All(globals.currentPuzzleData.GetWordData(), w => Assert.NotNull(dataStore.Instance.GetLongWordName(6, w.wordName)));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -59,8 +59,17 @@ public static class BoardScenes
             startup.AddComponent<startup_DebugScript>();
             startup.SetActive(true);
         });
+        Engine.RegisterScene("Menu_DailyReward", () => new GameObject("DailyReward").AddComponent<Menu_DailyRewardScript>());
         SceneManager.LoadScene("Splash_Logo_Screen");
-        if (!TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout" || Engine.ActiveScene == "Menu_DailyReward", 60 * 120))
+        TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout" || Engine.ActiveScene == "Menu_DailyReward", 60 * 120);
+        if (Engine.ActiveScene == "Menu_DailyReward")
+        {
+            // A new day: the reward is collected and the player goes on to the menu.
+            TestWorld.Frames(1);
+            GameObject.Find("DailyReward").GetComponent<Menu_DailyRewardScript>().ExitClicked();
+            TestWorld.Frames(1);
+        }
+        if (Engine.ActiveScene != "Menu_Main_Layout")
             throw new Exception("the start did not reach the main menu; scene " + Engine.ActiveScene);
     }
 
