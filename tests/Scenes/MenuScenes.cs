@@ -9,14 +9,14 @@ using UnityEngine.UI.Extensions;
 public static class MenuScenes
 {
     /// <summary>Registers the single-player scenes (the board through BoardScenes.Register).</summary>
-    public static void RegisterAll()
+    public static void RegisterAll(Action<BoardScenes.Board> onBoard = null)
     {
         Engine.RegisterScene("Menu_Main_Layout", () => MainMenu());
         Engine.RegisterScene("Menu_MapScreen", () => Map());
         Engine.RegisterScene("Menu_Tutorial", () => Tutorial());
         Engine.RegisterScene("Debug_LevelSelect", () => DebugLevelSelect());
         Engine.RegisterScene("Debug_DifficultySelect", () => new GameObject("Canvas").AddComponent<Debug_DifficultySelectScript>());
-        BoardScenes.Register();
+        BoardScenes.Register(onBoard);
     }
 
     public static Menu_Main MainMenu()
