@@ -1,7 +1,8 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): billing. The catalog holds the credit packs with their prices; every
 // purchase fails (PaymentDeclined) on a later frame and none is pending, unless a test's own call
-// (IAPButton.IAPButtonStoreManager.Instance.AllowNextPurchase) lets the next one through. The game's own types in
-// src/UnityEngine/Purchasing are not defined here.
+// (IAPButton.IAPButtonStoreManager.Instance.AllowNextPurchase) lets the next one through, or (AddPendingPurchase) leaves
+// one paid but unconsumed from an earlier run: ProcessPendingPurchases hands it to the active IAPButton of its product.
+// The game's own types in src/UnityEngine/Purchasing are not defined here.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -85,6 +86,9 @@ namespace UnityEngine.Purchasing
         {
             static IAPButtonStoreManager s_Instance;
             readonly Dictionary<string, Product> m_Catalog = new Dictionary<string, Product>();
+            readonly List<Product> m_Pending = new List<Product>();
+            Action m_PendingDone;
+            int m_Handed;
             string m_NextReceipt;
             bool m_AllowNext;
             int m_Transactions;
@@ -113,10 +117,34 @@ namespace UnityEngine.Purchasing
 
             public Product[] GetProducts() { return new List<Product>(m_Catalog.Values).ToArray(); }
 
-            public bool HasPendingPurchases() { return false; }
-            public void ProcessPendingPurchases(Action done) { Engine.Post(() => done()); }
-            public void CompletedPendingPurchase() { }
-            public void ConfirmPendingPurchase(Product product) { }
+            public bool HasPendingPurchases() { return m_Pending.Count > 0; }
+
+            // Each pending purchase goes to an active button of its product; done is called once none is left to
+            // complete (at once if no button takes one).
+            public void ProcessPendingPurchases(Action done)
+            {
+                m_PendingDone = done;
+                Engine.Post(() =>
+                {
+                    m_Handed = 0;
+                    foreach (Product product in m_Pending.ToArray())
+                    {
+                        IAPButton button = Array.Find(Object.FindObjectsOfType<IAPButton>(), b => b.productId == product.definition.id);
+                        if (button != null) { m_Handed++; button.ProcessPurchase(new PurchaseEventArgs(product)); }
+                    }
+                    if (m_Handed == 0) CompletedPendingPurchase();
+                });
+            }
+
+            public void CompletedPendingPurchase()
+            {
+                if (--m_Handed > 0) return;
+                Action done = m_PendingDone;
+                m_PendingDone = null;
+                if (done != null) Engine.Post(done);
+            }
+
+            public void ConfirmPendingPurchase(Product product) { m_Pending.Remove(product); }
 
             public void InitiatePurchase(IAPButton button)
             {
@@ -151,6 +179,15 @@ namespace UnityEngine.Purchasing
 
             // Test hook: the next purchase succeeds, with this unified receipt (null: a Google Play receipt for the product).
             public void AllowNextPurchase(string receipt = null) { m_AllowNext = true; m_NextReceipt = receipt; }
+
+            // Test hook: a purchase paid in an earlier run and not yet consumed (null receipt: a Google Play receipt).
+            public void AddPendingPurchase(string productID, string receipt = null)
+            {
+                Product product = GetProduct(productID);
+                product.transactionID = "GPA.0000-" + (++m_Transactions);
+                product.receipt = receipt ?? GooglePlayReceipt(product);
+                m_Pending.Add(product);
+            }
 
             // Test hook: forgets the store manager.
             public static void Reset() { s_Instance = null; }

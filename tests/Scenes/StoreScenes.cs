@@ -1,0 +1,163 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
+
+/// <summary>
+/// The store menus (MenuBaseScript scenes) and a minimal map (Menu_MapScreen): only the objects their scripts look up
+/// by name or bind by field; and the start up to the main menu as the host runs it.
+/// </summary>
+public static class StoreScenes
+{
+    /// <summary>
+    /// Splash and Startup as the host builds them, but with FrontendMusic under the MusicPlayer, so the menus find it
+    /// after the splash; extra adds objects to Startup. Runs to the main menu.
+    /// </summary>
+    public static void Boot(Action extra = null)
+    {
+        Engine.RegisterScene("Splash_Logo_Screen", () =>
+        {
+            new GameObject("Splash").AddComponent<Animator>().Play("Splash");
+            GameObject.Find("Splash").AddComponent<Menu_SplashScreen>();
+            new GameObject("Singletons").AddComponent<SingletonScript>();
+            // The music source goes with the player it belongs to, which outlives the scene.
+            var player = new GameObject("MusicPlayer");
+            player.AddComponent<AudioSource>();
+            Child(player, "FrontendMusic").AddComponent<AudioSource>();
+            player.AddComponent<MusicPlayer>();
+        });
+        Engine.RegisterScene("Startup", () =>
+        {
+            new GameObject("GlobalDirector").AddComponent<WordBling.WordblingGlobalDirector>();
+            var director = new GameObject("StartupLocalDirector").AddComponent<WordBling.WordblingStartupLocalDirector>();
+            var startup = new GameObject("Startup");
+            startup.SetActive(false);
+            var script = startup.AddComponent<startupScript>();
+            script.playfabGameId = FrameworkOverlay.GameSettings.Instance().m_gameID;
+            script.m_VersionNumber = FrameworkOverlay.GameSettings.Instance().GetCurrentVersion().ToString();
+            TestWorld.Set(script, "m_startupLocalDirector", director);
+            startup.AddComponent<startup_DebugScript>();
+            startup.SetActive(true);
+            if (extra != null) extra();
+        });
+        SceneManager.LoadScene("Splash_Logo_Screen");
+        if (!TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 60 * 120))
+            throw new Exception("the start did not reach the main menu; scene " + Engine.ActiveScene);
+    }
+
+    /// <summary>
+    /// Registers a menu scene: the menu object (T, set up by setup before its Start) with MainMenu_SharedComponents
+    /// (header text, HELP/ToolText), one MenuButton_0i per name (Text, IMAGE, Icon) and EXIT.
+    /// </summary>
+    public static void Menu<T>(string scene, string[] buttons, Action<T> setup) where T : MenuBaseScript
+    {
+        Engine.RegisterScene(scene, () =>
+        {
+            var root = new GameObject(scene);
+            root.SetActive(false);
+            T menu = root.AddComponent<T>();
+            menu.buttonSettings = new ButtonSettings[buttons.Length];
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                menu.buttonSettings[i] = new ButtonSettings { name = buttons[i], OnClick = new UnityEngine.Events.UnityEvent() };
+                Button("MenuButton_0" + i, root.transform);
+            }
+            Button("EXIT", root.transform);
+            var shared = new GameObject("MainMenu_SharedComponents");
+            shared.transform.SetParent(root.transform, false);
+            shared.AddComponent<MainMenu_SharedComponentsScript>().menuHeaderText = Child(shared, "Header").AddComponent<Text>();
+            Child(Child(shared, "HELP"), "ToolText").AddComponent<Text>();
+            setup(menu);
+            root.SetActive(true);
+        });
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static void Button(string name, Transform parent)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.AddComponent<EventTrigger>();
+        go.AddComponent<Animator>();
+        go.AddComponent<MainMenu_ButtonScript>();
+        Child(go, "Text").AddComponent<Text>();
+        Child(go, "IMAGE").AddComponent<Image>();
+        Child(go, "Icon").AddComponent<Image>();
+    }
+
+    /// <summary>Presses a menu button and runs until its click animation has ended and its action has run.</summary>
+    public static void Tap(string button)
+    {
+        Engine.FireEvent(GameObject.Find(button), EventTriggerType.PointerDown, Vector2.zero);
+        TestWorld.Frames(70);
+    }
+
+    public static string ButtonText(string button) { return GameObject.Find(button).transform.Find("Text").GetComponent<Text>().text; }
+
+    public static bool Greyed(string button) { return GameObject.Find(button).transform.Find("Text").GetComponent<Text>().color.a < 1f; }
+
+    public static string ToolTip() { return GameObject.Find("HELP").transform.Find("ToolText").GetComponent<Text>().text; }
+
+    /// <summary>The text of an open popup (Popup_Question, Popup_Notification, ...), null if none is open.</summary>
+    public static string Popup(string name)
+    {
+        GameObject view = GameObject.Find(name);
+        return view == null ? null : view.transform.Find("QuestionText").GetComponent<Text>().text;
+    }
+
+    public static popupQuestionScript Answer(string name) { return GameObject.Find(name).GetComponent<popupQuestionScript>(); }
+
+    /// <summary>
+    /// Registers Menu_MapScreen: "Canvas" (Menu_MapScreenScript) holding "Vertical Scroll Snap" with its row, tile and
+    /// pack-title templates.
+    /// </summary>
+    public static void Map()
+    {
+        Engine.RegisterScene("Menu_MapScreen", () =>
+        {
+            var templates = new GameObject("Templates");
+            templates.SetActive(false);
+            var tile = Child(templates, "LevelButton");
+            tile.AddComponent<Animator>();
+            var button = tile.AddComponent<MapScreen_LevelButtonScript>();
+            button.levelPackNumber = Child(tile, "Number").AddComponent<Text>();
+            button.levelPackImage = Child(tile, "PackImage");
+            button.levelPackImage.SetActive(false);
+            button.levelPackText = Child(button.levelPackImage, "PackText").AddComponent<Text>();
+            button.lockedTimeIcon = Child(tile, "LockedTimeIcon");
+            button.lockedIcon = Child(tile, "LockedIcon");
+            Child(Child(tile, "InfoBackground"), "Text").AddComponent<Text>();
+            var row = Child(templates, "LevelRow");
+            row.AddComponent<levelIconRowScript>().buttonPrefab = tile;
+            var title = Child(templates, "PackTitle");
+            title.AddComponent<levelPackTitleScript>().themeName = Child(title, "Name").AddComponent<Text>();
+
+            var canvas = new GameObject("Canvas");
+            canvas.SetActive(false);
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<Menu_MapScreenScript>();
+            var scroll = Child(canvas, "Vertical Scroll Snap");
+            scroll.AddComponent<VerticalScrollSnap>();
+            var scrollScript = scroll.AddComponent<Menu_MapScreenScrollScript>();
+            scrollScript.levelButtonPrefab = row;
+            scrollScript.levelPackPrefab = title;
+            canvas.SetActive(true);
+        });
+    }
+
+    /// <summary>The map tile of a level (0-based), shown or not.</summary>
+    public static MapScreen_LevelButtonScript Tile(int level)
+    {
+        foreach (MapScreen_LevelButtonScript t in GameObject.Find("Vertical Scroll Snap").GetComponentsInChildren<MapScreen_LevelButtonScript>(true))
+            if (t.levelPackNumber.text == (level + 1).ToString()) return t;
+        return null;
+    }
+}
