@@ -92,4 +92,96 @@ public class StoreTests
         Assert.Equal("LOCKED LEVEL PACK (PACK 1)", Tile(125).levelPackText.text);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static void Buy(string button)
+    {
+        GameObject.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+    }
+
+    [Fact]
+    public void CreditsShopNeedsTheServerShowsPricesAndAnUnpaidPurchaseAddsNothing()
+    {
+        TestWorld.Fresh();
+        Boot();
+        // The next start finds no server and goes on offline; the store offers to reload, which connects.
+        Restart();
+        PlayFabServer.Unreachable = true;
+        Boot();
+        Store();
+        CreditsShop();
+        Open("Menu_Store");
+        Assert.Equal("YOU HAVE 50 CREDITS", ToolTip());
+        Tap("MenuButton_00");
+        Assert.StartsWith("You are currently in offline mode.", Popup("Popup_Question"));
+        PlayFabServer.Unreachable = false;
+        Answer("Popup_Question").onYesClick();
+        Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Startup"));
+        Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout"));
+
+        Open("Menu_Store");
+        Tap("MenuButton_00");
+        TestWorld.Frames(2);
+        Assert.Equal("Menu_CreditsShop", Engine.ActiveScene);
+        Assert.Equal("100 CREDITS $0.99", ButtonText("MenuButton_00"));
+        Assert.Equal("1600 CREDITS $9.99", ButtonText("MenuButton_03"));
+
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Buy("MenuButton_00");
+            Assert.NotNull(GameObject.Find("Popup_Wait"));
+            TestWorld.Frames(2);
+        }
+        finally { Console.SetOut(console); }
+        Assert.Null(GameObject.Find("Popup_Wait"));
+        Assert.Contains("Purchase failed - credits_100 - reason: PaymentDeclined", log.ToString());
+        Assert.Equal(50, Player.GetCredits());
+        Assert.False(Player.HasPurchased());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void PaidPurchaseIsValidatedConvertedToCreditsAndTurnsAdsOff()
+    {
+        TestWorld.Fresh();
+        Boot();
+        CreditsShop();
+        Open("Menu_CreditsShop");
+        IAPButton.IAPButtonStoreManager.Instance.AllowNextPurchase();
+        PlayFabServer.AcceptNextReceipt = true;
+
+        Buy("MenuButton_01");
+        Assert.True(TestWorld.Until(() => Popup("Popup_Notification") != null, 60));
+        Assert.Equal("You just bought 300 Credits!", Popup("Popup_Notification"));
+        Assert.Null(GameObject.Find("Popup_Wait"));
+        Assert.Equal(350, Player.GetCredits());
+        Assert.Equal("You currently have 350 Credits.", ToolTip());
+        Assert.Equal(0, PlayFabServer.Player.RM);
+        Assert.True(Player.HasPurchased());
+        Ads.AdNetwork.GiveInterstitialFill();
+        Assert.False(GlobalDirector.Service<AdService>().AreInterstitialAdsReady());
+
+        Answer("Popup_Notification").onOKClick();
+        GameObject.Find("Ceremony_Purchase").GetComponent<ceremony_PurchaseScript>().ExitClicked();
+        TestWorld.Frames(1);
+        Assert.Null(GameObject.Find("Ceremony_Purchase"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void PurchasePendingAtTheStartIsConvertedToCredits()
+    {
+        TestWorld.Fresh();
+        IAPButton.IAPButtonStoreManager.Instance.AddPendingPurchase("credits_700");
+        PlayFabServer.AcceptNextReceipt = true;
+        Boot(() =>
+        {
+            foreach (string id in CreditPacks) IAP(new GameObject("IAP_" + id), id).pendingPurchase = true;
+        });
+        Assert.Equal(750, Player.GetCredits());
+        Assert.False(IAPButton.IAPButtonStoreManager.Instance.HasPendingPurchases());
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -8,7 +8,7 @@ namespace FrameworkOverlay
     /// <summary>
     /// Connects to the backend through the login. Online: m_isOnline is true and the connected
     /// callbacks run once each. Unreachable: m_isOnline is false; the callbacks run if m_allowOffline,
-    /// otherwise it tries again every k_retrySeconds.
+    /// otherwise it tries again every k_retrySeconds; after an offline start, the next Connect tries again.
     /// </summary>
     public class ConnectionService : Service
     {
@@ -39,10 +39,12 @@ namespace FrameworkOverlay
 
         public void Connect()
         {
-            if (m_connected || m_connecting)
+            if (m_connecting || (m_connected && m_isOnline))
             {
                 return;
             }
+            // Connected offline: a new start tries the backend again.
+            m_connected = false;
             m_connecting = true;
             int attempt = ++m_attempt;
             GlobalDirector.Service<LoginService>().Login(success =>

@@ -44,6 +44,7 @@ namespace FrameworkOverlay
             {
                 m_connectionService = GlobalDirector.Service<ConnectionService>();
             }
+            m_connectionService.Connect();
             m_connectionService.CallWhenConnected(() =>
             {
                 if (!IsDestroyed())
@@ -51,7 +52,6 @@ namespace FrameworkOverlay
                     OnSuccessfullyConnected();
                 }
             });
-            m_connectionService.Connect();
         }
 
         protected virtual void OnSuccessfullyConnected()

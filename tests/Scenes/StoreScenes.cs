@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -45,6 +46,15 @@ public static class StoreScenes
         SceneManager.LoadScene("Splash_Logo_Screen");
         if (!TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 60 * 120))
             throw new Exception("the start did not reach the main menu; scene " + Engine.ActiveScene);
+    }
+
+    /// <summary>The player quits and starts the game again: PlayerPrefs saved, a fresh world on the same device folder.</summary>
+    public static void Restart()
+    {
+        string folder = Engine.DataFolder;
+        PlayerPrefs.Save();
+        TestWorld.Fresh();
+        Engine.DataFolder = folder;
     }
 
     /// <summary>
@@ -114,6 +124,46 @@ public static class StoreScenes
     }
 
     public static popupQuestionScript Answer(string name) { return GameObject.Find(name).GetComponent<popupQuestionScript>(); }
+
+    public static readonly string[] CreditPacks = { "credits_100", "credits_300", "credits_700", "credits_1600" };
+
+    /// <summary>Registers Menu_Store with its BUY CREDITS button.</summary>
+    public static void Store()
+    {
+        Menu<Menu_Store>("Menu_Store", new[] { "BUY CREDITS" }, store => store.buttonSettings[0].OnClick.AddListener(store.BuyCreditsClicked));
+    }
+
+    /// <summary>
+    /// Registers Menu_CreditsShop: one menu button per credit pack, each also an IAP button (Button, IAPButtonExtension)
+    /// of its product with its events bound to the shop.
+    /// </summary>
+    public static void CreditsShop()
+    {
+        Menu<Menu_CreditShopScript>("Menu_CreditsShop", Array.ConvertAll(CreditPacks, id => id.Substring(8) + " CREDITS "), shop =>
+        {
+            shop.IAP_Details = new IAP_Products[CreditPacks.Length];
+            for (int i = 0; i < CreditPacks.Length; i++)
+            {
+                shop.IAP_Details[i] = new IAP_Products { name = CreditPacks[i], credits = int.Parse(CreditPacks[i].Substring(8)) };
+                GameObject button = shop.transform.Find("MenuButton_0" + i).gameObject;
+                button.AddComponent<Button>();
+                IAPButtonExtension iap = IAP(button, CreditPacks[i]);
+                iap.onButtonClicked.AddListener(shop.PurchaseButtonClicked);
+                iap.onPurchaseConsumed.AddListener(shop.BuyCredits);
+                iap.onPurchaseComplete.AddListener(shop.ProcessReciept);
+                iap.onPurchaseFailed.AddListener(shop.PurchaseFailed);
+            }
+        });
+    }
+
+    public static IAPButtonExtension IAP(GameObject go, string productId)
+    {
+        IAPButtonExtension iap = go.AddComponent<IAPButtonExtension>();
+        iap.productId = productId;
+        iap.onButtonClicked = new IAPButtonExtension.OnButtonClickedEvent();
+        iap.onPurchaseConsumed = new IAPButtonExtension.OnPurchaseConsumedEvent();
+        return iap;
+    }
 
     /// <summary>
     /// Registers Menu_MapScreen: "Canvas" (Menu_MapScreenScript) holding "Vertical Scroll Snap" with its row, tile and
