@@ -171,9 +171,13 @@ public class StoreTests
     }
 
     [Fact]
-    public void PurchasePendingAtTheStartIsConvertedToCredits()
+    public void PurchasePendingAtTheNextStartIsConvertedToCredits()
     {
         TestWorld.Fresh();
+        Boot();
+        Assert.True(TestWorld.Until(() => PlayFabServer.Player.Data.ContainsKey("PlayerData")));
+        // The credit check of the next start must not take back the credits of the pending purchase.
+        Restart();
         IAPButton.IAPButtonStoreManager.Instance.AddPendingPurchase("credits_700");
         PlayFabServer.AcceptNextReceipt = true;
         Boot(() =>
