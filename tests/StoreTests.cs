@@ -188,4 +188,31 @@ public class StoreTests
         Assert.False(IAPButton.IAPButtonStoreManager.Instance.HasPendingPurchases());
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void FreeCreditsComeFromTheTapjoyBalanceOnlyWhenThereIsContent()
+    {
+        TestWorld.Fresh();
+        TapjoyUnity.TJPlacement.SetContentAvailable("Video", true);
+        Boot();
+        Menu<Menu_CreditOptionsScript>("Menu_CreditOptions", new[] { "EARN CREDITS", "WATCH VIDEO" }, menu =>
+        {
+            menu.buttonSettings[0].OnClick.AddListener(menu.EarnCredits);
+            menu.buttonSettings[1].OnClick.AddListener(menu.WatchVideo);
+        });
+        Open("Menu_CreditOptions");
+        TapjoyUnity.Tapjoy.SetCurrencyBalance(30);
+
+        // The offerwall has no content: nothing shows and nothing is added.
+        Tap("MenuButton_00");
+        Assert.Equal(50, Player.GetCredits());
+        Assert.Equal(30, TapjoyUnity.Tapjoy.CurrencyBalance);
+
+        Assert.False(Greyed("MenuButton_01"));
+        Tap("MenuButton_01");
+        Assert.Equal(80, Player.GetCredits());
+        Assert.Equal(0, TapjoyUnity.Tapjoy.CurrencyBalance);
+        Assert.Equal("YOU HAVE 80 CREDITS", ToolTip());
+        Assert.Empty(Engine.Exceptions);
+    }
 }
