@@ -215,4 +215,49 @@ public class StoreTests
         Assert.Equal("YOU HAVE 80 CREDITS", ToolTip());
         Assert.Empty(Engine.Exceptions);
     }
+
+    static void Reach(int level, bool dayPassed)
+    {
+        for (int i = 0; i <= level; i++) saveDataManager.Instance.SetLevelState(i, i < level ? 3 : 2);
+        if (dayPassed) Inventory.Instance.SetItem(1, helper.GetCurrentTimestamp() - 86400);
+    }
+
+    static bool StarLit(int i) { return GameObject.Find("Popup_RateApp").transform.Find("RateStar_" + i).Find("RateStarOn").gameObject.activeSelf; }
+
+    [Fact]
+    public void RateAppIsAskedOnTheMapWhenDueAndStopsAfterAReview()
+    {
+        TestWorld.Fresh();
+        Boot();
+        Map();
+        Reach(3, false);
+        Open("Menu_MapScreen");
+        var rate = GameObject.Find("Popup_RateApp").GetComponent<Popup_RateAppScript>();
+        rate.StarClicked(1);
+        Assert.True(StarLit(0) && StarLit(1) && !StarLit(2));
+        Assert.Equal("2 STARS", rate.transform.Find("AnswerText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.True(rate.transform.Find("NextButton").gameObject.activeSelf);
+        rate.NextClicked();
+        Assert.Equal(6, Player.GetRateState());
+
+        // Next moves the prompt three levels on; it comes again there, at most once a day.
+        Reach(3, true);
+        Open("Menu_MapScreen");
+        Assert.Null(GameObject.Find("Popup_RateApp"));
+        Reach(6, false);
+        Open("Menu_MapScreen");
+        Assert.Null(GameObject.Find("Popup_RateApp"));
+        Reach(6, true);
+        Open("Menu_MapScreen");
+        rate = GameObject.Find("Popup_RateApp").GetComponent<Popup_RateAppScript>();
+        rate.StarClicked(4);
+        Assert.True(StarLit(4) && rate.transform.Find("ReviewButton").gameObject.activeSelf);
+        rate.ReviewClicked();
+        Assert.Equal(new[] { "market://details?id=YOUR_PLAY_APP_ID&reviewId=0" }, Engine.OpenedUrls);
+        Assert.Equal(-1, Player.GetRateState());
+        Reach(6, true);
+        Open("Menu_MapScreen");
+        Assert.Null(GameObject.Find("Popup_RateApp"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
