@@ -67,7 +67,10 @@ public class Menu_UsernamePasswordScript : MonoBehaviour {
             return;
         }
 
-        // mbSaving stays true from here on, so later clicks do nothing.
+        // mbSaving stays true after a save; a refused save clears it so the user can try again.
         messageText.text = "Saving...";
+        playfabManager.Instance.AddUsernamePassword(userNameInput.text, pwInput.text, emailInput.text,
+            result => { messageText.text = "Username and password saved."; },
+            error => { messageText.text = error.ErrorMessage; mbSaving = false; });
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK: sign-in only. Init completes on a later frame; a login is cancelled by the user unless
-// a test's own call (FB.SetTestAccount) supplies an account. FB.Reset() for tests.
+// a test's own call (FB.SetTestAccount) supplies an account, whose token the PlayFab stand-in then accepts. FB.Reset() for tests.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,7 +43,11 @@ namespace Facebook
         public static void LogOut() { s_Current = null; }
 
         // Test hook: the user has this account and accepts the next logins (null id: the user cancels again).
-        public static void SetTestAccount(string userId, string token, string name) { s_Id = userId; s_Token = token; s_Name = name; }
+        public static void SetTestAccount(string userId, string token, string name)
+        {
+            s_Id = userId; s_Token = token; s_Name = name;
+            if (userId != null) PlayFab.PlayFabServer.State.FacebookTokens[token] = new[] { userId, name };
+        }
 
         public static void Reset() { s_Id = s_Token = s_Name = null; s_Current = null; }
     }
