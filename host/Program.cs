@@ -20,8 +20,7 @@ public static class Program
         // The game's own log stays out of what the player sees; only the popups' lines pass.
         Console.SetOut(new PopupLines(screen));
 
-        Engine.RegisterScene("Splash_Logo_Screen", BuildSplash);
-        Engine.RegisterScene("Startup", BuildStartup);
+        StartScenes.Register();
         SceneManager.LoadScene("Splash_Logo_Screen");
 
         string scene = null;
@@ -51,7 +50,29 @@ public static class Program
         return 0;
     }
 
-    static void BuildSplash()
+    sealed class PopupLines : TextWriter
+    {
+        readonly TextWriter m_screen;
+        public PopupLines(TextWriter screen) { m_screen = screen; }
+        public override System.Text.Encoding Encoding { get { return m_screen.Encoding; } }
+        public override void Write(char value) { }
+        public override void WriteLine(string value)
+        {
+            if (value != null && value.StartsWith("[Popup]")) m_screen.WriteLine(value);
+        }
+    }
+}
+
+/// <summary>The first scenes, built from the game's classes as the engine would load them.</summary>
+public static class StartScenes
+{
+    public static void Register()
+    {
+        Engine.RegisterScene("Splash_Logo_Screen", BuildSplash);
+        Engine.RegisterScene("Startup", BuildStartup);
+    }
+
+    public static void BuildSplash()
     {
         var music = new GameObject("FrontendMusic");
         music.AddComponent<AudioSource>();
@@ -65,7 +86,7 @@ public static class Program
         player.AddComponent<MusicPlayer>();
     }
 
-    static void BuildStartup()
+    public static void BuildStartup()
     {
         new GameObject("GlobalDirector").AddComponent<WordblingGlobalDirector>();
         var director = new GameObject("StartupLocalDirector").AddComponent<WordblingStartupLocalDirector>();
@@ -79,17 +100,5 @@ public static class Program
             .SetValue(script, director);
         startup.AddComponent<startup_DebugScript>();
         startup.SetActive(true);
-    }
-
-    sealed class PopupLines : TextWriter
-    {
-        readonly TextWriter m_screen;
-        public PopupLines(TextWriter screen) { m_screen = screen; }
-        public override System.Text.Encoding Encoding { get { return m_screen.Encoding; } }
-        public override void Write(char value) { }
-        public override void WriteLine(string value)
-        {
-            if (value != null && value.StartsWith("[Popup]")) m_screen.WriteLine(value);
-        }
     }
 }

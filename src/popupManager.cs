@@ -67,7 +67,7 @@ public class popupManager : MonoBehaviour
 
     static void Show(string line)
     {
-        Debug.Log("[Popup] " + line);
+        Debug.Log("[Popup] " + line.Replace("\n\n", "\n").Replace('\n', ' ').TrimEnd());
     }
 
     static string TextOf(GameObject view, string child)

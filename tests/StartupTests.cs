@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using CoreFramework;
+using FrameworkOverlay;
+using PlayFab;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WordBling;
+using Xunit;
+
+public class StartupTests
+{
+    /// <summary>Starts the game at its first scene and runs until a menu loads or a popup asks; returns the loading texts shown.</summary>
+    static List<string> Start()
+    {
+        var texts = new List<string>();
+        StartScenes.Register();
+        SceneManager.LoadScene("Splash_Logo_Screen");
+        TestWorld.Until(() =>
+        {
+            GameObject loading = GameObject.Find("Popup_Loading");
+            string text = loading == null ? null : loading.transform.Find("MessageText").GetComponent<UnityEngine.UI.Text>().text;
+            if (text != null && (texts.Count == 0 || texts[texts.Count - 1] != text)) texts.Add(text);
+            return Engine.ActiveScene == "Menu_Main_Layout" || Engine.ActiveScene == "Menu_DailyReward" || GameObject.Find("Popup_Notification") != null;
+        });
+        return texts;
+    }
+
+    /// <summary>A later launch: the engine and the backend's session start again, PlayerPrefs and the backend's file stay.</summary>
+    static void Relaunch()
+    {
+        string dir = Engine.DataFolder;
+        PlayerPrefs.Save();
+        TestWorld.Fresh();
+        Engine.DataFolder = dir;
+    }
+
+    [Fact]
+    public void FirstStartRunsTheLoginQueueAndASecondStartSkipsTheGameData()
+    {
+        TestWorld.Fresh();
+        List<string> first = Start();
+        Assert.Equal(new[] { "CONNECTING", "GETTING GAME DATA", "GETTING GAME STORE", "GETTING GAME DETAILS", "VALIDATING DATA", "GETTING MATCH DATA" }, first);
+        Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
+        Assert.Equal(1, PlayerPrefs.GetInt("savedata_synced_server"));
+        Assert.Single(PlayFabServer.State.Accounts);
+
+        Relaunch();
+        List<string> second = Start();
+        Assert.DoesNotContain("GETTING GAME DATA", second);
+        Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
+        Assert.Single(PlayFabServer.State.Accounts);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void StartupDirectorRelinksAndMigratesOnlyOnTheFirstRun()
+    {
+        TestWorld.Fresh();
+        int connected = 0;
+        new GameObject("GlobalDirector").AddComponent<WordblingGlobalDirector>();
+        new GameObject("Director").AddComponent<WordblingStartupLocalDirector>().CallWhenConnected(() => connected++);
+        Assert.True(TestWorld.Until(() => connected > 0));
+        // The relink found no account for this device and is not tried again; the migration wrote the framework's data.
+        Assert.True(PlayerPrefs.HasKey("Relinked_v02"));
+        Assert.True(PlayerPrefs.HasKey("Migrated"));
+        string gameID = GameSettings.Instance().m_gameID;
+        Assert.True(PlayFabServer.Player.PublisherData.ContainsKey(gameID));
+
+        PlayFabServer.Player.PublisherData.Remove(gameID);
+        PlayFabServer.Save();
+        Relaunch();
+        connected = 0;
+        new GameObject("GlobalDirector").AddComponent<WordblingGlobalDirector>();
+        new GameObject("Director").AddComponent<WordblingStartupLocalDirector>().CallWhenConnected(() => connected++);
+        Assert.True(TestWorld.Until(() => connected > 0));
+        TestWorld.Frames(30);
+        Assert.Equal(1, connected);
+        Assert.False(PlayFabServer.Player.PublisherData.ContainsKey(gameID));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ALostConnectionShowsTheNoConnectionPopupAndRetryGoesOn()
+    {
+        TestWorld.Fresh();
+        Start();
+        Relaunch();
+        PlayerPrefs.DeleteKey("savedata_synced_server");
+        StartScenes.Register();
+        SceneManager.LoadScene("Splash_Logo_Screen");
+        // Connected, then the backend goes away before the game data arrives.
+        TestWorld.Until(() => GlobalDirector.Service<ConnectionService>() != null && GlobalDirector.Service<ConnectionService>().m_isOnline);
+        PlayFabServer.Unreachable = true;
+        Assert.True(TestWorld.Until(() => GameObject.Find("Popup_Notification") != null));
+        GameObject popup = GameObject.Find("Popup_Notification");
+        Assert.StartsWith("YOU DO NOT APPEAR TO HAVE A WORKING INTERNET CONNECTION", popup.transform.Find("QuestionText").GetComponent<UnityEngine.UI.Text>().text);
+
+        PlayFabServer.Unreachable = false;
+        popup.GetComponent<popupQuestionScript>().onOKClick();
+        Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout"));
+        Assert.Equal(1, PlayerPrefs.GetInt("savedata_synced_server"));
+    }
+
+    [Fact]
+    public void ANewDayGoesToTheDailyRewardWhichAwardsItAndLeavesToTheMenu()
+    {
+        TestWorld.Fresh();
+        Start();
+        // The last check was two days ago.
+        int[] time = PlayerPrefsX.GetIntArray(timeData.DATA_KEY);
+        time[3] -= 2 * 86400;
+        PlayerPrefsX.SetIntArray(timeData.DATA_KEY, time);
+        Relaunch();
+        Engine.RegisterScene("Menu_DailyReward", () => new GameObject("DailyReward").AddComponent<Menu_DailyRewardScript>());
+        Start();
+        Assert.Equal("Menu_DailyReward", Engine.ActiveScene);
+        TestWorld.Frames(2);
+        int[] awarded = PlayerPrefsX.GetIntArray(timeData.DATA_KEY);
+        Assert.Equal(time[4] + 1, awarded[4]);
+        Assert.Equal(0, awarded[6]);
+        Assert.False(saveDataManager.Instance.IsNewDay());
+
+        Object.FindObjectOfType<Menu_DailyRewardScript>().ExitClicked();
+        TestWorld.Frames(1);
+        Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
+        Assert.True((bool)TestWorld.Get(saveDataManager.Instance, "gameActive"));
+    }
+}
