@@ -6,30 +6,16 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The start (as the host builds it) and the profile, options and account screens, each with only the objects
+/// The start up to the main menu, and the profile, options and account screens, each with only the objects
 /// its script looks up by name or binds.
 /// </summary>
 public static class ProfileScenes
 {
     public static void LogIn()
     {
-        Engine.RegisterScene("Startup", Startup);
+        Engine.RegisterScene("Startup", StartScenes.BuildStartup);
         SceneManager.LoadScene("Startup");
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout"));
-    }
-
-    public static void Startup()
-    {
-        new GameObject("GlobalDirector").AddComponent<WordBling.WordblingGlobalDirector>();
-        var director = new GameObject("StartupLocalDirector").AddComponent<WordBling.WordblingStartupLocalDirector>();
-        var startup = new GameObject("Startup");
-        startup.SetActive(false);
-        var script = startup.AddComponent<startupScript>();
-        script.playfabGameId = FrameworkOverlay.GameSettings.Instance().m_gameID;
-        script.m_VersionNumber = FrameworkOverlay.GameSettings.Instance().GetCurrentVersion().ToString();
-        TestWorld.Set(script, "m_startupLocalDirector", director);
-        startup.AddComponent<startup_DebugScript>();
-        startup.SetActive(true);
     }
 
     // MenuBaseScript wires MenuButton_00 (here the audio switch) and EXIT, and reads MainMenu_SharedComponents and HELP/ToolText.
