@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using PlayFab;
+using PlayFab.ClientModels;
+using UnityEngine;
+using Xunit;
+
+public class AchievementTests
+{
+    [Fact]
+    public void NewDeviceRestoresAchievementDataAndMigratesIt()
+    {
+        TestWorld.Fresh();
+        // The account made on another device: SECRET WORD and 10,000 POINTS unlocked, 3 secret words found.
+        var account = new PlayFabAccount { PlayFabId = "A1", Created = DateTime.UtcNow };
+        account.Links["Custom"] = SystemInfo.deviceUniqueIdentifier;
+        account.Data["AchievementData"] = new UserDataRecord { Value = "1,0,3,01000100000000" };
+        PlayFabServer.State.Accounts["A1"] = account;
+        PlayFabServer.Save();
+
+        AchievementScenes.StartToMenu();
+
+        Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
+        Assert.Empty(Engine.Exceptions);
+        Assert.True(achievementManager.Instance.IsUnlocked(achievementManager.ACH_SECRET_WORD));
+        Assert.True(achievementManager.Instance.IsUnlocked(achievementManager.ACH_SCORE_10000));
+        Assert.False(achievementManager.Instance.IsUnlocked(achievementManager.ACH_MASKED_WORD));
+        Assert.Equal(new[] { 1, 0, 0, 3, 0, 1, 0, 0, 0, 1 }, PlayerPrefsX.GetIntArray(achievementManager.DATA_KEY)[..10]);
+        Assert.Equal(1, PlayerPrefs.GetInt("Migrated"));
+        Assert.Contains("\"Achievements\":\"1,0,3,01000100000000\"", PlayFabServer.State.Accounts["A1"].PublisherData["5E7A1"].Value);
+
+        // A masked word found later is uploaded at the next save pass (at most five minutes on).
+        achievementManager.Instance.FindWordType(1);
+        for (int s = 0; s < 301 && account.Data["AchievementData"].Value.StartsWith("1,0,"); s++) Engine.Step(1f);
+        TestWorld.Frames(2);
+        Assert.Equal("1,1,3,11000100000000", PlayFabServer.State.Accounts["A1"].Data["AchievementData"].Value);
+        Assert.Null(achievementManager.Instance.GetAchievmentsAsServerValue());
+    }
+}
