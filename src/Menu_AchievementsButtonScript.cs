@@ -21,8 +21,7 @@ public class Menu_AchievementsButtonScript : MonoBehaviour
     }
 
     /// <summary>
-    /// The tile's name and description come from the reordered index, but its locked or unlocked
-    /// look is read from the given index.
+    /// The tile's name, description and locked or unlocked look all come from the reordered index.
     /// </summary>
     public void Setup(int iAchievementIndex)
     {
@@ -33,7 +32,7 @@ public class Menu_AchievementsButtonScript : MonoBehaviour
 		lockedTile = transform.Find("LockedTile").gameObject;
         unlockedTile = transform.Find("UnlockedTile").gameObject;
 
-        bool bUnlocked = achievementManager.Instance.IsUnlocked(iAchievementIndex);
+        bool bUnlocked = achievementManager.Instance.IsUnlocked(m_iAchievementIndex);
 
         if(bUnlocked)
         {

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class AchievementTests
@@ -35,5 +38,37 @@ public class AchievementTests
         TestWorld.Frames(2);
         Assert.Equal("1,1,3,11000100000000", PlayFabServer.State.Accounts["A1"].Data["AchievementData"].Value);
         Assert.Null(achievementManager.Instance.GetAchievmentsAsServerValue());
+    }
+
+    [Fact]
+    public void ListScreenShowsUnlockedFirstThenLockedAndExitsToMenu()
+    {
+        TestWorld.Fresh();
+        achievementManager.Instance.FindWordType(1);
+        achievementManager.Instance.CheckScoreAchievement(12000);
+        Engine.RegisterScene("Menu_Achievements", AchievementScenes.BuildAchievementList);
+        Engine.RegisterScene("Menu_Main_Layout", () => { });
+        SceneManager.LoadScene("Menu_Achievements");
+        TestWorld.Frames(2);
+
+        // Top to bottom: MASKED WORD and 10,000 POINTS unlocked, then the locked ones in their own order.
+        var shown = new List<string>();
+        var expected = new List<string>();
+        foreach (Transform tile in GameObject.Find("Vertical Scroll Snap").transform)
+        {
+            bool unlocked = tile.Find("UnlockedTile").gameObject.activeSelf;
+            Assert.NotEqual(unlocked, tile.Find("LockedTile").gameObject.activeSelf);
+            Transform box = tile.Find(unlocked ? "UnlockedTile/TEXTBOX" : "LockedTile/TEXTBOX");
+            shown.Add((unlocked ? "+" : "-") + box.Find("LARGE_TEXT").GetComponent<Text>().text + ": " + box.Find("SMALLER_TEXT").GetComponent<Text>().text);
+        }
+        foreach (int id in new[] { 0, 5, 1, 2, 3, 4, 6, 7, 8, 9, 10, 11, 12, 13 })
+            expected.Add((id == 0 || id == 5 ? "+" : "-") + achievementManager.Instance.GetAchievementName(id) + ": " + achievementManager.Instance.GetAchievementDesc(id));
+        Assert.Equal("+MASKED WORD: Find a masked word.", expected[0]);
+        Assert.Equal(expected, shown);
+
+        Engine.FireEvent(GameObject.Find("ExitButton"), EventTriggerType.PointerDown, Vector2.zero);
+        TestWorld.Frames(1);
+        Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
+        Assert.Empty(Engine.Exceptions);
     }
 }
