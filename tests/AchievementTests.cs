@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using TMPro;
 using Xunit;
 
 public class AchievementTests
@@ -69,6 +70,45 @@ public class AchievementTests
         Engine.FireEvent(GameObject.Find("ExitButton"), EventTriggerType.PointerDown, Vector2.zero);
         TestWorld.Frames(1);
         Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static string Shown(string path) { return GameObject.Find("Overlay").transform.Find(path).GetComponent<TextMeshProUGUI>().text; }
+
+    static void Press(string path) { GameObject.Find("Overlay").transform.Find(path).GetComponent<Button>().onClick.Invoke(); TestWorld.Frames(2); }
+
+    [Fact]
+    public void OverlayShowsEachGamesGroupItemsDetailAndGame()
+    {
+        TestWorld.Fresh();
+        // A migrated account with the framework's state for this game and another one.
+        var account = new PlayFabAccount { PlayFabId = "A1", Created = DateTime.UtcNow };
+        account.Links["Custom"] = SystemInfo.deviceUniqueIdentifier;
+        account.Data["Migrated"] = new UserDataRecord { Value = "1" };
+        account.PublisherData["5E7A1"] = new UserDataRecord { Value = "{\"Achievements\":{\"1\":{\"Repetitions\":1,\"Value\":0,\"Unlocked\":true},\"2\":{\"Repetitions\":3,\"Value\":0,\"Unlocked\":false}}}" };
+        account.PublisherData["3C9B2"] = new UserDataRecord { Value = "{\"Achievements\":{\"2\":{\"Repetitions\":5,\"Value\":0,\"Unlocked\":true}}}" };
+        PlayFabServer.State.Accounts["A1"] = account;
+        PlayFabServer.Save();
+        AchievementScenes.StartToMenu();
+
+        var options = new GameObject("Options");
+        options.SetActive(false);
+        options.AddComponent<Menu_OptionsScript>().OnAchievementPressed();
+        TestWorld.Frames(2);
+
+        Assert.Equal("1/4", Shown("Achievements/Groups/Group_5E7A1/Header/Trophies"));
+        Assert.Equal("1/2", Shown("Achievements/Groups/Group_3C9B2/Header/Trophies"));
+        Assert.Equal("100%", Shown("Achievements/Groups/Group_5E7A1/Achievements/Holder/5E7A11/Progress"));
+        string item = "Achievements/Groups/Group_5E7A1/Achievements/Holder/5E7A12/";
+        Assert.Equal(new[] { "List Master", "30%", "Reward: 50 credits" }, new[] { Shown(item + "Name"), Shown(item + "Progress"), Shown(item + "Reward") });
+
+        Press(item.TrimEnd('/'));
+        Assert.Equal(new[] { "List Master", "30%", "Word Search" }, new[] { Shown("AchievementDetail/AchievementItem/Name"), Shown("AchievementDetail/AchievementItem/Progress"), Shown("AchievementDetail/Game/Name") });
+        Press("AchievementDetail/Back");
+        Assert.Equal("1/2", Shown("Achievements/Groups/Group_3C9B2/Header/Trophies"));
+
+        Press("Achievements/Groups/Group_3C9B2/Header/Game");
+        Assert.Equal(new[] { "Crossword", "Fill the grid from the clues." }, new[] { Shown("GameDetail/Name"), Shown("GameDetail/Description") });
         Assert.Empty(Engine.Exceptions);
     }
 }
