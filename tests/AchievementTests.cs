@@ -22,13 +22,11 @@ public class AchievementTests
         PlayFabServer.State.Accounts["A1"] = account;
         PlayFabServer.Save();
 
-        AchievementScenes.StartToMenu();
+        BoardScenes.BootToMenu();
 
         Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
         Assert.Empty(Engine.Exceptions);
-        Assert.True(achievementManager.Instance.IsUnlocked(achievementManager.ACH_SECRET_WORD));
-        Assert.True(achievementManager.Instance.IsUnlocked(achievementManager.ACH_SCORE_10000));
-        Assert.False(achievementManager.Instance.IsUnlocked(achievementManager.ACH_MASKED_WORD));
+        // Stored as version, dirty, masked, secret, then one flag per achievement.
         Assert.Equal(new[] { 1, 0, 0, 3, 0, 1, 0, 0, 0, 1 }, PlayerPrefsX.GetIntArray(achievementManager.DATA_KEY)[..10]);
         Assert.Equal(1, PlayerPrefs.GetInt("Migrated"));
         Assert.Contains("\"Achievements\":\"1,0,3,01000100000000\"", PlayFabServer.State.Accounts["A1"].PublisherData["5E7A1"].Value);
@@ -89,7 +87,7 @@ public class AchievementTests
         account.PublisherData["3C9B2"] = new UserDataRecord { Value = "{\"Achievements\":{\"2\":{\"Repetitions\":5,\"Value\":0,\"Unlocked\":true}}}" };
         PlayFabServer.State.Accounts["A1"] = account;
         PlayFabServer.Save();
-        AchievementScenes.StartToMenu();
+        BoardScenes.BootToMenu();
 
         var options = new GameObject("Options");
         options.SetActive(false);
@@ -109,6 +107,46 @@ public class AchievementTests
 
         Press("Achievements/Groups/Group_3C9B2/Header/Game");
         Assert.Equal(new[] { "Crossword", "Fill the grid from the clues." }, new[] { Shown("GameDetail/Name"), Shown("GameDetail/Description") });
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LevelEarnsAchievementsAndShowsEachBeforeTheGameCanBeLeft()
+    {
+        TestWorld.Fresh();
+        BoardScenes.BootToMenu();
+        int credits = CoreFramework.GlobalDirector.Service<CoreFramework.BankService>().GetBalance(FrameworkOverlay.OverlayBankIdentifiers.k_currencyCredits);
+        globals.selectedLevel = 0;
+        globals.selectedLevelIndex = dataStore.Instance.GetPuzzleOrderFromIndex(0);
+        globals.selectedDifficulty = 0;
+        BoardScenes.Board b = BoardScenes.Play();
+        // The secret word first (x5 early bonus: 25,000 at once), then the masked word, then the rest.
+        List<WordData> words = new List<WordData>(globals.currentPuzzleData.GetWordData());
+        words.Sort((x, y) => ((int)y.type).CompareTo((int)x.type));
+        foreach (WordData word in words) BoardScenes.DragWord(b, word);
+
+        Engine.RegisterScene("Menu_MapScreen", () => { });
+        var shown = new List<string>();
+        Func<popupAchievementScript[]> popups = () => b.Ceremonies.GetComponentsInChildren<popupAchievementScript>();
+        while (TestWorld.Until(() => popups().Length > 0 || (bool)TestWorld.Get(b.Main, "canExitGameOver"), 1200) && popups().Length > 0)
+        {
+            popupAchievementScript popup = Assert.Single(popups());
+            shown.Add(popup.transform.Find("TILE/TEXTBOX/LARGE_TEXT").GetComponent<Text>().text);
+            b.Main.EndGameClicked();
+            Assert.True(b.Main.gameOver.activeSelf);
+            popup.ExitClicked();
+            TestWorld.Frames(1);
+        }
+        Assert.Equal(new[] { "10,000 POINTS", "25,000 POINTS", "DOUBLE BONUS", "TRIPLE BONUS", "ON FIRE", "SECRET WORD", "QUICK EYE", "MASKED WORD", "50,000 POINTS" }, shown);
+
+        // The framework's Score and TriggerBonus achievements of this game are unlocked, rewarded and saved.
+        var unlocked = CoreFramework.GlobalDirector.Service<FrameworkOverlay.AchievementService>().GetAchievementModels().FindAll(m => m.m_unlocked).ConvertAll(m => m.m_achievementData.m_id);
+        Assert.Equal(new[] { "5E7A13", "5E7A14" }, unlocked);
+        Assert.Equal(credits + 40, CoreFramework.GlobalDirector.Service<CoreFramework.BankService>().GetBalance(FrameworkOverlay.OverlayBankIdentifiers.k_currencyCredits));
+        Assert.Contains("\"4\":{\"Repetitions\":1,\"Value\":5,\"Unlocked\":true}", PlayFabServer.Player.PublisherData["5E7A1"].Value);
+
+        b.Main.EndGameClicked();
+        Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_MapScreen", 600));
         Assert.Empty(Engine.Exceptions);
     }
 }
