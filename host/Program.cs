@@ -74,14 +74,12 @@ public static class StartScenes
 
     public static void BuildSplash()
     {
-        var music = new GameObject("FrontendMusic");
-        music.AddComponent<AudioSource>();
-
         var splash = new GameObject("Splash");
         splash.AddComponent<Animator>().Play("Splash");
         splash.AddComponent<Menu_SplashScreen>();
         new GameObject("Singletons").AddComponent<SingletonScript>();
-        var player = new GameObject("MusicPlayer");
+        // The player is the FrontendMusic object itself: its source plays and fades, and outlives the splash.
+        var player = new GameObject("FrontendMusic");
         player.AddComponent<AudioSource>();
         player.AddComponent<MusicPlayer>();
     }

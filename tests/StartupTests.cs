@@ -39,7 +39,7 @@ public class StartupTests
     {
         TestWorld.Fresh();
         List<string> first = Start();
-        Assert.Equal(new[] { "CONNECTING", "GETTING GAME DATA", "GETTING GAME STORE", "GETTING GAME DETAILS", "VALIDATING DATA", "GETTING MATCH DATA" }, first);
+        Assert.Equal(new[] { "CONNECTING", "GETTING GAME DATA", "GETTING GAME DETAILS", "VALIDATING DATA", "GETTING GAME STORE", "GETTING MATCH DATA" }, first);
         Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
         Assert.Equal(1, PlayerPrefs.GetInt("savedata_synced_server"));
         Assert.Single(PlayFabServer.State.Accounts);

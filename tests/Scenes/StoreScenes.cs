@@ -12,35 +12,13 @@ using UnityEngine.UI.Extensions;
 /// </summary>
 public static class StoreScenes
 {
-    /// <summary>
-    /// Splash and Startup as the host builds them, but with FrontendMusic under the MusicPlayer, so the menus find it
-    /// after the splash; extra adds objects to Startup. Runs to the main menu.
-    /// </summary>
+    /// <summary>Splash and Startup as the host builds them (extra adds objects to Startup); runs to the main menu.</summary>
     public static void Boot(Action extra = null)
     {
-        Engine.RegisterScene("Splash_Logo_Screen", () =>
-        {
-            new GameObject("Splash").AddComponent<Animator>().Play("Splash");
-            GameObject.Find("Splash").AddComponent<Menu_SplashScreen>();
-            new GameObject("Singletons").AddComponent<SingletonScript>();
-            // The music source goes with the player it belongs to, which outlives the scene.
-            var player = new GameObject("MusicPlayer");
-            player.AddComponent<AudioSource>();
-            Child(player, "FrontendMusic").AddComponent<AudioSource>();
-            player.AddComponent<MusicPlayer>();
-        });
+        StartScenes.Register();
         Engine.RegisterScene("Startup", () =>
         {
-            new GameObject("GlobalDirector").AddComponent<WordBling.WordblingGlobalDirector>();
-            var director = new GameObject("StartupLocalDirector").AddComponent<WordBling.WordblingStartupLocalDirector>();
-            var startup = new GameObject("Startup");
-            startup.SetActive(false);
-            var script = startup.AddComponent<startupScript>();
-            script.playfabGameId = FrameworkOverlay.GameSettings.Instance().m_gameID;
-            script.m_VersionNumber = FrameworkOverlay.GameSettings.Instance().GetCurrentVersion().ToString();
-            TestWorld.Set(script, "m_startupLocalDirector", director);
-            startup.AddComponent<startup_DebugScript>();
-            startup.SetActive(true);
+            StartScenes.BuildStartup();
             if (extra != null) extra();
         });
         SceneManager.LoadScene("Splash_Logo_Screen");
