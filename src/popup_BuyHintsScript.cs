@@ -17,8 +17,8 @@ public class popup_BuyHintsScript : MonoBehaviour
         UpdateNumCredits();
 
         // The labels are separate from the prices passed below, so a price change needs both
-        // edited; this first label shows 1 credit while BuyHints_1 charges 10.
-        GameObject.Find("BuyButton_00").GetComponent<Popup_ButtonScript>().Setup(BuyHints_1, "5 Hints: 1 Credits");
+        // edited.
+        GameObject.Find("BuyButton_00").GetComponent<Popup_ButtonScript>().Setup(BuyHints_1, "5 Hints: 10 Credits");
         GameObject.Find("BuyButton_01").GetComponent<Popup_ButtonScript>().Setup(BuyHints_5, "20 Hints: 30 Credits");
         GameObject.Find("BuyButton_02").GetComponent<Popup_ButtonScript>().Setup(BuyHints_10, "50 Hints: 50 Credits");
         GameObject.Find("BuyButton_03").GetComponent<Popup_ButtonScript>().Setup(ReturnClicked, "RETURN TO GAME");

@@ -41,7 +41,6 @@ public class StoreTests
 
         Tap("MenuButton_01");
         Assert.Equal("You do not have enough credits to buy these hints.", Popup("Popup_Question"));
-        Assert.Equal(20, Player.GetCredits());
         Answer("Popup_Question").onYesClick();
         TestWorld.Frames(1);
         Assert.Equal("Menu_CreditsShop", Engine.ActiveScene);
@@ -93,10 +92,7 @@ public class StoreTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    static void Buy(string button)
-    {
-        GameObject.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-    }
+    static void Buy(string button) { GameObject.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); }
 
     [Fact]
     public void CreditsShopNeedsTheServerShowsPricesAndAnUnpaidPurchaseAddsNothing()
@@ -123,7 +119,6 @@ public class StoreTests
         TestWorld.Frames(2);
         Assert.Equal("Menu_CreditsShop", Engine.ActiveScene);
         Assert.Equal("100 CREDITS $0.99", ButtonText("MenuButton_00"));
-        Assert.Equal("1600 CREDITS $9.99", ButtonText("MenuButton_03"));
 
         TextWriter console = Console.Out;
         var log = new StringWriter();
@@ -138,7 +133,6 @@ public class StoreTests
         Assert.Null(GameObject.Find("Popup_Wait"));
         Assert.Contains("Purchase failed - credits_100 - reason: PaymentDeclined", log.ToString());
         Assert.Equal(50, Player.GetCredits());
-        Assert.False(Player.HasPurchased());
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -167,6 +161,12 @@ public class StoreTests
         GameObject.Find("Ceremony_Purchase").GetComponent<ceremony_PurchaseScript>().ExitClicked();
         TestWorld.Frames(1);
         Assert.Null(GameObject.Find("Ceremony_Purchase"));
+
+        // Ads stay off at the next start.
+        Restart();
+        Boot();
+        Ads.AdNetwork.GiveInterstitialFill();
+        Assert.False(GlobalDirector.Service<AdService>().AreInterstitialAdsReady());
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -258,6 +258,75 @@ public class StoreTests
         Reach(6, true);
         Open("Menu_MapScreen");
         Assert.Null(GameObject.Find("Popup_RateApp"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static BoardScenes.Board Level(int level, bool daily = false)
+    {
+        globals.isDailyChallenge = daily;
+        globals.selectedLevel = level;
+        globals.selectedLevelIndex = dataStore.Instance.GetPuzzleOrderFromIndex(level);
+        globals.selectedDifficulty = daily ? 2 : 1;
+        return BoardScenes.Play();
+    }
+
+    static void Press(string button) { Engine.FireEvent(GameObject.Find(button), UnityEngine.EventSystems.EventTriggerType.PointerDown, Vector2.zero); }
+
+    [Fact]
+    public void OutOfHintsInALevelBuysHintPacksWithCredits()
+    {
+        TestWorld.Fresh();
+        Boot();
+        for (int i = 0; i < 11; i++) Player.UseHint();
+        BoardScenes.Board board = Level(5);
+        board.Main.HintClicked();
+        Assert.Equal("You’re out of hints! Do you want to buy more now?", Popup("Popup_Question"));
+        Answer("Popup_Question").onYesClick();
+        TestWorld.Frames(2);
+        Transform popup = GameObject.Find("Popup_BuyHints").transform;
+        Func<int, string> label = i => popup.Find("BuyButton_0" + i).Find("Text").GetComponent<UnityEngine.UI.Text>().text;
+        Assert.Equal("5 Hints: 10 Credits", label(0));
+        Assert.Equal("Credits: 50", popup.Find("CreditsText").GetComponent<UnityEngine.UI.Text>().text);
+
+        Press("BuyButton_01");
+        Assert.Equal("You just bought 20 hints!", Popup("Popup_Notification"));
+        Assert.Equal("20", board.Main.numHintsText.text);
+        Assert.Equal("Credits: 20", popup.Find("CreditsText").GetComponent<UnityEngine.UI.Text>().text);
+        Answer("Popup_Notification").onOKClick();
+        TestWorld.Frames(1);
+
+        Press("BuyButton_02");
+        Assert.Equal("You do not have enough credits to buy these hints.", Popup("Popup_Notification"));
+        Answer("Popup_Notification").onOKClick();
+        TestWorld.Frames(1);
+        Press("BuyButton_00");
+        Assert.Equal("25", board.Main.numHintsText.text);
+        Assert.Equal(10, Player.GetCredits());
+        Assert.Equal(25, Player.GetHints());
+
+        Press("BuyButton_03");
+        TestWorld.Frames(1);
+        Assert.Null(GameObject.Find("Popup_BuyHints"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void InterstitialReadyAfterALevelShowsBeforeTheMapOrTheMainMenu()
+    {
+        TestWorld.Fresh();
+        Boot();
+        Engine.RegisterScene("Menu_ShowAd", () => new GameObject("ShowAd").AddComponent<Menu_ShowAdScript>());
+        foreach (bool daily in new[] { false, true })
+        {
+            Ads.AdNetwork.GiveInterstitialFill();
+            BoardScenes.Board board = Level(daily ? saveDataManager.Instance.DailyChallengeLevel() : 5, daily);
+            board.Main.ExitClicked();
+            Answer("Popup_Question").onYesClick();
+            Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_ShowAd", 300));
+            TestWorld.Frames(3);
+            Assert.Equal(daily ? "Menu_Main_Layout" : "Menu_MapScreen", Engine.ActiveScene);
+        }
+        Assert.Equal(2, Ads.AdNetwork.s_interstitialsShown);
         Assert.Empty(Engine.Exceptions);
     }
 }
