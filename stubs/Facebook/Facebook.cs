@@ -25,7 +25,6 @@ namespace Facebook
         static string s_Id, s_Token, s_Name;
         static AccessToken s_Current;
 
-        public static bool IsLoggedIn { get { return s_Current != null; } }
 
         public static void Init(Action onInitComplete) { Engine.Post(() => onInitComplete()); }
 

@@ -23,20 +23,10 @@ namespace PlayFab
         public PlayFabErrorCode Error;
         public string ErrorMessage;
         public Dictionary<string, List<string>> ErrorDetails;
-
-        public string GenerateErrorReport()
-        {
-            return Error + ": " + ErrorMessage;
-        }
     }
 
     public static class PlayFabClientAPI
     {
-        public static bool IsClientLoggedIn()
-        {
-            return PlayFabServer.Player != null;
-        }
-
         public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
             PlayFabServer.Call(false, resultCallback, errorCallback, () => PlayFabServer.Login("Android", request.AndroidDeviceId, request.CreateAccount));

@@ -231,7 +231,6 @@ namespace UnityEngine
         public WWW(string url) { this.url = url; }
         public string url { get; private set; }
         public string error { get { return "no network"; } }
-        public bool isDone { get { return true; } }
         public string text { get { return ""; } }
         public byte[] bytes { get { return new byte[0]; } }
         public Texture2D texture { get { return new Texture2D(8, 8); } }
