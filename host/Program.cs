@@ -20,8 +20,7 @@ public static class Program
         // The game's own log stays out of what the player sees; only the popups' lines pass.
         Console.SetOut(new PopupLines(screen));
 
-        Engine.RegisterScene("Splash_Logo_Screen", BuildSplash);
-        Engine.RegisterScene("Startup", BuildStartup);
+        StartScenes.Register();
         SceneManager.LoadScene("Splash_Logo_Screen");
 
         string scene = null;
@@ -51,21 +50,41 @@ public static class Program
         return 0;
     }
 
-    static void BuildSplash()
+    sealed class PopupLines : TextWriter
     {
-        var music = new GameObject("FrontendMusic");
-        music.AddComponent<AudioSource>();
+        readonly TextWriter m_screen;
+        public PopupLines(TextWriter screen) { m_screen = screen; }
+        public override System.Text.Encoding Encoding { get { return m_screen.Encoding; } }
+        public override void Write(char value) { }
+        public override void WriteLine(string value)
+        {
+            if (value != null && value.StartsWith("[Popup]")) m_screen.WriteLine(value);
+        }
+    }
+}
 
+/// <summary>The first scenes, built from the game's classes as the engine would load them.</summary>
+public static class StartScenes
+{
+    public static void Register()
+    {
+        Engine.RegisterScene("Splash_Logo_Screen", BuildSplash);
+        Engine.RegisterScene("Startup", BuildStartup);
+    }
+
+    public static void BuildSplash()
+    {
         var splash = new GameObject("Splash");
         splash.AddComponent<Animator>().Play("Splash");
         splash.AddComponent<Menu_SplashScreen>();
         new GameObject("Singletons").AddComponent<SingletonScript>();
-        var player = new GameObject("MusicPlayer");
+        // The player is the FrontendMusic object itself: its source plays and fades, and outlives the splash.
+        var player = new GameObject("FrontendMusic");
         player.AddComponent<AudioSource>();
         player.AddComponent<MusicPlayer>();
     }
 
-    static void BuildStartup()
+    public static void BuildStartup()
     {
         new GameObject("GlobalDirector").AddComponent<WordblingGlobalDirector>();
         var director = new GameObject("StartupLocalDirector").AddComponent<WordblingStartupLocalDirector>();
@@ -79,17 +98,5 @@ public static class Program
             .SetValue(script, director);
         startup.AddComponent<startup_DebugScript>();
         startup.SetActive(true);
-    }
-
-    sealed class PopupLines : TextWriter
-    {
-        readonly TextWriter m_screen;
-        public PopupLines(TextWriter screen) { m_screen = screen; }
-        public override System.Text.Encoding Encoding { get { return m_screen.Encoding; } }
-        public override void Write(char value) { }
-        public override void WriteLine(string value)
-        {
-            if (value != null && value.StartsWith("[Popup]")) m_screen.WriteLine(value);
-        }
     }
 }

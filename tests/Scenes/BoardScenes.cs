@@ -33,32 +33,7 @@ public static class BoardScenes
     /// <summary>Splash and Startup as the host builds them; runs until the main menu (its scene left empty).</summary>
     public static void BootToMenu()
     {
-        Engine.RegisterScene("Splash_Logo_Screen", () =>
-        {
-            new GameObject("Splash").AddComponent<Animator>().Play("Splash");
-            GameObject.Find("Splash").AddComponent<Menu_SplashScreen>();
-            new GameObject("Singletons").AddComponent<SingletonScript>();
-            // The music object rides along with the player, which is kept across scenes.
-            var player = new GameObject("MusicPlayer");
-            player.AddComponent<AudioSource>();
-            var music = new GameObject("FrontendMusic");
-            music.transform.SetParent(player.transform, false);
-            music.AddComponent<AudioSource>();
-            player.AddComponent<MusicPlayer>();
-        });
-        Engine.RegisterScene("Startup", () =>
-        {
-            new GameObject("GlobalDirector").AddComponent<WordBling.WordblingGlobalDirector>();
-            var director = new GameObject("StartupLocalDirector").AddComponent<WordBling.WordblingStartupLocalDirector>();
-            var startup = new GameObject("Startup");
-            startup.SetActive(false);
-            var script = startup.AddComponent<startupScript>();
-            script.playfabGameId = FrameworkOverlay.GameSettings.Instance().m_gameID;
-            script.m_VersionNumber = FrameworkOverlay.GameSettings.Instance().GetCurrentVersion().ToString();
-            TestWorld.Set(script, "m_startupLocalDirector", director);
-            startup.AddComponent<startup_DebugScript>();
-            startup.SetActive(true);
-        });
+        StartScenes.Register();
         Engine.RegisterScene("Menu_DailyReward", () => new GameObject("DailyReward").AddComponent<Menu_DailyRewardScript>());
         SceneManager.LoadScene("Splash_Logo_Screen");
         TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout" || Engine.ActiveScene == "Menu_DailyReward", 60 * 120);
