@@ -70,7 +70,8 @@ public class wordListScript : MonoBehaviour {
         {
             if (wordData[word].type == WORDTYPE.SECRET)
             {
-                m_pWordPanels[numPanels].SetWord(wordData[word].wordName, false, true, wordData[word].gridPosition);
+                // The second argument is true only for SECRET entries.
+                m_pWordPanels[numPanels].SetWord(wordData[word].wordName, true, false, wordData[word].gridPosition);
                 numPanels++;
             }
         }

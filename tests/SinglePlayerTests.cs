@@ -204,14 +204,15 @@ public class SinglePlayerTests
         Assert.Equal(Letter(miss[0].x, miss[0].y) + Letter(miss[1].x, miss[1].y), b.FoundBar.wrongWordText.text);
         Assert.Single(Array.FindAll(b.WordList.m_pWordPanels, p => p.IsFound()));
 
-        // The puzzle's secret word has a panel of its own and scores as a secret word (5000, x2 in the chain).
-        WordData secret = BoardScenes.Words(WORDTYPE.SECRET)[0];
-        Assert.True(Panel(b, secret).IsSecret());
-        FindWord(b, secret);
-        Assert.True(Panel(b, secret).IsFound());
-        Assert.Equal("+10000", b.Score.wordScoreText.text);
-        // The unlisted word plays the hidden-word panel.
+        // A masked word (first letter shown) scores 2000 (x2 in the chain) and shows in full once found.
+        WordData masked = BoardScenes.Words(WORDTYPE.SECRET)[0];
+        Assert.Equal(masked.wordName[0] + new string('?', masked.wordName.Length - 1), Panel(b, masked).m_Text.text);
+        FindWord(b, masked);
+        Assert.Equal(masked.wordName, Panel(b, masked).m_Text.text);
+        Assert.Equal("+4000", b.Score.wordScoreText.text);
+        // The unlisted secret word scores 5000 (x3) and plays the hidden-word panel.
         FindWord(b, BoardScenes.Words(WORDTYPE.ONE_WORD)[0]);
+        Assert.Equal("+15000", b.Score.wordScoreText.text);
         Assert.True(b.Main.hiddenWordCampaignPanel.activeSelf);
 
         // Every listed word found: the better score is saved divided by 1000, the level is complete on all
@@ -342,6 +343,7 @@ public class SinglePlayerTests
         FindWord(b, BoardScenes.Words(WORDTYPE.ONE_WORD)[0]);
         Assert.True(b.Main.hiddenWordDailyRewardPanel.activeSelf);
         foreach (WordData w in BoardScenes.Words(WORDTYPE.HIDDEN)) FindWord(b, w);
+        foreach (WordData w in BoardScenes.Words(WORDTYPE.SECRET)) FindWord(b, w);
         TestWorld.Frames(2);
         Assert.Equal("You had " + credits + " Credits.\nYou now have " + (credits + 6) + " Credits.", b.Main.dailyPuzzleText.text);
         Assert.Equal("+6", b.Main.dailyPuzzleIconText.text);
