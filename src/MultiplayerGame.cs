@@ -173,6 +173,8 @@ public class MultiplayerGame : MonoBehaviour
 
 		playerOneScore.AddScore(bonusPoints);
 
+		if(globals.multiplayerAIMatch) { return; }
+
 		PhotonPlayerController player = PhotonPlayerController.LocalPlayerInstance.GetComponent<PhotonPlayerController>();
 		if (player != null)
 		{

@@ -161,11 +161,11 @@ public class wordPanelScript : MonoBehaviour
             m_Text.text = m_FullWord;
         }
 
-        // In multiplayer, player index 0 gets the opponent animation and any other index gets the
-        // normal one. The hidden and secret variants apply only in single player.
+        // In multiplayer, player index 1 (the opponent) gets the opponent animation and any other
+        // index gets the normal one. The hidden and secret variants apply only in single player.
         if (globals.multiplayerGame || GameVariables.Instance().TestMultiplayerLocal)
         {
-            if (playerIndex == 0)
+            if (playerIndex == 1)
             {
                 this.transform.GetComponent<Animator>().Play("Word_Found_Box_Opponent");
             }
