@@ -68,4 +68,83 @@ public class MultiplayerTests
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 600));
         Assert.Empty(Engine.Exceptions);
     }
+
+    static string Letters(BoardScenes.Board b)
+    {
+        var s = new System.Text.StringBuilder();
+        for (int r = 0; r < 12; r++)
+            for (int c = 0; c < 12; c++) s.Append(BoardScenes.Tile(b, c, r).transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+        return s.ToString();
+    }
+
+    static int Sent(PhotonRemotePeer peer, string method) { return peer.Received.Count(r => r.Method == method); }
+
+    static void MatchWithPeer(PhotonRemotePeer peer, string name)
+    {
+        PlayFab.PlayFabServer.State.Accounts[peer.Player.NickName] = new PlayFab.PlayFabAccount { PlayFabId = peer.Player.NickName, DisplayName = name };
+        Assert.True(TestWorld.Until(() => PhotonNetwork.inRoom, 10));
+        Assert.True(peer.Join(PhotonNetwork.room.Name));
+        Assert.True(TestWorld.Until(() => S.Room.PressStart.activeSelf, 60));
+        TestWorld.Frames(2);
+        Assert.Equal("OPPONENT READY, CLICK START MATCH.", S.Room.Status.text);
+        Assert.Equal(name, S.Room.OpponentName.text);
+    }
+
+    [Fact]
+    public void ARandomOpponentWhoComesPlaysOverTheNetwork()
+    {
+        TestWorld.Fresh();
+        S.BootToMenu();
+        S.Menu.PlayRandomClicked();
+        S.Menu.AnimationEnded();
+        var peer = new PhotonRemotePeer("PEER-1");
+        MatchWithPeer(peer, "Rival");
+
+        // Start sends BeginGame with the seed to both; the seed picks the puzzle and its letters.
+        BoardScenes.Board b = S.StartMatch();
+        int seed = (int)peer.Received.Single(r => r.Method == "BeginGame").Args[0];
+        Assert.Equal(seed, globals.multiplayerSeed);
+        Random.InitState(seed);
+        int level = Random.Range(0, 260);
+        var second = (PuzzleData)new puzzleFile(level, 2, Random.Range(0, 6)).Load();
+        Assert.Equal(level, globals.selectedLevelIndex);
+        Assert.Equal(string.Concat(Enumerable.Range(0, 144).Select(i => second.GetLetterAtGridPos(i / 12, i % 12))), Letters(b));
+
+        // Handshake: the peer's player arrives and it reports loaded; the master then starts the game for both.
+        int avatar = peer.Instantiate(S.PlayerPrefab);
+        TestWorld.Frames(5);
+        Assert.Equal(0, Sent(peer, "StartGame"));
+        peer.SendRpc(2, "ClientLoaded");
+        Assert.True(TestWorld.Until(() => Sent(peer, "StartGame") == 1, 10));
+        TestWorld.Frames(2);
+        Assert.Equal(1f, b.Main.GetComponent<Animator>().speed);
+        b.Main.IntroFinishedTrigger();
+        TestWorld.Frames(150);
+
+        // The peer's word is the opponent's and sets its score; the pot goes back to the start.
+        wordPanelScript theirs = b.WordList.m_pWordPanels[1];
+        peer.SendRpc(avatar, "opponentWord", JsonUtility.ToJson(new PlayerWordObject { wordIndex = 1, score = 1500 }));
+        TestWorld.Frames(2);
+        Assert.True(theirs.IsFound());
+        Assert.Equal("opponent", Anim(theirs));
+        Assert.Equal(1500, b.PlayerTwo.GetScore());
+        Assert.Equal(GameVariables.Instance().KittyStartValue, Pot(b));
+
+        // This player's word goes to the peer with the total score.
+        wordPanelScript mine = Unfound(b);
+        BoardScenes.DragWord(b, Word(mine));
+        var word = JsonUtility.FromJson<PlayerWordObject>((string)peer.Received.Single(r => r.Method == "opponentWord").Args[0]);
+        Assert.Equal(mine.GetIndex(), word.wordIndex);
+        Assert.Equal(b.PlayerOne.GetScore(), word.score);
+        Assert.Equal("mine", Anim(mine));
+
+        // The peer leaves mid-game: "Opponent disconnected", whose OK leaves the game.
+        peer.Leave();
+        Assert.True(TestWorld.Until(() => GameObject.Find("Popup_Notification") != null, 10));
+        Assert.Equal("Opponent disconnected", GameObject.Find("Popup_Notification").transform.Find("QuestionText").GetComponent<UnityEngine.UI.Text>().text);
+        GameObject.Find("Popup_Notification").GetComponent<popupQuestionScript>().onOKClick();
+        Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 600));
+        Assert.False(PhotonNetwork.connected);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
