@@ -90,6 +90,21 @@ public class MultiplayerTests
         Assert.Equal(name, S.Room.OpponentName.text);
     }
 
+    /// <summary>The peer's player arrives and it reports loaded; the master then starts the game for both.</summary>
+    static int Handshake(PhotonRemotePeer peer, BoardScenes.Board b)
+    {
+        int avatar = peer.Instantiate(S.PlayerPrefab);
+        TestWorld.Frames(5);
+        Assert.Equal(0f, b.Main.GetComponent<Animator>().speed);
+        Assert.Equal(0, Sent(peer, "StartGame"));
+        peer.SendRpc(2, "ClientLoaded");
+        Assert.True(TestWorld.Until(() => Sent(peer, "StartGame") == 1, 10));
+        TestWorld.Frames(2);
+        Assert.Equal(1f, b.Main.GetComponent<Animator>().speed);
+        b.Main.IntroFinishedTrigger();
+        return avatar;
+    }
+
     [Fact]
     public void ARandomOpponentWhoComesPlaysOverTheNetwork()
     {
@@ -110,15 +125,7 @@ public class MultiplayerTests
         Assert.Equal(level, globals.selectedLevelIndex);
         Assert.Equal(string.Concat(Enumerable.Range(0, 144).Select(i => second.GetLetterAtGridPos(i / 12, i % 12))), Letters(b));
 
-        // Handshake: the peer's player arrives and it reports loaded; the master then starts the game for both.
-        int avatar = peer.Instantiate(S.PlayerPrefab);
-        TestWorld.Frames(5);
-        Assert.Equal(0, Sent(peer, "StartGame"));
-        peer.SendRpc(2, "ClientLoaded");
-        Assert.True(TestWorld.Until(() => Sent(peer, "StartGame") == 1, 10));
-        TestWorld.Frames(2);
-        Assert.Equal(1f, b.Main.GetComponent<Animator>().speed);
-        b.Main.IntroFinishedTrigger();
+        int avatar = Handshake(peer, b);
         TestWorld.Frames(150);
 
         // The peer's word is the opponent's and sets its score; the pot goes back to the start.
@@ -145,6 +152,65 @@ public class MultiplayerTests
         GameObject.Find("Popup_Notification").GetComponent<popupQuestionScript>().onOKClick();
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 600));
         Assert.False(PhotonNetwork.connected);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void PickFriend(string id)
+    {
+        S.Menu.PlayFriendsClicked();
+        Assert.True(TestWorld.Until(() => GameObject.Find("Friend_" + id) != null, 120));
+        GameObject.Find("Friend_" + id).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Null(FrameworkOverlay.OverlayLocalDirector.Instance());
+        S.Menu.AnimationEnded();
+        TestWorld.Frames(1);
+        Assert.Equal("Multiplayer_JoinRandomRoom", Engine.ActiveScene);
+        Assert.True(TestWorld.Until(() => PhotonNetwork.inRoom, 10));
+    }
+
+    [Fact]
+    public void AFriendChallengeMeetsInTheirNamedRoom()
+    {
+        TestWorld.Fresh();
+        S.BootToMenu();
+        string me = CoreFramework.GlobalDirector.Service<FrameworkOverlay.LoginService>().m_playFabID;
+        var friend = new PhotonRemotePeer("FRIEND-1");
+        PlayFab.PlayFabServer.State.Accounts[friend.Player.NickName] = new PlayFab.PlayFabAccount { PlayFabId = "FRIEND-1", DisplayName = "Pal" };
+        PlayFab.PlayFabServer.Player.Friends.Add("FRIEND-1");
+
+        // The overlay lists the friends from the backend; picking one sets the challenge and leaves for the launcher.
+        PickFriend("FRIEND-1");
+        Assert.Equal("FRIEND-1", CoreFramework.GlobalDirector.Service<FrameworkOverlay.MultiplayerService>().GetFriendChallengeID());
+        Sprite picture = CoreFramework.GlobalDirector.Service<FrameworkOverlay.FriendsService>().GetFriendProfile("FRIEND-1").m_profilePicture;
+        Assert.NotNull(picture);
+        Assert.Equal(me + "vsFRIEND-1", PhotonNetwork.room.Name);
+        Assert.Equal("WAITING FOR FRIEND TO JOIN.", S.Room.Status.text);
+        Assert.Equal("Pal", S.Room.OpponentName.text);
+        Assert.Same(picture, S.Room.OpponentPicture.sprite);
+
+        Assert.True(friend.Join(me + "vsFRIEND-1"));
+        Assert.True(TestWorld.Until(() => S.Room.PressStart.activeSelf, 60));
+        BoardScenes.Board b = S.StartMatch();
+        Assert.Single(friend.Received, r => r.Method == "BeginGame");
+        int avatar = Handshake(friend, b);
+        Assert.Same(picture, b.MpGame.playerTwoImage.sprite);
+
+        // The friend finds a word with a winning score, the player the rest: the winner panel shows the friend.
+        friend.SendRpc(avatar, "opponentWord", JsonUtility.ToJson(new PlayerWordObject { wordIndex = 0, score = 99000 }));
+        TestWorld.Frames(2);
+        for (wordPanelScript p = Unfound(b); p != null; p = Unfound(b)) BoardScenes.DragWord(b, Word(p));
+        Assert.True(TestWorld.Until(() => b.Winner.gameObject.activeSelf, 60 * 5));
+        Assert.Equal("Pal", b.Winner.playerName.text);
+        Assert.Same(picture, b.Winner.playerImage.sprite);
+        b.Winner.ExitClick();
+        Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 600));
+
+        // When the friend's room "<friend>vs<me>" is in the lobby list, the launcher joins it.
+        friend.Leave();
+        Assert.True(friend.CreateRoom("FRIEND-1vs" + me));
+        TestWorld.Frames(2);
+        PickFriend("FRIEND-1");
+        Assert.Equal("FRIEND-1vs" + me, PhotonNetwork.room.Name);
+        Assert.Equal("WAITING FOR OPPONENT TO START MATCH.", S.Room.Status.text);
         Assert.Empty(Engine.Exceptions);
     }
 }
