@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using S = MultiplayerScenes;
 
@@ -15,6 +16,16 @@ public class MultiplayerTests
     static int Pot(BoardScenes.Board b) { return (int)TestWorld.Get(b.Kitty, "kittyValue"); }
 
     static string Anim(Component c) { return c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Word_Found_Box_Opponent") ? "opponent" : "mine"; }
+
+    static string Letters(BoardScenes.Board b)
+    {
+        var s = new System.Text.StringBuilder();
+        for (int r = 0; r < 12; r++)
+            for (int c = 0; c < 12; c++) s.Append(BoardScenes.Tile(b, c, r).transform.Find("Text").GetComponent<Text>().text);
+        return s.ToString();
+    }
+
+    static int Sent(PhotonRemotePeer peer, string method) { return peer.Received.Count(r => r.Method == method); }
 
     [Fact]
     public void ARandomOpponentWhoNeverComesIsTheComputer()
@@ -33,6 +44,7 @@ public class MultiplayerTests
         Assert.True(TestWorld.Until(() => S.Room.PressStart.activeSelf, 60 * 20));
         Assert.False(PhotonNetwork.connected);
         string ai = MultiplayerGameManager.aiNames[globals.currentAIPlayer];
+        Assert.Equal((globals.currentAIPlayer + 1) % MultiplayerGameManager.aiNames.Length, saveDataManager.Instance.SettingsData.GetMPPlayerIndex());
         TestWorld.Frames(2);
         Assert.Equal(ai, S.Room.OpponentName.text);
 
@@ -62,22 +74,13 @@ public class MultiplayerTests
 
         for (wordPanelScript p = Unfound(b); p != null; p = Unfound(b)) BoardScenes.DragWord(b, Word(p));
         Assert.True(TestWorld.Until(() => b.Winner.gameObject.activeSelf, 60 * 5));
-        Assert.Equal(b.PlayerOne.GetScore() > b.PlayerTwo.GetScore() ? CoreFramework.GlobalDirector.Service<FrameworkOverlay.ProfileService>().GetDisplayName() : ai, b.Winner.playerName.text);
+        Assert.True(b.PlayerOne.GetScore() > b.PlayerTwo.GetScore());
+        Assert.Equal(CoreFramework.GlobalDirector.Service<FrameworkOverlay.ProfileService>().GetDisplayName(), b.Winner.playerName.text);
 
         b.Winner.ExitClick();
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 600));
         Assert.Empty(Engine.Exceptions);
     }
-
-    static string Letters(BoardScenes.Board b)
-    {
-        var s = new System.Text.StringBuilder();
-        for (int r = 0; r < 12; r++)
-            for (int c = 0; c < 12; c++) s.Append(BoardScenes.Tile(b, c, r).transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
-        return s.ToString();
-    }
-
-    static int Sent(PhotonRemotePeer peer, string method) { return peer.Received.Count(r => r.Method == method); }
 
     static void MatchWithPeer(PhotonRemotePeer peer, string name)
     {
@@ -148,7 +151,7 @@ public class MultiplayerTests
         // The peer leaves mid-game: "Opponent disconnected", whose OK leaves the game.
         peer.Leave();
         Assert.True(TestWorld.Until(() => GameObject.Find("Popup_Notification") != null, 10));
-        Assert.Equal("Opponent disconnected", GameObject.Find("Popup_Notification").transform.Find("QuestionText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Opponent disconnected", GameObject.Find("Popup_Notification").transform.Find("QuestionText").GetComponent<Text>().text);
         GameObject.Find("Popup_Notification").GetComponent<popupQuestionScript>().onOKClick();
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 600));
         Assert.False(PhotonNetwork.connected);
@@ -159,7 +162,7 @@ public class MultiplayerTests
     {
         S.Menu.PlayFriendsClicked();
         Assert.True(TestWorld.Until(() => GameObject.Find("Friend_" + id) != null, 120));
-        GameObject.Find("Friend_" + id).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        GameObject.Find("Friend_" + id).GetComponent<Button>().onClick.Invoke();
         Assert.Null(FrameworkOverlay.OverlayLocalDirector.Instance());
         S.Menu.AnimationEnded();
         TestWorld.Frames(1);
