@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,9 +6,7 @@ using S = MultiplayerScenes;
 
 public class MultiplayerTests
 {
-    static IEnumerable<WordData> Words(WORDTYPE type) { return globals.currentPuzzleData.GetWordData().Where(w => w.type == type); }
-
-    static wordPanelScript Unfound(BoardScenes.Board b) { return b.WordList.m_pWordPanels.FirstOrDefault(w => w.IsActive() && !w.IsFound()); }
+    static wordPanelScript Unfound(BoardScenes.Board b) { return b.WordList.m_pWordPanels.FirstOrDefault(w => w.IsActive() && !w.IsFound() && !w.IsSecret()); }
 
     static WordData Word(wordPanelScript p) { return p == null ? null : new WordData { wordName = p.GetWord(), gridPosition = p.GetGridPosition() }; }
 
@@ -63,7 +60,7 @@ public class MultiplayerTests
         BoardScenes.DragWord(b, Word(mine));
         Assert.Equal(pot, b.PlayerOne.GetScore());
         Assert.Equal(GameVariables.Instance().KittyStartValue, Pot(b));
-        BoardScenes.DragWord(b, Words(WORDTYPE.ONE_WORD).First());
+        BoardScenes.DragWord(b, BoardScenes.Words(WORDTYPE.ONE_WORD).First());
         Assert.Empty(Engine.Exceptions);
 
         // The computer finds a word in its own time and takes the pot.

@@ -35,12 +35,15 @@ public static class BoardScenes
     {
         Engine.RegisterScene("Splash_Logo_Screen", () =>
         {
-            new GameObject("FrontendMusic").AddComponent<AudioSource>();
             new GameObject("Splash").AddComponent<Animator>().Play("Splash");
             GameObject.Find("Splash").AddComponent<Menu_SplashScreen>();
             new GameObject("Singletons").AddComponent<SingletonScript>();
+            // The music object rides along with the player, which is kept across scenes.
             var player = new GameObject("MusicPlayer");
             player.AddComponent<AudioSource>();
+            var music = new GameObject("FrontendMusic");
+            music.transform.SetParent(player.transform, false);
+            music.AddComponent<AudioSource>();
             player.AddComponent<MusicPlayer>();
         });
         Engine.RegisterScene("Startup", () =>
@@ -266,7 +269,20 @@ public static class BoardScenes
         TestWorld.Frames(2);
     }
 
-    public static void DragWord(Board b, WordData word) { Drag(b, Cells(word)); }
+    /// <summary>Drags across a placed word (end to start when reverse); a drag that meets a shorter listed word on
+    /// the way stops there, as on the device.</summary>
+    public static void DragWord(Board b, WordData word, bool reverse = false)
+    {
+        List<Vector2> cells = Cells(word);
+        if (reverse) cells.Reverse();
+        Drag(b, cells);
+    }
+
+    /// <summary>The placed words of the loaded puzzle of one type.</summary>
+    public static List<WordData> Words(WORDTYPE type)
+    {
+        return globals.currentPuzzleData.GetWordData().FindAll(w => w.type == type);
+    }
 
     static GameObject Ui(string name, Transform parent, bool active = true)
     {

@@ -32,18 +32,8 @@ public static class MultiplayerScenes
         Engine.RegisterScene("Menu_Main_Layout", () => Menu = MainMenu());
         Engine.RegisterScene("Multiplayer_JoinRandomRoom", () => Room = JoinRandomRoom());
         Engine.RegisterPrefab(PlayerPrefab, () => new GameObject(PlayerPrefab).AddComponent<PhotonPlayerController>().gameObject);
-        Engine.Post(KeepFrontendMusic);
         BoardScenes.BootToMenu();
         TestWorld.Frames(2);
-    }
-
-    // The splash's music source lives on with the MusicPlayer that holds it (the menu plays it); BoardScenes builds it
-    // at the scene root, where leaving the splash would destroy it.
-    static void KeepFrontendMusic()
-    {
-        GameObject music = GameObject.Find("FrontendMusic");
-        if (music == null) Engine.Post(KeepFrontendMusic);
-        else UnityEngine.Object.DontDestroyOnLoad(music);
     }
 
     public static Menu_Main MainMenu()
