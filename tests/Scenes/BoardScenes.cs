@@ -268,7 +268,7 @@ public static class BoardScenes
         return globals.currentPuzzleData.GetWordData().FindAll(w => w.type == type);
     }
 
-    static GameObject Ui(string name, Transform parent, bool active = true)
+    internal static GameObject Ui(string name, Transform parent, bool active = true)
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent, false);
@@ -276,7 +276,7 @@ public static class BoardScenes
         return go;
     }
 
-    static Text Label(string name, Transform parent)
+    internal static Text Label(string name, Transform parent)
     {
         return Ui(name, parent).AddComponent<Text>();
     }

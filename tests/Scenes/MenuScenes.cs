@@ -126,16 +126,7 @@ public static class MenuScenes
         return select;
     }
 
-    static GameObject Ui(string name, Transform parent, bool active = true)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        go.SetActive(active);
-        return go;
-    }
+    static GameObject Ui(string name, Transform parent, bool active = true) { return BoardScenes.Ui(name, parent, active); }
 
-    static Text Label(string name, Transform parent)
-    {
-        return Ui(name, parent).AddComponent<Text>();
-    }
+    static Text Label(string name, Transform parent) { return BoardScenes.Label(name, parent); }
 }

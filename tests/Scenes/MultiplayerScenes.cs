@@ -29,23 +29,11 @@ public static class MultiplayerScenes
     /// the main menu.</summary>
     public static void BootToMenu()
     {
-        Engine.RegisterScene("Menu_Main_Layout", () => Menu = MainMenu());
+        Engine.RegisterScene("Menu_Main_Layout", () => Menu = MenuScenes.MainMenu());
         Engine.RegisterScene("Multiplayer_JoinRandomRoom", () => Room = JoinRandomRoom());
         Engine.RegisterPrefab(PlayerPrefab, () => new GameObject(PlayerPrefab).AddComponent<PhotonPlayerController>().gameObject);
         BoardScenes.BootToMenu();
         TestWorld.Frames(2);
-    }
-
-    public static Menu_Main MainMenu()
-    {
-        var go = new GameObject("Menu_Main");
-        go.SetActive(false);
-        go.AddComponent<Animator>();
-        Menu_Main menu = go.AddComponent<Menu_Main>();
-        menu.dailyPanelHide = Child("DailyPanelHide", go.transform, false);
-        TestWorld.Set(menu, "m_overlayButton", Child("OverlayButton", go.transform).AddComponent<FrameworkOverlay.OverlayButtonComponent>());
-        go.SetActive(true);
-        return menu;
     }
 
     public static Lobby JoinRandomRoom()
@@ -89,13 +77,7 @@ public static class MultiplayerScenes
         return board;
     }
 
-    static GameObject Child(string name, Transform parent, bool active = true)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        go.SetActive(active);
-        return go;
-    }
+    static GameObject Child(string name, Transform parent, bool active = true) { return BoardScenes.Ui(name, parent, active); }
 
     static FrontendAnimatable Animatable(string name, Transform parent)
     {
