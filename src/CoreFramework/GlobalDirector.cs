@@ -42,11 +42,6 @@ namespace CoreFramework
             return s_instance != null;
         }
 
-        public static bool IsReady()
-        {
-            return s_ready && s_instance != null;
-        }
-
         /// <summary>
         /// Runs a routine for a service (services are plain classes); false when there is no director.
         /// </summary>

@@ -149,16 +149,6 @@ namespace CoreFramework.Json
             return dict;
         }
 
-        public static List<object> AsList(object value, bool assert = false)
-        {
-            List<object> list = value as List<object>;
-            if (list == null && assert)
-            {
-                Debug.LogError("JsonWrapper: value is not a list");
-            }
-            return list;
-        }
-
         static object ToObject(JsonElement element)
         {
             switch (element.ValueKind)
