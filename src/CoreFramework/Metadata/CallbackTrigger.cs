@@ -11,11 +11,6 @@ namespace CoreFramework
         private bool m_triggered;
         private readonly List<Action> m_callbacks = new List<Action>();
 
-        public bool IsTriggered()
-        {
-            return m_triggered;
-        }
-
         public void CallWhenTriggered(Action callback)
         {
             if (m_triggered)

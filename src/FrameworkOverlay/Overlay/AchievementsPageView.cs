@@ -31,11 +31,6 @@ namespace FrameworkOverlay
             return view;
         }
 
-        public List<AchievementGroup> GetGroups()
-        {
-            return new List<AchievementGroup>(m_groups);
-        }
-
         public void RefreshView(List<AchievementModel> achievements, Func<string, GameData> getGameData)
         {
             foreach (AchievementGroup group in m_groups)
