@@ -17,7 +17,7 @@ public static class Program
     public static int Main(string[] args)
     {
         TextWriter screen = Console.Out;
-        // The game's own log stays out of what the player sees; only the popups' lines pass.
+        // The game's own log stays out of what the player sees; only the popups' lines and the scripts' exceptions pass.
         Console.SetOut(new PopupLines(screen));
 
         StartScenes.Register();
@@ -58,7 +58,7 @@ public static class Program
         public override void Write(char value) { }
         public override void WriteLine(string value)
         {
-            if (value != null && value.StartsWith("[Popup]")) m_screen.WriteLine(value);
+            if (value != null && (value.StartsWith("[Popup]") || value.StartsWith("Exception: "))) m_screen.WriteLine(value);
         }
     }
 }

@@ -251,7 +251,16 @@ public class FacebookPlatformGamesRoom : FacebookPlatformBase
             if (result.Cancelled) { m_LoginCallback(facebookManager.FACEBOOK_LOGIN_RESULT_CANCELLED); return; }
             StoreFacebookID(result.AccessToken.UserId, result.AccessToken.TokenString);
             connected = true;
-            m_LoginCallback(facebookManager.FACEBOOK_LOGIN_RESULT_SUCCESS);
+            // The name is read back from "<FacebookID>_UserName" in Init.
+            FB.API("me?fields=name", HttpMethod.GET, me =>
+            {
+                if (string.IsNullOrEmpty(me.Error) && me.ResultDictionary.ContainsKey("name"))
+                {
+                    m_Username = me.ResultDictionary["name"].ToString();
+                    PlayerPrefs.SetString(m_FacebookID + "_UserName", m_Username);
+                }
+                m_LoginCallback(facebookManager.FACEBOOK_LOGIN_RESULT_SUCCESS);
+            });
         });
 	}
 

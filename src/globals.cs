@@ -108,6 +108,9 @@ public class globals
         // Runs once per process; later calls return at once because the flag stays set.
         if (initialized) return;
         initialized = true;
+
+        profilePics = new Texture2D[6];
+        for (int i = 0; i < profilePics.Length; i++) profilePics[i] = Resources.Load<Texture2D>("ProfilePictures/Picture_0" + (i + 1));
     }
 
     /// <summary>

@@ -98,6 +98,8 @@ public class playfabManager : MonoBehaviour
             DisplayNameSet = true;
         }
 
+        LoginType = GetLoginType();
+
         LoadStoreItemCache();
     }
 

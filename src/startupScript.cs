@@ -361,6 +361,10 @@ public class startupScript : MonoBehaviour
                 m_LoginStates.Add(LOGINSTATE_GET_GAME_DATA);
             }
 
+            // The store and pending purchases are handled before save upload and the credit check.
+            m_LoginStates.Add(LOGINSTATE_GET_IAP_STORE);
+            m_LoginStates.Add(LOGINSTATE_GET_PURCHASES);
+
             // If we have some unsynced data upload it
             if (saveDataManager.Instance.HasPendingData())
             {
@@ -370,10 +374,6 @@ public class startupScript : MonoBehaviour
             m_LoginStates.Add(LOGINSTATE_GET_GAME_DETAILS);
 
             m_LoginStates.Add(LOGINSTATE_CREDIT_CHECK);
-            // The store and pending purchases come after the credit check, which would otherwise
-            // overwrite the credits of a pending purchase with the server's balance.
-            m_LoginStates.Add(LOGINSTATE_GET_IAP_STORE);
-            m_LoginStates.Add(LOGINSTATE_GET_PURCHASES);
             m_LoginStates.Add(LOGINSTATE_MULTIPLAYER_DATA);
         }
 

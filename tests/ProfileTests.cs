@@ -140,6 +140,12 @@ public class ProfileTests
         Assert.Equal("fb1", PlayerPrefs.GetString("FacebookID"));
         Assert.Equal(2, PlayerPrefs.GetInt("playfab_login_type"));
         Assert.Equal(1, PlayerPrefs.GetInt("socialData_NumFriends"));
+        // The profile shows the Facebook name, and again after a restart.
+        Assert.Equal("Ann Lee", Open<Menu_ProfileScript>("Menu_ProfileSetup", ProfileScenes.Profile).BlockedText.text);
+        StoreScenes.Restart();
+        ProfileScenes.LogIn();
+        Assert.Equal("Ann Lee", Open<Menu_ProfileScript>("Menu_ProfileSetup", ProfileScenes.Profile).BlockedText.text);
+        Open<Menu_OptionsScript>("Menu_Options", ProfileScenes.Options);
 
         string group = PlayFabServer.Player.PlayFabId + "_" + PlayFabSettings.TitleId + "_active_mp_games_v2";
         PlayFabServer.State.SharedGroups[group] = new Dictionary<string, SharedGroupDataRecord>();

@@ -39,7 +39,7 @@ public class StartupTests
     {
         TestWorld.Fresh();
         List<string> first = Start();
-        Assert.Equal(new[] { "CONNECTING", "GETTING GAME DATA", "GETTING GAME DETAILS", "VALIDATING DATA", "GETTING GAME STORE", "GETTING MATCH DATA" }, first);
+        Assert.Equal(new[] { "CONNECTING", "GETTING GAME DATA", "GETTING GAME STORE", "GETTING GAME DETAILS", "VALIDATING DATA", "GETTING MATCH DATA" }, first);
         Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
         Assert.Equal(1, PlayerPrefs.GetInt("savedata_synced_server"));
         Assert.Single(PlayFabServer.State.Accounts);
@@ -53,7 +53,7 @@ public class StartupTests
     }
 
     [Fact]
-    public void StartupDirectorRelinksAndMigratesOnlyOnTheFirstRun()
+    public void StartupDirectorRelinksAndMigratesOnlyOnceForTheAccount()
     {
         TestWorld.Fresh();
         int connected = 0;
@@ -66,16 +66,20 @@ public class StartupTests
         string gameID = GameSettings.Instance().m_gameID;
         Assert.True(PlayFabServer.Player.PublisherData.ContainsKey(gameID));
 
-        PlayFabServer.Player.PublisherData.Remove(gameID);
+        // The first device's achievements change on the server; a second device (empty PlayerPrefs) finds the server's
+        // migration marker and keeps them.
+        PlayFabServer.Player.PublisherData[gameID].Value = "{}";
         PlayFabServer.Save();
         Relaunch();
+        PlayerPrefs.DeleteAll();
         connected = 0;
         new GameObject("GlobalDirector").AddComponent<WordblingGlobalDirector>();
         new GameObject("Director").AddComponent<WordblingStartupLocalDirector>().CallWhenConnected(() => connected++);
         Assert.True(TestWorld.Until(() => connected > 0));
         TestWorld.Frames(30);
         Assert.Equal(1, connected);
-        Assert.False(PlayFabServer.Player.PublisherData.ContainsKey(gameID));
+        Assert.Equal("{}", PlayFabServer.Player.PublisherData[gameID].Value);
+        Assert.True(PlayerPrefs.HasKey("Migrated"));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -1,7 +1,9 @@
-// Stand-in for the Facebook SDK: sign-in only. Init completes on a later frame; a login is cancelled by the user unless
-// a test's own call (FB.SetTestAccount) supplies an account, whose token the PlayFab stand-in then accepts. FB.Reset() for tests.
+// Stand-in for the Facebook SDK: sign-in and the graph request for "me". Init completes on a later frame; a login is
+// cancelled by the user unless a test's own call (FB.SetTestAccount) supplies an account, whose token the PlayFab
+// stand-in then accepts, and whose id and name "me" answers. FB.Reset() for tests.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Facebook
@@ -17,14 +19,19 @@ namespace Facebook
     {
         public bool Cancelled { get; internal set; }
         public AccessToken AccessToken { get; internal set; }
-        public string UserName { get; internal set; }
+    }
+
+    public enum HttpMethod { GET, POST, DELETE }
+
+    public class GraphResult
+    {
+        public string Error { get; internal set; }
+        public IDictionary<string, object> ResultDictionary { get; internal set; }
     }
 
     public static class FB
     {
         static string s_Id, s_Token, s_Name;
-        static AccessToken s_Current;
-
 
         public static void Init(Action onInitComplete) { Engine.Post(() => onInitComplete()); }
 
@@ -33,13 +40,30 @@ namespace Facebook
             Engine.Post(() =>
             {
                 var result = new LoginResult { Cancelled = s_Id == null };
-                if (!result.Cancelled) { result.AccessToken = new AccessToken(s_Id, s_Token); result.UserName = s_Name; }
-                s_Current = result.AccessToken;
+                if (!result.Cancelled) result.AccessToken = new AccessToken(s_Id, s_Token);
                 callback(result);
             });
         }
 
-        public static void LogOut() { s_Current = null; }
+        public static void LogOut() { }
+
+        // A graph request: "me", with the fields asked for ("me?fields=name") or id and name, of the account a test supplied.
+        public static void API(string query, HttpMethod method, Action<GraphResult> callback)
+        {
+            Engine.Post(() =>
+            {
+                string[] parts = query.Split('?');
+                var result = new GraphResult();
+                if (s_Id == null || parts[0] != "me" || method != HttpMethod.GET) result.Error = "Unsupported request: " + query;
+                else
+                {
+                    var me = new Dictionary<string, object> { { "id", s_Id }, { "name", s_Name } };
+                    string[] fields = parts.Length > 1 && parts[1].StartsWith("fields=") ? parts[1].Substring(7).Split(',') : me.Keys.ToArray();
+                    result.ResultDictionary = fields.Where(me.ContainsKey).ToDictionary(f => f, f => me[f]);
+                }
+                callback(result);
+            });
+        }
 
         // Test hook: the user has this account and accepts the next logins (null id: the user cancels again).
         public static void SetTestAccount(string userId, string token, string name)
@@ -48,6 +72,6 @@ namespace Facebook
             if (userId != null) PlayFab.PlayFabServer.State.FacebookTokens[token] = new[] { userId, name };
         }
 
-        public static void Reset() { s_Id = s_Token = s_Name = null; s_Current = null; }
+        public static void Reset() { s_Id = s_Token = s_Name = null; }
     }
 }

@@ -388,6 +388,8 @@ namespace PlayFab
                 case "getLegacyAchievements":
                     UserDataRecord record;
                     functionResult = new Dictionary<string, object> { { "Achievements", me.Data.TryGetValue("AchievementData", out record) ? record.Value : "" } };
+                    // The server's side of the migration: the marker the game looks for in the player's user data.
+                    me.Data["Migrated"] = new UserDataRecord { Value = "1", LastUpdated = DateTime.UtcNow, Permission = UserDataPermission.Private };
                     break;
                 case "DeleteMultiplayerGroup":
                     State.SharedGroups.Remove(me.PlayFabId + "_" + PlayFabSettings.TitleId + "_active_mp_games_v2");
@@ -398,6 +400,13 @@ namespace PlayFab
                     {
                         for (int price = (int)entry.VirtualCurrencyPrices["RM"]; price > 0 && me.RM >= price; me.RM -= price)
                             credits += entry.Credits;
+                    }
+                    // The credit check makes the PlayerData record (version,credits,hints,...) the authority for credits.
+                    if (me.Data.TryGetValue("PlayerData", out record))
+                    {
+                        string[] fields = record.Value.Split(',');
+                        fields[1] = (int.Parse(fields[1]) + credits).ToString();
+                        me.Data["PlayerData"] = new UserDataRecord { Value = string.Join(",", fields), LastUpdated = DateTime.UtcNow, Permission = record.Permission };
                     }
                     functionResult = new Dictionary<string, object> { { "currency", credits } };
                     break;

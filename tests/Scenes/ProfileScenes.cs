@@ -44,11 +44,8 @@ public static class ProfileScenes
         TestWorld.Make<Text>("Text", button.transform);
     }
 
-    // The built-in pictures are the scene's assets; nothing in src loads them into globals.profilePics.
     public static void Profile()
     {
-        globals.profilePics = new Texture2D[6];
-        for (int i = 0; i < 6; i++) globals.profilePics[i] = Resources.Load<Texture2D>("ProfilePictures/Picture_0" + (i + 1));
         var menu = new GameObject("Menu_ProfileSetup");
         menu.SetActive(false);
         var script = menu.AddComponent<Menu_ProfileScript>();
