@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class dataStore
 {
-    private static dataStore s_Instance;
+    private static dataStore instance;
 
     private List<wordList> m_WordLists;
     private int[] m_PuzzleOrder;
@@ -17,13 +17,13 @@ public class dataStore
     {
         get
         {
-            if (s_Instance == null)
+            if (instance == null)
             {
-                s_Instance = new dataStore();
-                s_Instance.LoadWordList();
-                s_Instance.LoadPuzzleOrder();
+                instance = new dataStore();
+                instance.LoadWordList();
+                instance.LoadPuzzleOrder();
             }
-            return s_Instance;
+            return instance;
         }
     }
 

@@ -7,33 +7,33 @@ using System.Collections.Generic;
 /// </summary>
 public class puzzleFile
 {
-    private static readonly int[] s_NumHidden = { 6, 8, 10 };
-    private static readonly int[] s_NumSecret = { 1, 1, 2 };
-    private const int k_NumOneWord = 1;
-    private const int k_Attempts = 20;
-    private static readonly int[,] s_Directions = { { 0, 1 }, { 1, 0 }, { 1, 1 }, { -1, 1 }, { 0, -1 }, { -1, 0 }, { -1, -1 }, { 1, -1 } };
+    private static readonly int[] NUM_HIDDEN = { 6, 8, 10 };
+    private static readonly int[] NUM_SECRET = { 1, 1, 2 };
+    private const int NUM_ONE_WORD = 1;
+    private const int ATTEMPTS = 20;
+    private static readonly int[,] DIRECTIONS = { { 0, 1 }, { 1, 0 }, { 1, 1 }, { -1, 1 }, { 0, -1 }, { -1, 0 }, { -1, -1 }, { 1, -1 } };
 
-    private int m_PuzzleIndex;
-    private int m_Difficulty;
-    private int m_Variant;
+    private int puzzleIndex;
+    private int difficulty;
+    private int variant;
 
     public puzzleFile(int puzzleIndex, int difficulty, int variant)
     {
-        m_PuzzleIndex = puzzleIndex;
-        m_Difficulty = difficulty;
-        m_Variant = variant;
+        this.puzzleIndex = puzzleIndex;
+        this.difficulty = difficulty;
+        this.variant = variant;
     }
 
     public bool Exists()
     {
-        return m_PuzzleIndex >= 0 && m_PuzzleIndex < dataStore.Instance.GetNumLevels() && m_Difficulty >= 0 && m_Difficulty < s_NumHidden.Length;
+        return puzzleIndex >= 0 && puzzleIndex < dataStore.Instance.GetNumLevels() && difficulty >= 0 && difficulty < NUM_HIDDEN.Length;
     }
 
     public PuzzleData Load()
     {
-        int size = 8 + 2 * m_Difficulty;
-        System.Random rng = new System.Random((m_PuzzleIndex * s_NumHidden.Length + m_Difficulty) * 6 + m_Variant);
-        wordList list = dataStore.Instance.GetWordList(m_PuzzleIndex);
+        int size = 8 + 2 * difficulty;
+        System.Random rng = new System.Random((puzzleIndex * NUM_HIDDEN.Length + difficulty) * 6 + variant);
+        wordList list = dataStore.Instance.GetWordList(puzzleIndex);
 
         List<int> candidates = new List<int>();
         for (int i = 0; i < list.GetLength(); i++)
@@ -44,11 +44,11 @@ public class puzzleFile
             }
         }
 
-        int numSecret = s_NumSecret[m_Difficulty];
-        int wanted = s_NumHidden[m_Difficulty] + numSecret + k_NumOneWord;
+        int numSecret = NUM_SECRET[difficulty];
+        int wanted = NUM_HIDDEN[difficulty] + numSecret + NUM_ONE_WORD;
         char[,] letters = null;
         List<WordData> words = null;
-        for (int attempt = 0; attempt < k_Attempts && (words == null || words.Count < wanted); attempt++)
+        for (int attempt = 0; attempt < ATTEMPTS && (words == null || words.Count < wanted); attempt++)
         {
             for (int i = candidates.Count - 1; i > 0; i--)
             {
@@ -77,7 +77,7 @@ public class puzzleFile
         for (int i = 0; i < words.Count; i++)
         {
             int fromEnd = words.Count - 1 - i;
-            words[i].type = fromEnd < k_NumOneWord ? WORDTYPE.ONE_WORD : (fromEnd < k_NumOneWord + numSecret ? WORDTYPE.SECRET : WORDTYPE.HIDDEN);
+            words[i].type = fromEnd < NUM_ONE_WORD ? WORDTYPE.ONE_WORD : (fromEnd < NUM_ONE_WORD + numSecret ? WORDTYPE.SECRET : WORDTYPE.HIDDEN);
         }
 
         for (int row = 0; row < size; row++)
@@ -103,10 +103,10 @@ public class puzzleFile
         {
             for (int col = 0; col < size; col++)
             {
-                for (int dir = 0; dir < s_Directions.GetLength(0); dir++)
+                for (int dir = 0; dir < DIRECTIONS.GetLength(0); dir++)
                 {
-                    int dRow = s_Directions[dir, 0];
-                    int dCol = s_Directions[dir, 1];
+                    int dRow = DIRECTIONS[dir, 0];
+                    int dCol = DIRECTIONS[dir, 1];
                     int endRow = row + dRow * (word.Length - 1);
                     int endCol = col + dCol * (word.Length - 1);
                     if (endRow < 0 || endRow >= size || endCol < 0 || endCol >= size)

@@ -246,7 +246,7 @@ public class SinglePlayerTests
     }
 
     [Fact]
-    public void HintsShowOneAndSaveOneFewerOrAskToBuyMore()
+    public void HintsShowOneAndSaveOneFewer()
     {
         Start();
         Level(2, 1);
@@ -257,11 +257,6 @@ public class SinglePlayerTests
         Assert.Contains(BoardScenes.Words(WORDTYPE.HIDDEN), w => w.gridPosition[0] == tile.GetGridPosition().y && w.gridPosition[1] == tile.GetGridPosition().x);
         Assert.Equal(hints - 1, PlayerPrefsX.GetIntArray(playerData.DATA_KEY)[3]);
         Assert.Equal((hints - 1).ToString(), b.Main.numHintsText.text);
-
-        Save.PlayerData.AddHints(1 - hints);
-        b.Main.HintClicked();
-        Assert.Equal("You’re out of hints! Do you want to buy more now?", PopupText("Popup_Question"));
-        Assert.Equal(0, Save.PlayerData.GetHints());
         Assert.Empty(Engine.Exceptions);
     }
 

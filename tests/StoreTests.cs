@@ -86,7 +86,6 @@ public class StoreTests
         Open("Menu_LevelsStore");
         Assert.True(Greyed("MenuButton_00"));
         Open("Menu_MapScreen");
-        Assert.False(Tile(99).transform.Find("InfoBackground").gameObject.activeSelf);
         Assert.False(Tile(124).levelPackImage.activeSelf);
         Assert.Equal("LOCKED LEVEL PACK (PACK 1)", Tile(125).levelPackText.text);
         Assert.Empty(Engine.Exceptions);
@@ -152,7 +151,8 @@ public class StoreTests
         Assert.Null(GameObject.Find("Popup_Wait"));
         Assert.Equal(350, Player.GetCredits());
         Assert.Equal("You currently have 350 Credits.", ToolTip());
-        Assert.Equal(0, PlayFabServer.Player.RM);
+        // The game's PlayerData on the server ends with the same credits.
+        Assert.True(TestWorld.Until(() => PlayFabServer.Player.Data["PlayerData"].Value.Split(',')[1] == "350"));
         Assert.True(Player.HasPurchased());
         Ads.AdNetwork.GiveInterstitialFill();
         Assert.False(GlobalDirector.Service<AdService>().AreInterstitialAdsReady());

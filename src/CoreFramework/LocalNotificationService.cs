@@ -1,50 +1,33 @@
-using System;
 using System.Collections.Generic;
 
 namespace CoreFramework
 {
-    public class LocalNotification
-    {
-        public string m_title;
-        public string m_body;
-        public DateTime m_fireTime;
-    }
-
     /// <summary>
-    /// The phone's local notifications: what is scheduled is kept in m_scheduled.
+    /// Stand-in for the device's local notifications, which can't be had here: nothing reaches a device; it only
+    /// records which retention days are scheduled.
     /// </summary>
     public class LocalNotificationService : Service
     {
         static readonly int[] k_retentionDays = { 1, 3, 7 };
 
-        public string m_activityName;
-        public readonly List<LocalNotification> m_scheduled = new List<LocalNotification>();
+        public readonly List<int> m_scheduledDays = new List<int>();
 
         public void SetActivityName(string activityName)
         {
-            m_activityName = activityName;
         }
 
         public void CancelAll()
         {
-            m_scheduled.Clear();
+            m_scheduledDays.Clear();
         }
 
         /// <summary>
-        /// Replaces the scheduled reminders with one per retention day, texts from the framework table.
+        /// Replaces the scheduled reminders with one per retention day.
         /// </summary>
         public void ScheduleAppRetention()
         {
-            LocalisationService localisation = GlobalDirector.Service<LocalisationService>();
-            m_scheduled.Clear();
-            foreach (int days in k_retentionDays)
-            {
-                LocalNotification notification = new LocalNotification();
-                notification.m_title = localisation.GetFrameworkText("AppRetentionTitle");
-                notification.m_body = localisation.GetFrameworkText("AppRetentionBody" + days);
-                notification.m_fireTime = DateTime.Now.AddDays(days);
-                m_scheduled.Add(notification);
-            }
+            m_scheduledDays.Clear();
+            m_scheduledDays.AddRange(k_retentionDays);
         }
     }
 }

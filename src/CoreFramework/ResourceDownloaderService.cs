@@ -23,7 +23,7 @@ namespace CoreFramework
 
         public void RequestText(string resourceID, Action<string> callback)
         {
-            Engine.Post(() =>
+            GlobalDirector.CallAfterSeconds(0f, () =>
             {
                 string path = GetPath(resourceID);
                 callback.SafeInvoke(path != null ? File.ReadAllText(path) : null);
@@ -32,7 +32,7 @@ namespace CoreFramework
 
         public void RequestNewSprite(string resourceID, Action<Sprite> callback)
         {
-            Engine.Post(() => callback.SafeInvoke(LoadSprite(resourceID)));
+            GlobalDirector.CallAfterSeconds(0f, () => callback.SafeInvoke(LoadSprite(resourceID)));
         }
 
         public List<string> GetResourceIDs(string pattern, StringComparator comparator)

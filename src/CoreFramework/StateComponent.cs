@@ -7,11 +7,8 @@ namespace CoreFramework
     /// </summary>
     public class StateComponent : MonoBehaviour
     {
-        public string m_state { get; private set; }
-
         public void SetState(string state)
         {
-            m_state = state;
             foreach (Transform child in transform)
             {
                 child.gameObject.SetActive(child.name == state);

@@ -1,5 +1,5 @@
 // Stand-in for the ad network SDK behind the framework's AdService: no fill, so no banner or
-// interstitial shows, unless a test's own call (GiveBannerFill, GiveInterstitialFill) gives one.
+// interstitial shows, unless a test's own call (GiveInterstitialFill) gives one.
 using System;
 using UnityEngine;
 
@@ -7,16 +7,8 @@ namespace Ads
 {
     public static class AdNetwork
     {
-        public static bool s_bannerFill;
-        public static bool s_bannerVisible;
         public static int s_interstitialFill;
-        public static bool s_interstitialShowing;
         public static int s_interstitialsShown;
-
-        public static void GiveBannerFill()
-        {
-            s_bannerFill = true;
-        }
 
         public static void GiveInterstitialFill(int count = 1)
         {
@@ -25,12 +17,10 @@ namespace Ads
 
         public static void ShowBanner()
         {
-            s_bannerVisible = s_bannerFill;
         }
 
         public static void HideBanner()
         {
-            s_bannerVisible = false;
         }
 
         public static bool IsInterstitialLoaded()
@@ -48,11 +38,9 @@ namespace Ads
                 return false;
             }
             s_interstitialFill--;
-            s_interstitialShowing = true;
             s_interstitialsShown++;
             Engine.Post(() =>
             {
-                s_interstitialShowing = false;
                 if (onClosed != null)
                 {
                     onClosed();
@@ -63,10 +51,7 @@ namespace Ads
 
         public static void Reset()
         {
-            s_bannerFill = false;
-            s_bannerVisible = false;
             s_interstitialFill = 0;
-            s_interstitialShowing = false;
             s_interstitialsShown = 0;
         }
     }

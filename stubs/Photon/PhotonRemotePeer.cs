@@ -8,7 +8,6 @@ public class PhotonRemotePeer
     public readonly PhotonPlayer Player;
     public readonly List<(string Method, object[] Args)> Received = new List<(string Method, object[] Args)>();
     public Room Room { get; private set; }
-    public bool IsMasterClient { get { return Room != null && Room.Master == Player; } }
 
     public PhotonRemotePeer(string nickName) { Player = new PhotonPlayer(nickName) { m_Peer = this }; }
 

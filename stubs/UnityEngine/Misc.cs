@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: Debug, Time, Application, Screen, SystemInfo, Input, attributes, assets, audio and small components.
+// It lays out no text: TextGenerator.lineCount is always 1, so helper.VerifyTextFits never shrinks a font here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,18 +78,14 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    }
+    // The number keys the scripts read (Alpha1 + i); Unity's values.
+    public enum KeyCode { Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9 }
 
-    // Polled input. The host or a test sets it with SetMouse / SetKey / PressKey; GetKeyDown lasts one frame.
+    // Polled input. The host or a test sets it with SetMouse / SetKey; GetKeyDown lasts one frame.
     public class Input
     {
         static bool s_Mouse;
-        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Release = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>();
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; private set; }
@@ -106,14 +103,10 @@ namespace UnityEngine
             if (held && s_Held.Add(key)) s_Down.Add(key);
             if (!held) s_Held.Remove(key);
         }
-        // Down and held for the next frame, released after it.
-        public static void PressKey(KeyCode key) { SetKey(key, true); s_Release.Add(key); }
 
         internal static void EndFrame()
         {
             s_Down.Clear();
-            foreach (KeyCode k in s_Release) s_Held.Remove(k);
-            s_Release.Clear();
         }
         internal static void Clear() { EndFrame(); s_Held.Clear(); s_Mouse = false; mousePosition = new Vector3(0, 0, 0); multiTouchEnabled = true; }
     }

@@ -7,9 +7,5 @@ namespace CoreFramework.Json
         public JsonDictionary()
         {
         }
-
-        public JsonDictionary(IDictionary<string, object> source) : base(source)
-        {
-        }
     }
 }

@@ -47,7 +47,7 @@ namespace FrameworkOverlay
         {
             if (m_adsDisabled || !AdNetwork.ShowInterstitial(onFinished))
             {
-                Engine.Post(() => onFinished.SafeInvoke());
+                GlobalDirector.CallAfterSeconds(0f, onFinished);
             }
         }
     }

@@ -24,7 +24,7 @@ namespace FrameworkOverlay
                 Debug.Log("Message: " + m_messages[0]);
                 m_messages.RemoveAt(0);
             }
-            Engine.Post(() => onDone.SafeInvoke());
+            GlobalDirector.CallAfterSeconds(0f, onDone);
         }
     }
 }
