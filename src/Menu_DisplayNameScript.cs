@@ -61,7 +61,7 @@ public class Menu_DisplayNameScript : MonoBehaviour
         }
         
         messageText.text = "Saving...";
-        // mbSaving stays true after a save; a refused save clears it so the user can try again.
+        // mbSaving stays true after a save; a refused save clears it.
         playfabManager.Instance.SetDisplayName(displayNameInput.text, result => {
             messageText.text = result == 1 ? "Display name saved." : "An error has occurred, please try again later."; mbSaving = result == 1; });
     }

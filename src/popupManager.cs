@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -90,14 +89,9 @@ public class popupManager : MonoBehaviour
         GameObject view = View(name);
         ChildText(view, "MessageText");
         popupBusyScript script = view.AddComponent<popupBusyScript>();
-        Bind(script, "m_versionNumber", Child(view, "VersionNumber").AddComponent<TextMeshProUGUI>());
-        Bind(script, "m_playfabID", Child(view, "PlayfabID").AddComponent<TextMeshProUGUI>());
+        FrameworkOverlay.OverlayBuilder.Bind(script, "m_versionNumber", Child(view, "VersionNumber").AddComponent<TextMeshProUGUI>());
+        FrameworkOverlay.OverlayBuilder.Bind(script, "m_playfabID", Child(view, "PlayfabID").AddComponent<TextMeshProUGUI>());
         return view;
-    }
-
-    static void Bind(Component script, string field, object value)
-    {
-        script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(script, value);
     }
 
     //----------------------------------------

@@ -6,7 +6,6 @@ using Xunit;
 
 public class LegacyScreenTests
 {
-    static string PopupText(string popup) { return GameObject.Find(popup).transform.Find("QuestionText").GetComponent<Text>().text; }
 
     [Fact]
     public void FriendsListShowsTheFriendsAndAChallengeGoesOnToTheSearch()
@@ -64,7 +63,7 @@ public class LegacyScreenTests
         TestWorld.Frames(240);
         Assert.True(search != null);
         Assert.True(TestWorld.Until(() => search == null, 70));
-        Assert.Equal("Error joining room", PopupText("Popup_Notification"));
+        Assert.Equal("Error joining room", StoreScenes.Popup("Popup_Notification"));
         Object.Destroy(GameObject.Find("Popup_Notification"));
 
         // No opponent: the boxes swap and Quit closes the popup.
@@ -98,7 +97,7 @@ public class LegacyScreenTests
         search.GetComponent<popupSearchingGame>().JoinCallback(3);
         TestWorld.Frames(1);
         Assert.True(search == null);
-        Assert.StartsWith("YOU DO NOT APPEAR TO HAVE A WORKING INTERNET CONNECTION", PopupText("Popup_Notification"));
+        Assert.StartsWith("YOU DO NOT APPEAR TO HAVE A WORKING INTERNET CONNECTION", StoreScenes.Popup("Popup_Notification"));
 
         row.Delete();
         TestWorld.Frames(1);

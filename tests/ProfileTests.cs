@@ -61,7 +61,7 @@ public class ProfileTests
 
         profile.DisplayNameInput.text = "";
         profile.SaveDisplayName();
-        Assert.Equal("You must enter a name", ProfileScenes.TextOf("Popup_Notification"));
+        Assert.Equal("You must enter a name", StoreScenes.Popup("Popup_Notification"));
         profile.ExitClicked();
         TestWorld.Frames(1);
         Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
@@ -142,7 +142,7 @@ public class ProfileTests
         Assert.Equal(1, PlayerPrefs.GetInt("socialData_NumFriends"));
         // The profile shows the Facebook name, and again after a restart.
         Assert.Equal("Ann Lee", Open<Menu_ProfileScript>("Menu_ProfileSetup", ProfileScenes.Profile).BlockedText.text);
-        StoreScenes.Restart();
+        TestWorld.Restart();
         ProfileScenes.LogIn();
         Assert.Equal("Ann Lee", Open<Menu_ProfileScript>("Menu_ProfileSetup", ProfileScenes.Profile).BlockedText.text);
         Open<Menu_OptionsScript>("Menu_Options", ProfileScenes.Options);
@@ -223,9 +223,9 @@ public class ProfileTests
         saveDataManager.Instance.LevelMapData.currentLevel = 4;
         saveDataManager.Instance.LevelMapData.Save();
         options.ResetGame();
-        Assert.Equal("Are you sure you want to delete your save data?", ProfileScenes.TextOf("Popup_Question"));
+        Assert.Equal("Are you sure you want to delete your save data?", StoreScenes.Popup("Popup_Question"));
         ProfileScenes.Answer("Popup_Question", true);
-        Assert.Equal("Are you really sure you want to delete your save data?", ProfileScenes.TextOf("Popup_Question"));
+        Assert.Equal("Are you really sure you want to delete your save data?", StoreScenes.Popup("Popup_Question"));
         Assert.Equal(4, PlayerPrefsX.GetIntArray("SD_LevelData")[2]);
         ProfileScenes.Answer("Popup_Question", true);
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Splash_Logo_Screen"));

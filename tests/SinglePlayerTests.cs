@@ -28,12 +28,10 @@ public class SinglePlayerTests
 
     static void Load(string scene, int frames = 2) { SceneManager.LoadScene(scene); TestWorld.Frames(frames); }
     static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
-    static string TextOf(string name) { return Find<Text>(name).text; }
     static T Svc<T>() where T : CoreFramework.Service { return CoreFramework.GlobalDirector.Service<T>(); }
     static saveDataManager Save { get { return saveDataManager.Instance; } }
     static string Theme { get { return dataStore.Instance.GetLevelName(globals.selectedLevelIndex); } }
 
-    static string PopupText(string name) { return GameObject.Find(name).transform.Find("QuestionText").GetComponent<Text>().text; }
     static popupQuestionScript Popup(string name) { return Find<popupQuestionScript>(name); }
 
     static wordPanelScript Panel(BoardScenes.Board b, WordData w)
@@ -108,12 +106,12 @@ public class SinglePlayerTests
 
         // A locked tile tells how to open it; a pack tile (past 98) stays locked until its pack is bought.
         MenuScenes.Tap(MenuScenes.MapTile(4).gameObject);
-        Assert.Equal("This level is locked. Complete a puzzle on the previous level to unlock.", PopupText("Popup_Notification"));
+        Assert.Equal("This level is locked. Complete a puzzle on the previous level to unlock.", StoreScenes.Popup("Popup_Notification"));
         Popup("Popup_Notification").onOKClick();
         Find<Menu_MapScreenScript>("Canvas").SelectionPageChangedEvent(28);
         TestWorld.Frames(1);
         MenuScenes.Tap(MenuScenes.MapTile(99).gameObject);
-        Assert.Equal("This level is part of a puzzle pack which can be unlocked by purchasing from the store menu", PopupText("Popup_Notification"));
+        Assert.Equal("This level is part of a puzzle pack which can be unlocked by purchasing from the store menu", StoreScenes.Popup("Popup_Notification"));
         Assert.Equal("LOCKED LEVEL PACK (PACK 0)", MenuScenes.MapTile(99).levelPackText.text);
 
         // An open tile selects its level (medium) and loads the board 2.5 s later.
@@ -153,10 +151,10 @@ public class SinglePlayerTests
 
         // At the wall the tile offers an unlock for 10 credits; with 5 the "buy more" question opens.
         MenuScenes.Tap(MenuScenes.MapTile(9).gameObject);
-        Assert.Contains("UNLOCK PUZZLES NOW FOR 10 CREDITS?", PopupText("Popup_Purchase"));
-        Assert.EndsWith("You have 5 Credits.", PopupText("Popup_Purchase"));
+        Assert.Contains("UNLOCK PUZZLES NOW FOR 10 CREDITS?", StoreScenes.Popup("Popup_Purchase"));
+        Assert.EndsWith("You have 5 Credits.", StoreScenes.Popup("Popup_Purchase"));
         Popup("Popup_Purchase").onYesClick();
-        Assert.Equal("You don't have enough credits! Buy more?", PopupText("Popup_Question"));
+        Assert.Equal("You don't have enough credits! Buy more?", StoreScenes.Popup("Popup_Question"));
         Popup("Popup_Question").onNoClick();
         TestWorld.Frames(1);
         Assert.Equal(1, SavedState(9));
@@ -238,7 +236,7 @@ public class SinglePlayerTests
         // Quitting asks first; yes ends the game through the outro.
         b = BoardScenes.Play();
         b.Main.ExitClicked();
-        Assert.Equal("Are you sure you want to quit?", PopupText("Popup_Question"));
+        Assert.Equal("Are you sure you want to quit?", StoreScenes.Popup("Popup_Question"));
         Popup("Popup_Question").onYesClick();
         TestWorld.Until(() => Engine.ActiveScene == "Menu_MapScreen", 200);
         Assert.Equal("Menu_MapScreen", Engine.ActiveScene);
@@ -352,7 +350,7 @@ public class SinglePlayerTests
         TestWorld.Frames(2);
         Assert.True(GameObject.Find("DailyPanelHide").activeSelf);
         Find<Menu_Main>("MainMenu").DailyChallengeClicked();
-        Assert.Equal("You have played today’s challenge. Come back tomorrow for a new puzzle.", PopupText("Popup_Notification"));
+        Assert.Equal("You have played today’s challenge. Come back tomorrow for a new puzzle.", StoreScenes.Popup("Popup_Notification"));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -25,15 +25,6 @@ public class StartupTests
         return texts;
     }
 
-    /// <summary>A later launch: the engine and the backend's session start again, PlayerPrefs and the backend's file stay.</summary>
-    static void Relaunch()
-    {
-        string dir = Engine.DataFolder;
-        PlayerPrefs.Save();
-        TestWorld.Fresh();
-        Engine.DataFolder = dir;
-    }
-
     [Fact]
     public void FirstStartRunsTheLoginQueueAndASecondStartSkipsTheGameData()
     {
@@ -44,7 +35,7 @@ public class StartupTests
         Assert.Equal(1, PlayerPrefs.GetInt("savedata_synced_server"));
         Assert.Single(PlayFabServer.State.Accounts);
 
-        Relaunch();
+        TestWorld.Restart();
         List<string> second = Start();
         Assert.DoesNotContain("GETTING GAME DATA", second);
         Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
@@ -70,7 +61,7 @@ public class StartupTests
         // migration marker and keeps them.
         PlayFabServer.Player.PublisherData[gameID].Value = "{}";
         PlayFabServer.Save();
-        Relaunch();
+        TestWorld.Restart();
         PlayerPrefs.DeleteAll();
         connected = 0;
         new GameObject("GlobalDirector").AddComponent<WordblingGlobalDirector>();
@@ -88,7 +79,7 @@ public class StartupTests
     {
         TestWorld.Fresh();
         Start();
-        Relaunch();
+        TestWorld.Restart();
         PlayerPrefs.DeleteKey("savedata_synced_server");
         StartScenes.Register();
         SceneManager.LoadScene("Splash_Logo_Screen");
@@ -114,7 +105,7 @@ public class StartupTests
         int[] time = PlayerPrefsX.GetIntArray(timeData.DATA_KEY);
         time[3] -= 2 * 86400;
         PlayerPrefsX.SetIntArray(timeData.DATA_KEY, time);
-        Relaunch();
+        TestWorld.Restart();
         Engine.RegisterScene("Menu_DailyReward", () => new GameObject("DailyReward").AddComponent<Menu_DailyRewardScript>());
         Start();
         Assert.Equal("Menu_DailyReward", Engine.ActiveScene);

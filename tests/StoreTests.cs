@@ -62,9 +62,9 @@ public class StoreTests
                 store.buttonSettings[i].OnClick.AddListener(() => store.BuyPack(pack));
             }
         });
-        Map();
+        Engine.RegisterScene("Menu_MapScreen", () => MenuScenes.Map());
         Open("Menu_MapScreen");
-        Assert.Equal("LOCKED LEVEL PACK (PACK 0)", Tile(99).levelPackText.text);
+        Assert.Equal("LOCKED LEVEL PACK (PACK 0)", MenuScenes.MapTile(99).levelPackText.text);
 
         Open("Menu_LevelsStore");
         Tap("MenuButton_00");
@@ -86,8 +86,8 @@ public class StoreTests
         Open("Menu_LevelsStore");
         Assert.True(Greyed("MenuButton_00"));
         Open("Menu_MapScreen");
-        Assert.False(Tile(124).levelPackImage.activeSelf);
-        Assert.Equal("LOCKED LEVEL PACK (PACK 1)", Tile(125).levelPackText.text);
+        Assert.False(MenuScenes.MapTile(124).levelPackImage.activeSelf);
+        Assert.Equal("LOCKED LEVEL PACK (PACK 1)", MenuScenes.MapTile(125).levelPackText.text);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -99,7 +99,7 @@ public class StoreTests
         TestWorld.Fresh();
         Boot();
         // The next start finds no server and goes on offline; the store offers to reload, which connects.
-        Restart();
+        TestWorld.Restart();
         PlayFabServer.Unreachable = true;
         Boot();
         Store();
@@ -163,7 +163,7 @@ public class StoreTests
         Assert.Null(GameObject.Find("Ceremony_Purchase"));
 
         // Ads stay off at the next start.
-        Restart();
+        TestWorld.Restart();
         Boot();
         Ads.AdNetwork.GiveInterstitialFill();
         Assert.False(GlobalDirector.Service<AdService>().AreInterstitialAdsReady());
@@ -177,7 +177,7 @@ public class StoreTests
         Boot();
         Assert.True(TestWorld.Until(() => PlayFabServer.Player.Data.ContainsKey("PlayerData")));
         // The credit check of the next start must not take back the credits of the pending purchase.
-        Restart();
+        TestWorld.Restart();
         IAPButton.IAPButtonStoreManager.Instance.AddPendingPurchase("credits_700");
         PlayFabServer.AcceptNextReceipt = true;
         Boot(() =>
@@ -229,7 +229,7 @@ public class StoreTests
     {
         TestWorld.Fresh();
         Boot();
-        Map();
+        Engine.RegisterScene("Menu_MapScreen", () => MenuScenes.Map());
         Reach(3, false);
         Open("Menu_MapScreen");
         var rate = GameObject.Find("Popup_RateApp").GetComponent<Popup_RateAppScript>();

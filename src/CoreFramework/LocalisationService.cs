@@ -16,11 +16,6 @@ namespace CoreFramework
 
         Dictionary<string, object> m_tables;
 
-        public bool IsLoaded()
-        {
-            return m_tables != null;
-        }
-
         public void LoadLanguage(Action callback)
         {
             if (m_tables == null)
@@ -39,7 +34,7 @@ namespace CoreFramework
         public string GetText(string table, string key)
         {
             Dictionary<string, object> entries = JsonWrapper.AsDictionary(JsonWrapper.GetValue(m_tables, table));
-            string text = JsonWrapper.AsString(JsonWrapper.GetValue(entries, key));
+            string text = entries.GetString(key);
             return text ?? key;
         }
 

@@ -22,11 +22,6 @@ namespace FrameworkOverlay
         int m_attempt;
         readonly List<Action> m_connectedCallbacks = new List<Action>();
 
-        public bool IsConnected()
-        {
-            return m_connected;
-        }
-
         public void CallWhenConnected(Action callback)
         {
             if (m_connected)

@@ -1,4 +1,5 @@
 using System;
+using CoreFramework;
 using CoreFramework.Json;
 using UnityEngine;
 
@@ -30,8 +31,8 @@ namespace FrameworkOverlay
                 else
                 {
                     var data = JsonWrapper.DeserializeDictionary(asset.text);
-                    s_instance.m_gameID = JsonWrapper.AsString(JsonWrapper.GetValue(data, "m_gameID"));
-                    s_instance.m_version = JsonWrapper.AsString(JsonWrapper.GetValue(data, "m_version"));
+                    s_instance.m_gameID = data.GetString("m_gameID");
+                    s_instance.m_version = data.GetString("m_version");
                 }
             }
             return s_instance;

@@ -8,21 +8,6 @@ namespace FrameworkOverlay
     /// </summary>
     public abstract class PlayerProgressionService : Service
     {
-        public Dictionary<string, object> Serialize()
-        {
-            return SerializeInternal();
-        }
-
-        public void Deserialize(Dictionary<string, object> jsonData)
-        {
-            DeserializeInternal(jsonData);
-        }
-
-        public void Clear()
-        {
-            ClearInternal();
-        }
-
         protected abstract Dictionary<string, object> SerializeInternal();
 
         protected abstract void DeserializeInternal(Dictionary<string, object> jsonData);

@@ -10,9 +10,9 @@ namespace Ads
         public static int s_interstitialFill;
         public static int s_interstitialsShown;
 
-        public static void GiveInterstitialFill(int count = 1)
+        public static void GiveInterstitialFill()
         {
-            s_interstitialFill += count;
+            s_interstitialFill++;
         }
 
         public static void ShowBanner()

@@ -21,7 +21,7 @@ namespace Facebook
         public AccessToken AccessToken { get; internal set; }
     }
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public class GraphResult
     {
@@ -47,19 +47,17 @@ namespace Facebook
 
         public static void LogOut() { }
 
-        // A graph request: "me", with the fields asked for ("me?fields=name") or id and name, of the account a test supplied.
+        // A graph request: "me?fields=...", the fields asked for (id, name) of the account a test supplied.
         public static void API(string query, HttpMethod method, Action<GraphResult> callback)
         {
             Engine.Post(() =>
             {
-                string[] parts = query.Split('?');
                 var result = new GraphResult();
-                if (s_Id == null || parts[0] != "me" || method != HttpMethod.GET) result.Error = "Unsupported request: " + query;
+                if (s_Id == null || !query.StartsWith("me?fields=")) result.Error = "Unsupported request: " + query;
                 else
                 {
                     var me = new Dictionary<string, object> { { "id", s_Id }, { "name", s_Name } };
-                    string[] fields = parts.Length > 1 && parts[1].StartsWith("fields=") ? parts[1].Substring(7).Split(',') : me.Keys.ToArray();
-                    result.ResultDictionary = fields.Where(me.ContainsKey).ToDictionary(f => f, f => me[f]);
+                    result.ResultDictionary = query.Substring(10).Split(',').Where(me.ContainsKey).ToDictionary(f => f, f => me[f]);
                 }
                 callback(result);
             });

@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 
-public enum PhotonTargets { All, Others, MasterClient }
+public enum PhotonTargets { All, MasterClient }
 public enum PhotonLogLevel { ErrorsOnly, Informational }
 public enum DisconnectCause { DisconnectByServerUserLimit, MaxCcuReached }
 
@@ -17,7 +17,6 @@ public class PhotonPlayer
     internal int m_Views;
 
     internal PhotonPlayer(string nickName) { NickName = nickName; ID = -1; }
-    public override string ToString() { return "#" + ID + " '" + NickName + "'"; }
 }
 
 public class RoomInfo

@@ -20,7 +20,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
     }
 
     public int viewID { get { Bind(); return m_ViewID; } set { m_Bound = true; m_ViewID = value; } }
-    public PhotonPlayer owner { get { Bind(); return m_Owner; } }
     public bool isMine { get { Bind(); return m_Owner != null ? m_Owner == PhotonNetwork.player : PhotonNetwork.isMasterClient; } }
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)

@@ -73,7 +73,7 @@ namespace PlayFab.ClientModels
 
     public class GetSharedGroupDataRequest { public string SharedGroupId; }
     public class GetSharedGroupDataResult { public Dictionary<string, SharedGroupDataRecord> Data; }
-    public class SharedGroupDataRecord { public string Value; public DateTime LastUpdated; }
+    public class SharedGroupDataRecord { }
 
     public class ExecuteCloudScriptRequest { public string FunctionName; public object FunctionParameter; }
     public class ExecuteCloudScriptResult { public string FunctionName; public object FunctionResult; }

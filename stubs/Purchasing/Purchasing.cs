@@ -11,9 +11,9 @@ using UnityEngine.Purchasing.Extension;
 
 namespace UnityEngine.Purchasing
 {
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
     public class ProductDefinition
     {
@@ -51,7 +51,7 @@ namespace UnityEngine.Purchasing
 
     public class IAPButton : MonoBehaviour
     {
-        public enum ButtonType { Purchase, Restore }
+        public enum ButtonType { Purchase }
 
         [Serializable] public class OnPurchaseCompletedEvent : UnityEvent<Product> { }
         [Serializable] public class OnPurchaseFailedEvent : UnityEvent<Product, PurchaseFailureReason> { }
@@ -89,7 +89,6 @@ namespace UnityEngine.Purchasing
             readonly List<Product> m_Pending = new List<Product>();
             Action m_PendingDone;
             int m_Handed;
-            string m_NextReceipt;
             bool m_AllowNext;
             int m_Transactions;
 
@@ -150,8 +149,7 @@ namespace UnityEngine.Purchasing
             {
                 Product product = GetProduct(button.productId);
                 bool allow = m_AllowNext && product != null;
-                string receipt = m_NextReceipt;
-                if (allow) { m_AllowNext = false; m_NextReceipt = null; }
+                if (allow) m_AllowNext = false;
                 Engine.Post(() =>
                 {
                     if (button == null) return;
@@ -162,7 +160,7 @@ namespace UnityEngine.Purchasing
                         return;
                     }
                     product.transactionID = "GPA.0000-" + (++m_Transactions);
-                    product.receipt = receipt ?? GooglePlayReceipt(product);
+                    product.receipt = GooglePlayReceipt(product);
                     button.ProcessPurchase(new PurchaseEventArgs(product));
                 });
             }
@@ -177,15 +175,15 @@ namespace UnityEngine.Purchasing
                 return JsonSerializer.Serialize(new Dictionary<string, string> { { "Store", "GooglePlay" }, { "TransactionID", product.transactionID }, { "Payload", payload } });
             }
 
-            // Test hook: the next purchase succeeds, with this unified receipt (null: a Google Play receipt for the product).
-            public void AllowNextPurchase(string receipt = null) { m_AllowNext = true; m_NextReceipt = receipt; }
+            // Test hook: the next purchase succeeds, with a Google Play receipt for the product.
+            public void AllowNextPurchase() { m_AllowNext = true; }
 
-            // Test hook: a purchase paid in an earlier run and not yet consumed (null receipt: a Google Play receipt).
-            public void AddPendingPurchase(string productID, string receipt = null)
+            // Test hook: a purchase paid in an earlier run and not yet consumed.
+            public void AddPendingPurchase(string productID)
             {
                 Product product = GetProduct(productID);
                 product.transactionID = "GPA.0000-" + (++m_Transactions);
-                product.receipt = receipt ?? GooglePlayReceipt(product);
+                product.receipt = GooglePlayReceipt(product);
                 m_Pending.Add(product);
             }
 

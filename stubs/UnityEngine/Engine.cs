@@ -88,7 +88,6 @@ namespace UnityEngine
 
             FlushDestroys();
             if (s_PendingScene != null) LoadPending();
-            Input.EndFrame();
         }
 
         internal static void QueueDestroy(Object obj) { if (!s_DestroyQueue.Contains(obj)) s_DestroyQueue.Add(obj); }

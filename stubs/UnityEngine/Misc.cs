@@ -25,7 +25,7 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public class Application
     {
@@ -40,7 +40,7 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, AutoRotation = 5 }
 
     public sealed class Screen
     {
@@ -81,34 +81,24 @@ namespace UnityEngine
     // The number keys the scripts read (Alpha1 + i); Unity's values.
     public enum KeyCode { Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9 }
 
-    // Polled input. The host or a test sets it with SetMouse / SetKey; GetKeyDown lasts one frame.
+    // Polled input: the mouse, set by a test with SetMouse; there is no keyboard.
     public class Input
     {
         static bool s_Mouse;
-        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>();
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButton(int button) { return button == 0 && s_Mouse; }
-        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return false; }
 
         public static void SetMouse(bool pressed, Vector3 position)
         {
             mousePosition = position;
             s_Mouse = pressed;
         }
-        public static void SetKey(KeyCode key, bool held)
-        {
-            if (held && s_Held.Add(key)) s_Down.Add(key);
-            if (!held) s_Held.Remove(key);
-        }
 
-        internal static void EndFrame()
-        {
-            s_Down.Clear();
-        }
-        internal static void Clear() { EndFrame(); s_Held.Clear(); s_Mouse = false; mousePosition = new Vector3(0, 0, 0); multiTouchEnabled = true; }
+        internal static void Clear() { s_Mouse = false; mousePosition = new Vector3(0, 0, 0); multiTouchEnabled = true; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -123,17 +113,14 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-        public byte[] bytes { get { return m_Bytes; } }
     }
 
     public class Texture : Object
@@ -205,13 +192,12 @@ namespace UnityEngine
     }
 
     // JNI is never reached off Android.
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { throw new PlatformNotSupportedException("AndroidJavaObject: not on Android"); }
         public T GetStatic<T>(string fieldName) { return default(T); }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
         public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject
     {
@@ -219,17 +205,14 @@ namespace UnityEngine
     }
 
     // There is no network: a request ends at once with an error.
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         public WWW(string url) { this.url = url; }
         public string url { get; private set; }
         public string error { get { return "no network"; } }
-        public string text { get { return ""; } }
-        public byte[] bytes { get { return new byte[0]; } }
         public Texture2D texture { get { return new Texture2D(8, 8); } }
         public override bool keepWaiting { get { return false; } }
         public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
-        public void Dispose() { }
     }
 }
 

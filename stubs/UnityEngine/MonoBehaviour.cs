@@ -40,11 +40,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in Engine.s_Coroutines) if (co.m_Owner == this && co.m_Name == methodName) co.m_Done = true;
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.s_Coroutines) if (co.m_Owner == this && co.m_Routine == routine) co.m_Done = true;
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in Engine.s_Coroutines) if (co.m_Owner == this) co.m_Done = true;
@@ -67,7 +62,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
         internal readonly string m_Name;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
@@ -77,7 +71,7 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
-            m_Owner = owner; m_Routine = routine; m_Name = name;
+            m_Owner = owner; m_Name = name;
             m_Stack.Push(routine);
         }
 

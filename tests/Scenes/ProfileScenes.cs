@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -18,30 +16,10 @@ public static class ProfileScenes
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout"));
     }
 
-    // MenuBaseScript wires MenuButton_00 (here the audio switch) and EXIT, and reads MainMenu_SharedComponents and HELP/ToolText.
+    // The options menu: MenuButton_00 is the audio switch.
     public static void Options()
     {
-        var menu = new GameObject("Menu_Options");
-        menu.SetActive(false);
-        var script = menu.AddComponent<Menu_OptionsScript>();
-        var audio = new ButtonSettings { name = "AUDIO", OnClick = new UnityEvent() };
-        audio.OnClick.AddListener(script.AudioSwitch);
-        script.buttonSettings = new[] { audio };
-        MenuButton("MenuButton_00");
-        MenuButton("EXIT");
-        var shared = TestWorld.Make<MainMenu_SharedComponentsScript>("MainMenu_SharedComponents");
-        shared.menuHeaderText = TestWorld.Make<Text>("Header", shared.transform);
-        TestWorld.Make<Text>("ToolText", new GameObject("HELP").transform);
-        menu.SetActive(true);
-    }
-
-    static void MenuButton(string name)
-    {
-        var button = new GameObject(name);
-        button.AddComponent<EventTrigger>();
-        button.AddComponent<Animator>();
-        button.AddComponent<MainMenu_ButtonScript>();
-        TestWorld.Make<Text>("Text", button.transform);
+        StoreScenes.BuildMenu<Menu_OptionsScript>("Menu_Options", new[] { "AUDIO" }, options => options.buttonSettings[0].OnClick.AddListener(options.AudioSwitch));
     }
 
     public static void Profile()
@@ -72,11 +50,6 @@ public static class ProfileScenes
     {
         GameObject go = GameObject.Find(name);
         return go == null ? null : go.GetComponent<T>();
-    }
-
-    public static string TextOf(string popup)
-    {
-        return GameObject.Find(popup).transform.Find("QuestionText").GetComponent<Text>().text;
     }
 
     public static void Answer(string popup, bool yes)

@@ -26,40 +26,33 @@ public static class StoreScenes
             throw new Exception("the start did not reach the main menu; scene " + Engine.ActiveScene);
     }
 
-    /// <summary>The player quits and starts the game again: PlayerPrefs saved, a fresh world on the same device folder.</summary>
-    public static void Restart()
-    {
-        string folder = Engine.DataFolder;
-        PlayerPrefs.Save();
-        TestWorld.Fresh();
-        Engine.DataFolder = folder;
-    }
-
     /// <summary>
     /// Registers a menu scene: the menu object (T, set up by setup before its Start) with MainMenu_SharedComponents
     /// (header text, HELP/ToolText), one MenuButton_0i per name (Text, IMAGE, Icon) and EXIT.
     /// </summary>
     public static void Menu<T>(string scene, string[] buttons, Action<T> setup) where T : MenuBaseScript
     {
-        Engine.RegisterScene(scene, () =>
+        Engine.RegisterScene(scene, () => BuildMenu(scene, buttons, setup));
+    }
+
+    public static void BuildMenu<T>(string scene, string[] buttons, Action<T> setup) where T : MenuBaseScript
+    {
+        var root = new GameObject(scene);
+        root.SetActive(false);
+        T menu = root.AddComponent<T>();
+        menu.buttonSettings = new ButtonSettings[buttons.Length];
+        for (int i = 0; i < buttons.Length; i++)
         {
-            var root = new GameObject(scene);
-            root.SetActive(false);
-            T menu = root.AddComponent<T>();
-            menu.buttonSettings = new ButtonSettings[buttons.Length];
-            for (int i = 0; i < buttons.Length; i++)
-            {
-                menu.buttonSettings[i] = new ButtonSettings { name = buttons[i], OnClick = new UnityEngine.Events.UnityEvent() };
-                Button("MenuButton_0" + i, root.transform);
-            }
-            Button("EXIT", root.transform);
-            var shared = new GameObject("MainMenu_SharedComponents");
-            shared.transform.SetParent(root.transform, false);
-            shared.AddComponent<MainMenu_SharedComponentsScript>().menuHeaderText = Child(shared, "Header").AddComponent<Text>();
-            Child(Child(shared, "HELP"), "ToolText").AddComponent<Text>();
-            setup(menu);
-            root.SetActive(true);
-        });
+            menu.buttonSettings[i] = new ButtonSettings { name = buttons[i], OnClick = new UnityEngine.Events.UnityEvent() };
+            Button("MenuButton_0" + i, root.transform);
+        }
+        Button("EXIT", root.transform);
+        var shared = new GameObject("MainMenu_SharedComponents");
+        shared.transform.SetParent(root.transform, false);
+        shared.AddComponent<MainMenu_SharedComponentsScript>().menuHeaderText = Child(shared, "Header").AddComponent<Text>();
+        Child(Child(shared, "HELP"), "ToolText").AddComponent<Text>();
+        setup(menu);
+        root.SetActive(true);
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -141,51 +134,5 @@ public static class StoreScenes
         iap.onButtonClicked = new IAPButtonExtension.OnButtonClickedEvent();
         iap.onPurchaseConsumed = new IAPButtonExtension.OnPurchaseConsumedEvent();
         return iap;
-    }
-
-    /// <summary>
-    /// Registers Menu_MapScreen: "Canvas" (Menu_MapScreenScript) holding "Vertical Scroll Snap" with its row, tile and
-    /// pack-title templates.
-    /// </summary>
-    public static void Map()
-    {
-        Engine.RegisterScene("Menu_MapScreen", () =>
-        {
-            var templates = new GameObject("Templates");
-            templates.SetActive(false);
-            var tile = Child(templates, "LevelButton");
-            tile.AddComponent<Animator>();
-            var button = tile.AddComponent<MapScreen_LevelButtonScript>();
-            button.levelPackNumber = Child(tile, "Number").AddComponent<Text>();
-            button.levelPackImage = Child(tile, "PackImage");
-            button.levelPackImage.SetActive(false);
-            button.levelPackText = Child(button.levelPackImage, "PackText").AddComponent<Text>();
-            button.lockedTimeIcon = Child(tile, "LockedTimeIcon");
-            button.lockedIcon = Child(tile, "LockedIcon");
-            Child(Child(tile, "InfoBackground"), "Text").AddComponent<Text>();
-            var row = Child(templates, "LevelRow");
-            row.AddComponent<levelIconRowScript>().buttonPrefab = tile;
-            var title = Child(templates, "PackTitle");
-            title.AddComponent<levelPackTitleScript>().themeName = Child(title, "Name").AddComponent<Text>();
-
-            var canvas = new GameObject("Canvas");
-            canvas.SetActive(false);
-            canvas.AddComponent<Canvas>();
-            canvas.AddComponent<Menu_MapScreenScript>();
-            var scroll = Child(canvas, "Vertical Scroll Snap");
-            scroll.AddComponent<VerticalScrollSnap>();
-            var scrollScript = scroll.AddComponent<Menu_MapScreenScrollScript>();
-            scrollScript.levelButtonPrefab = row;
-            scrollScript.levelPackPrefab = title;
-            canvas.SetActive(true);
-        });
-    }
-
-    /// <summary>The map tile of a level (0-based), shown or not.</summary>
-    public static MapScreen_LevelButtonScript Tile(int level)
-    {
-        foreach (MapScreen_LevelButtonScript t in GameObject.Find("Vertical Scroll Snap").GetComponentsInChildren<MapScreen_LevelButtonScript>(true))
-            if (t.levelPackNumber.text == (level + 1).ToString()) return t;
-        return null;
     }
 }

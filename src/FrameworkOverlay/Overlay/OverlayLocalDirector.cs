@@ -15,9 +15,7 @@ namespace FrameworkOverlay
         private Action m_onClosed;
         private GameObject m_page;
 
-        public PageType m_pageType { get; private set; }
         public PageController m_pageController { get; private set; }
-        public PageView m_pageView { get; private set; }
 
         public static OverlayLocalDirector Instance()
         {
@@ -63,12 +61,11 @@ namespace FrameworkOverlay
             {
                 Destroy(m_page);
             }
-            m_pageType = pageType;
             m_page = OverlayBuilder.Create(pageType.ToString(), transform);
             m_page.SetActive(false);
-            m_pageView = BuildPage(pageType, m_page);
+            PageView pageView = BuildPage(pageType, m_page);
             m_page.SetActive(true);
-            m_pageController = CreateController(pageType, m_pageView);
+            m_pageController = CreateController(pageType, pageView);
 
             PageController controller = m_pageController;
             controller.SetPageData(data);

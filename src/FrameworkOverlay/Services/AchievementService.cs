@@ -9,7 +9,7 @@ namespace FrameworkOverlay
     /// <summary>
     /// Counts the game's events against its achievements. A value event raises m_currentValue and
     /// counts a repetition once it reaches m_valueInt; plain events count repetitions. Reaching
-    /// m_repetition unlocks and grants m_rewardAmount credits. The state of each game is its global
+    /// m_repetition unlocks and adds m_rewardAmount to the bank's credits. The state of each game is its global
     /// data "Achievements": { index: { "Repetitions", "Value", "Unlocked" } }, read once logged in.
     /// </summary>
     public class AchievementService : Service
@@ -123,7 +123,7 @@ namespace FrameworkOverlay
 
         private void ApplyState(string gameID, Dictionary<string, object> data)
         {
-            // A legacy value that is not in this form (e.g. the old game's own text) is left alone.
+            // A legacy value that is not in this form (e.g. the old game's own text) is not read; the next save replaces it.
             Dictionary<string, object> achievements = JsonWrapper.GetValue(data, k_keyAchievements) as Dictionary<string, object>;
             foreach (AchievementModel model in m_models)
             {
@@ -134,9 +134,9 @@ namespace FrameworkOverlay
                 Dictionary<string, object> state = JsonWrapper.AsDictionary(JsonWrapper.GetValue(achievements, model.m_achievementData.m_index.ToString()));
                 if (state != null)
                 {
-                    model.m_currentRepetitions = Math.Max(model.m_currentRepetitions, JsonWrapper.AsInt(JsonWrapper.GetValue(state, k_keyRepetitions)));
-                    model.m_currentValue = Math.Max(model.m_currentValue, JsonWrapper.AsInt(JsonWrapper.GetValue(state, k_keyValue)));
-                    model.m_unlocked |= JsonWrapper.AsBool(JsonWrapper.GetValue(state, k_keyUnlocked));
+                    model.m_currentRepetitions = Math.Max(model.m_currentRepetitions, state.GetInt(k_keyRepetitions));
+                    model.m_currentValue = Math.Max(model.m_currentValue, state.GetInt(k_keyValue));
+                    model.m_unlocked |= state.GetBool(k_keyUnlocked);
                 }
             }
             if (gameID == GameSettings.Instance().m_gameID && data != null)
