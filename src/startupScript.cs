@@ -349,6 +349,10 @@ public class startupScript : MonoBehaviour
         // Offline, the queue holds only COMPLETE and login goes straight to the menu.
         if (GlobalDirector.Service<ConnectionService>().m_isOnline)
         {
+            // The start's login holds this player's id; the game reads it here and at the next start.
+            playfabManager.Instance.PlayFabId = GlobalDirector.Service<LoginService>().m_playFabID;
+            PlayerPrefs.SetString("PlayfabUserID", playfabManager.Instance.PlayFabId);
+
             // If we have got to the stage where we are being asked to relink the device, do that
             if (PlayerPrefs.HasKey("relink_account"))
             {

@@ -17,12 +17,17 @@ public class StartupTests
         SceneManager.LoadScene("Splash_Logo_Screen");
         TestWorld.Until(() =>
         {
-            GameObject loading = GameObject.Find("Popup_Loading");
-            string text = loading == null ? null : loading.transform.Find("MessageText").GetComponent<UnityEngine.UI.Text>().text;
+            string text = LoadingText();
             if (text != null && (texts.Count == 0 || texts[texts.Count - 1] != text)) texts.Add(text);
             return Engine.ActiveScene == "Menu_Main_Layout" || Engine.ActiveScene == "Menu_DailyReward" || GameObject.Find("Popup_Notification") != null;
         });
         return texts;
+    }
+
+    static string LoadingText()
+    {
+        GameObject loading = GameObject.Find("Popup_Loading");
+        return loading == null ? null : loading.transform.Find("MessageText").GetComponent<UnityEngine.UI.Text>().text;
     }
 
     [Fact]
@@ -34,6 +39,7 @@ public class StartupTests
         Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
         Assert.Equal(1, PlayerPrefs.GetInt("savedata_synced_server"));
         Assert.Single(PlayFabServer.State.Accounts);
+        Assert.Equal(PlayFabServer.Player.PlayFabId, playfabManager.Instance.PlayFabId);
 
         TestWorld.Restart();
         List<string> second = Start();
@@ -81,19 +87,37 @@ public class StartupTests
         Start();
         TestWorld.Restart();
         PlayerPrefs.DeleteKey("savedata_synced_server");
+        PlayerPrefs.DeleteKey("Migrated");
         StartScenes.Register();
         SceneManager.LoadScene("Splash_Logo_Screen");
-        // Connected, then the backend goes away before the game data arrives.
+        // Connected; the backend goes away while the migration marker is read, before the game data is asked for.
         TestWorld.Until(() => GlobalDirector.Service<ConnectionService>() != null && GlobalDirector.Service<ConnectionService>().m_isOnline);
         PlayFabServer.Unreachable = true;
         Assert.True(TestWorld.Until(() => GameObject.Find("Popup_Notification") != null));
+        Assert.Equal("GETTING GAME DATA", LoadingText());
         GameObject popup = GameObject.Find("Popup_Notification");
-        Assert.StartsWith("YOU DO NOT APPEAR TO HAVE A WORKING INTERNET CONNECTION", popup.transform.Find("QuestionText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("YOU DO NOT APPEAR TO HAVE A WORKING INTERNET CONNECTION, THIS IS REQUIRED THE FIRST TIME YOU LOG IN.", popup.transform.Find("QuestionText").GetComponent<UnityEngine.UI.Text>().text);
 
         PlayFabServer.Unreachable = false;
         popup.GetComponent<popupQuestionScript>().onOKClick();
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout"));
         Assert.Equal(1, PlayerPrefs.GetInt("savedata_synced_server"));
+
+        // A player already logged in loses the connection at the match data and is offered offline play.
+        TestWorld.Restart();
+        StartScenes.Register();
+        SceneManager.LoadScene("Splash_Logo_Screen");
+        TestWorld.Until(() => LoadingText() == "VALIDATING DATA");
+        PlayFabServer.Unreachable = true;
+        Assert.True(TestWorld.Until(() => GameObject.Find("Popup_Question") != null));
+        Assert.Equal("GETTING MATCH DATA", LoadingText());
+        var question = GameObject.Find("Popup_Question").GetComponent<popupQuestionScript>();
+        Assert.Equal("YOU DO NOT APPEAR TO HAVE A WORKING INTERNET CONNECTION, DO YOU WISH TO CONTINUE IN OFFLINE MODE?", question.transform.Find("QuestionText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(new[] { "YES", "NO" }, new[] { question.yesText.text, question.noText.text });
+        PlayFabServer.Unreachable = false;
+        question.onYesClick();
+        Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout"));
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
