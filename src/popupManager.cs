@@ -157,54 +157,50 @@ public class popupManager : MonoBehaviour
     //----------------------------------------
     //		BUSY, LOADING AND WAIT
     //----------------------------------------
+    // The busy, loading and wait popups are each made once and relabelled until destroyed.
+    GameObject ShowBusy(ref GameObject popup, string name, string kind, string text)
+    {
+        if (popup == null)
+        {
+            popup = BusyView(name);
+        }
+        popup.GetComponent<popupBusyScript>().SetText(text);
+        Show(kind + ": " + TextOf(popup, "MessageText"));
+        return popup;
+    }
+
+    static void DestroyPopup(ref GameObject popup)
+    {
+        if (popup != null)
+        {
+            Destroy(popup);
+            popup = null;
+        }
+    }
+
     public GameObject PopupBusy(string text = "")
     {
-        if (m_busyPopup == null)
-        {
-            m_busyPopup = BusyView("Popup_Busy");
-        }
-        m_busyPopup.GetComponent<popupBusyScript>().SetText(text);
-        Show("Busy: " + TextOf(m_busyPopup, "MessageText"));
-        return m_busyPopup;
+        return ShowBusy(ref m_busyPopup, "Popup_Busy", "Busy", text);
     }
 
     public void PopupBusyDestroy()
     {
-        if (m_busyPopup != null)
-        {
-            Destroy(m_busyPopup);
-            m_busyPopup = null;
-        }
+        DestroyPopup(ref m_busyPopup);
     }
 
     public void PopupLoading_SetText(string text)
     {
-        if (m_loadingPopup == null)
-        {
-            m_loadingPopup = BusyView("Popup_Loading");
-        }
-        m_loadingPopup.GetComponent<popupBusyScript>().SetText(text);
-        Show("Loading: " + TextOf(m_loadingPopup, "MessageText"));
+        ShowBusy(ref m_loadingPopup, "Popup_Loading", "Loading", text);
     }
 
     public GameObject PopupWait(string text)
     {
-        if (m_waitPopup == null)
-        {
-            m_waitPopup = BusyView("Popup_Wait");
-        }
-        m_waitPopup.GetComponent<popupBusyScript>().SetText(text);
-        Show("Wait: " + TextOf(m_waitPopup, "MessageText"));
-        return m_waitPopup;
+        return ShowBusy(ref m_waitPopup, "Popup_Wait", "Wait", text);
     }
 
     public void DestroyWaitPopup()
     {
-        if (m_waitPopup != null)
-        {
-            Destroy(m_waitPopup);
-            m_waitPopup = null;
-        }
+        DestroyPopup(ref m_waitPopup);
     }
 
     //----------------------------------------
