@@ -128,7 +128,7 @@ public class Menu_OptionsScript : MenuBaseScript {
 		{
 			popupManager.Instance.PopupFacebookAccount (otherAccountLevelNum);
 		}
-		else if ( result == 2)
+		else if ( result == 2 || result == 0 )
 		{
       SceneManager.LoadScene ("Menu_Options");
     }

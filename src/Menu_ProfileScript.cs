@@ -130,7 +130,7 @@ public class Menu_ProfileScript : MenuBaseScript{
 		{
 			popupManager.Instance.PopupFacebookAccount (otherAccountLevelNum);
 		}
-		else if ( result == 2)
+		else if ( result == 2 || result == 0 )
 		{
 			SceneManager.LoadScene ("Menu_Options");
 		}

@@ -226,10 +226,12 @@ public class playfabManager : MonoBehaviour
         request.AccessToken = facebookManager.Instance.GetToken();
         request.ForceLink = true;
         
-        PlayFabClientAPI.LinkFacebookAccount(request, linkCallback, linkFailed, null, null);
-
-        // Sets the login type as soon as the request is sent, before the link result is known.
-        SetLoginType(loginFacebook);
+        // The login type becomes Facebook only once the link succeeds.
+        PlayFabClientAPI.LinkFacebookAccount(request, (LinkFacebookAccountResult result) =>
+        {
+            SetLoginType(loginFacebook);
+            linkCallback(result);
+        }, linkFailed, null, null);
     }
 
     void OnLoginSuccess(LoginResult result)
@@ -490,12 +492,12 @@ public class playfabManager : MonoBehaviour
     void FBLoggedIn(int result)
     {
         Debug.Log("FBLoggedIn result: " + result);
-        // Facebook result 1 is an error and is retried at once. Result 2 is a cancel and calls
+        // Facebook result 1 is an error and reports no connection. Result 2 is a cancel and calls
         // nothing back. Result 0 continues to the PlayFab login.
         if (result == 1)
         {
             Debug.Log("FBLoggedIn error");
-            facebookManager.Instance.Login(FBLoggedIn, false);
+            m_loginCallback(LOGIN_RESULT_NO_CONNECTION);
         }
         else if (result == 2)
         {
@@ -625,6 +627,7 @@ public class playfabManager : MonoBehaviour
         }
         else if(error.Error == PlayFabErrorCode.AccountAlreadyLinked)
         {
+            m_loginWithFacebookResultCallback(FACEBOOK_LINK_ACCOUNT_ERROR, -1);
         }
         else
         {
@@ -848,6 +851,7 @@ public class playfabManager : MonoBehaviour
     }
 
     bool m_bGettingMultiplayerData = false;
+    public Dictionary<string, SharedGroupDataRecord> m_MultiplayerData;
 
     public void GetMultiplayerData(System.Action<bool> GetMPDataResultCallback, bool overrideCallback = false)
     {
@@ -880,6 +884,7 @@ public class playfabManager : MonoBehaviour
     {
         // The flag is cleared before the callback, so the callback can start a new read.
         m_bGettingMultiplayerData = false;
+        m_MultiplayerData = result.Data;
 
         m_GetMPDataResultCallback(true);
     }

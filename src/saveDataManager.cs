@@ -245,6 +245,7 @@ public class saveDataManager : MonoBehaviour
 		// This will pass back a (pointer to a) dictionary of all the data it retrieved
 		if (success) 
 		{
+			checkedServerCredits = true;
 			if (Data == null || Data.Count == 0) 
 			{
 				Debug.Log ("No user data available");
@@ -412,12 +413,11 @@ public class saveDataManager : MonoBehaviour
 		// level.
 		int entriesRead = scoreEntries.Length - 1;
 		
-		for (int i = 0; i < entriesRead; i++) 
+		// Levels the server lists beyond those m_Scores holds are not restored.
+		for (int i = 0; i < entriesRead && i < m_Scores.Length; i++) 
 		{
 			string dataString = helper.GetCommaSeperatedValueAsString( ref serverData, "," );
 			
-			// Indices come from the server record, so it must not list more levels than m_Scores
-			// holds.
 			m_Scores[i].RestoreServerData(dataString);
 		}
 	}

@@ -239,12 +239,16 @@ public class startupScript : MonoBehaviour
 
     void relinkAccountCallback(bool success)
     {
-        // On failure nothing advances, so login stalls on this step; the key stays so the next
+        // On failure the player is asked to retry or go on offline; the key stays so the next
         // launch retries the relink.
         if (success)
         {
             PlayerPrefs.DeleteKey("relink_account");
             NextLoginState();
+        }
+        else
+        {
+            ShowNoConnectionDialog();
         }
     }
 
@@ -401,10 +405,8 @@ public class startupScript : MonoBehaviour
 
     private void ContinueOffline()
     {
-        // COMPLETE is appended behind the failed step and the remaining steps still queued.
-        m_LoginStates.Add(LOGINSTATE_COMPLETE);
-        // false runs the current head again, so this only reaches COMPLETE if that step then
-        // succeeds.
+        // COMPLETE goes ahead of the failed step and the remaining steps, so it runs next.
+        m_LoginStates.Insert(0, LOGINSTATE_COMPLETE);
         NextLoginState(false);
     }
 

@@ -131,11 +131,18 @@ public class ProfileTests
         Assert.False(PlayFabServer.Player.Links.ContainsKey("Facebook"));
         Assert.False(playfabManager.Instance.IsFacebookLogin());
 
-        Account("FRIEND", "fb2");
-        PlayFabServer.Player.Friends.Add("FRIEND");
+        // An account already linked to another Facebook id is refused and the options come back.
+        PlayFabServer.Player.Links["Facebook"] = "fb0";
         FB.SetTestAccount("fb1", "token1", "Ann Lee");
         ProfileScenes.Find<Menu_OptionsScript>("Menu_Options").LoginFacebook();
         Assert.True(TestWorld.Until(() => built == 3));
+        Assert.Equal("fb0", PlayFabServer.Player.Links["Facebook"]);
+        PlayFabServer.Player.Links.Remove("Facebook");
+
+        Account("FRIEND", "fb2");
+        PlayFabServer.Player.Friends.Add("FRIEND");
+        ProfileScenes.Find<Menu_OptionsScript>("Menu_Options").LoginFacebook();
+        Assert.True(TestWorld.Until(() => built == 4));
         Assert.Equal("fb1", PlayFabServer.Player.Links["Facebook"]);
         Assert.Equal("fb1", PlayerPrefs.GetString("FacebookID"));
         Assert.Equal(2, PlayerPrefs.GetInt("playfab_login_type"));
@@ -242,6 +249,12 @@ public class ProfileTests
 
         popupManager.Instance.PopupDeviceClash().GetComponent<popup_DeviceClashScript>().Continue();
         Assert.Equal(1, PlayerPrefs.GetInt("relink_account"));
+        // The relink fails for lack of connection; the player is asked, and a retry relinks.
+        Assert.True(TestWorld.Until(() => StartupTests.LoadingText() == "RELINKING ACCOUNT"));
+        PlayFabServer.Unreachable = true;
+        Assert.True(TestWorld.Until(() => GameObject.Find("Popup_Question") != null));
+        PlayFabServer.Unreachable = false;
+        ProfileScenes.Answer("Popup_Question", false);
         Assert.True(Restarted());
         Assert.False(PlayerPrefs.HasKey("relink_account"));
 

@@ -24,7 +24,7 @@ public class StartupTests
         return texts;
     }
 
-    static string LoadingText()
+    internal static string LoadingText()
     {
         GameObject loading = GameObject.Find("Popup_Loading");
         return loading == null ? null : loading.transform.Find("MessageText").GetComponent<UnityEngine.UI.Text>().text;
@@ -41,9 +41,14 @@ public class StartupTests
         Assert.Single(PlayFabServer.State.Accounts);
         Assert.Equal(PlayFabServer.Player.PlayFabId, playfabManager.Instance.PlayFabId);
 
+        // The match data read at the start is kept for the game.
+        PlayFabServer.State.SharedGroups[PlayFabServer.Player.PlayFabId + "_" + PlayFabSettings.TitleId + "_active_mp_games_v2"] =
+            new Dictionary<string, PlayFab.ClientModels.SharedGroupDataRecord> { { "room", new PlayFab.ClientModels.SharedGroupDataRecord() } };
+        PlayFabServer.Save();
         TestWorld.Restart();
         List<string> second = Start();
         Assert.DoesNotContain("GETTING GAME DATA", second);
+        Assert.Equal(new[] { "room" }, playfabManager.Instance.m_MultiplayerData.Keys);
         Assert.Equal("Menu_Main_Layout", Engine.ActiveScene);
         Assert.Single(PlayFabServer.State.Accounts);
         Assert.Empty(Engine.Exceptions);
@@ -114,7 +119,6 @@ public class StartupTests
         var question = GameObject.Find("Popup_Question").GetComponent<popupQuestionScript>();
         Assert.Equal("YOU DO NOT APPEAR TO HAVE A WORKING INTERNET CONNECTION, DO YOU WISH TO CONTINUE IN OFFLINE MODE?", question.transform.Find("QuestionText").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(new[] { "YES", "NO" }, new[] { question.yesText.text, question.noText.text });
-        PlayFabServer.Unreachable = false;
         question.onYesClick();
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout"));
         Assert.Empty(Engine.Exceptions);
