@@ -69,7 +69,7 @@ public class Inventory
     public int GetNumItems(int iType)
     {
         InventoryItem item = this.GetItem(iType);
-        return item.GetNumItems();
+        return item == null ? 0 : item.GetNumItems();
     }
 
     public void SetItem(int iType, int iFlag = 1)

@@ -39,7 +39,7 @@ public class bitset
 
 		// Rejects values wider than the field; for example, 4 bits hold at most 15, so 16 is
 		// refused and the stored bits stay unchanged.
-		if (uiValue >= (1 << iNumBits))
+		if (uiValue >= (1UL << iNumBits))
 		{
 			Debug.Log("Bitset.SetBits() : Error, value cannot be stored in given number of bits.");
 			return;
@@ -47,7 +47,7 @@ public class bitset
 
 		// Builds a run of iNumBits ones, for example 3 bits gives 0b111, which is then shifted to
 		// the field's position.
-		uint tempValue = (uint)(1 << iNumBits) - 1; // gives value with explicit bits set for input value
+		uint tempValue = (uint)((1UL << iNumBits) - 1); // gives value with explicit bits set for input value
 		tempValue <<= iStartBit; // shift these into correct location
 
 		// clean bitset first (clear data that we are to write into)
@@ -75,7 +75,7 @@ public class bitset
 		returnValue = m_uiDataBits >> iStartBit;
 
 		// Mask of iNumBits ones after shifting, so a field at bits 4..7 of 0xAB returns 0xA.
-		uint mask = ((uint)1 << iNumBits) - 1;
+		uint mask = (uint)((1UL << iNumBits) - 1);
 
 		returnValue &= mask;
 

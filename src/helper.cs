@@ -77,8 +77,9 @@ public class helper
         DateTime timeStamp = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         timeStamp = timeStamp.AddSeconds(currentTimeStamp);
         
+        // Before six the day's reset is the one at six the day before.
         if( timeStamp.Hour < 6){
-            return false;
+            timeStamp = timeStamp.AddDays(-1);
         }
 
         DateTime nextDay = new DateTime(timeStamp.Year, timeStamp.Month, timeStamp.Day, 6, 0, 0);

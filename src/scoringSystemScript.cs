@@ -192,7 +192,10 @@ public class scoringSystemScript : MonoBehaviour {
 	{
 		// Daily challenges never open the first bonus window.
 		if (globals.isDailyChallenge)
+		{
+			earlyBonusPossible = false;
 			return; 
+		}
 		
 		animator.Play ("Score_Bonus_Active");
 		bonusTimer = difficultyBonusTimes[globals.selectedDifficulty];

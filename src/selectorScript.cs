@@ -71,6 +71,7 @@ public class selectorScript : MonoBehaviour {
 		{
 			m_StartPosition = m_StartTile.GetPosition () ; 
 			m_EndTile = null; 
+			transform.rotation = Quaternion.Euler(0.0f, 0.0f, 0.0f); 
 			SetSize(selectorSize,selectorSize);
 			return; 
 		} 

@@ -127,12 +127,12 @@ public class spLevelData
 		for (int i = 0; i < LevelMap_LevelStates.Length; i++) 
 		{
 			// Returns the level before the first state below 1; if every level is at least 1 the
-			// result is 0, not the last level.
+			// result is the last level.
 			if( LevelMap_LevelStates[i] < 1 )
 				return i-1;
 		}
 
-		return 0;
+		return LevelMap_LevelStates.Length - 1;
 	}
 
 	public int CountLevelsCompleted()

@@ -46,15 +46,14 @@ public class wordList
         //if we have some odd formated words correct them for consistency 
         if (System.Text.RegularExpressions.Regex.IsMatch(word, @"\bDONT\b"))
         {
-            entry = entry.Replace("DONT", "DON'T");
+            entry = System.Text.RegularExpressions.Regex.Replace(entry, @"\bDONT\b", "DON'T");
         }
 
-        // The \b word boundary stops "IM" inside a longer word such as "TIME" from matching the
-        // test, but once it matches, Replace rewrites every "IM" in the entry, including ones
-        // inside other words of a phrase.
+        // The \b word boundary keeps "IM" inside a longer word such as "TIME" as it is, in the
+        // test and in the replacement.
         if (System.Text.RegularExpressions.Regex.IsMatch(word, @"\bIM\b"))
         {
-            entry = entry.Replace("IM", "I'M");
+            entry = System.Text.RegularExpressions.Regex.Replace(entry, @"\bIM\b", "I'M");
         }
 
         // Only the display form gets the apostrophes; the grid form below keeps the raw spelling,

@@ -176,7 +176,7 @@ public class wordPanelScript : MonoBehaviour
         }
         else if (m_bHiddenWord)
         {
-            this.transform.GetComponent<Animator>().Play("Word_Found_Box");
+            this.transform.GetComponent<Animator>().Play("Word_Found_Box_Hidden");
         }
         else if (m_bSecretWord)
         {

@@ -134,6 +134,13 @@ public class SinglePlayerTests
             Assert.Equal(level == 0 ? "Menu_Tutorial" : "Gameboard_2d_Layout", Engine.ActiveScene);
             Assert.Equal(level, globals.selectedLevel);
         }
+
+        // With every level open the focus is on the last one.
+        int[] states = Save.LevelMapData.LevelMap_LevelStates;
+        Array.Fill(states, 2);
+        globals.selectedLevel = -1;
+        Load("Menu_MapScreen");
+        Assert.Equal(states.Length - 1, (int)TestWorld.Get(Find<Menu_MapScreenScrollScript>("Vertical Scroll Snap"), "m_iButtonInFocus"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -207,6 +214,7 @@ public class SinglePlayerTests
         Assert.Equal(masked.wordName[0] + new string('?', masked.wordName.Length - 1), Panel(b, masked).m_Text.text);
         FindWord(b, masked);
         Assert.Equal(masked.wordName, Panel(b, masked).m_Text.text);
+        Assert.True(Panel(b, masked).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Word_Found_Box_Hidden"));
         Assert.Equal("+4000", b.Score.wordScoreText.text);
         // The unlisted secret word scores 5000 (x3) and plays the hidden-word panel.
         FindWord(b, BoardScenes.Words(WORDTYPE.ONE_WORD)[0]);
@@ -265,6 +273,7 @@ public class SinglePlayerTests
         Level(0, 1);
         Load("Menu_Tutorial");
         Menu_TutorialScript tutorial = Find<Menu_TutorialScript>("Canvas");
+        Assert.Equal(0, Inventory.Instance.GetNumItems(Inventory.t_item.Tutorial));
         for (int page = 0; page < 3; page++)
         {
             for (int i = 0; i < 3; i++) Assert.Equal(i == page, tutorial.tutorialPages[i].activeSelf);
