@@ -93,6 +93,8 @@ public class MainMenu_ButtonScript : MonoBehaviour {
 			transform.GetComponent<Animator> ().Play ("Clicked");
 			StartCoroutine (clickAnimCallback (GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length));
 		} else {
+			if (m_ParentMenu)
+				m_ParentMenu.DisableInput (false);
 			PerformClickAction ();
 		}
 	}

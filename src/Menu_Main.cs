@@ -212,6 +212,7 @@ public class Menu_Main : MonoBehaviour
             globals.selectedDifficulty = 2;
 
             goToScene = "Multiplayer_JoinRandomRoom";
+            lockMenu = true;
             menuAnimator.Play("WB_MainMenu_Outro");
         }
         else

@@ -66,6 +66,7 @@ public class MusicPlayer : MonoBehaviour
         {
 			musicPlayer.GetComponent<AudioSource>().volume = 0.1f;
 			musicPlayer.GetComponent<AudioSource>().Play();
+			FadingOut = false;
         }
         else if(!play && audioPlaying)
         {

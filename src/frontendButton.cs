@@ -47,8 +47,8 @@ public class frontendButton : FrontendAnimatable
         if (checkForAnimEnd)
         {
             float len = anim.GetCurrentAnimatorStateInfo(0).length;
-            // The end test compares normalizedTime with the clip length in seconds.
-            if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime > anim.GetCurrentAnimatorStateInfo(0).length)
+            // The clip has ended once normalizedTime, a fraction of its length, passes 1.
+            if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime > 1f)
             {
                 checkForAnimEnd = false;
                 // Fires the event 0.15 seconds after the animation ends.
@@ -105,7 +105,7 @@ public class frontendButton : FrontendAnimatable
         // already ended, or else Update waits for the end.
         isActive = false;
 
-        if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime > anim.GetCurrentAnimatorStateInfo(0).length)
+        if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime > 1f)
         {
             buttonEvent.Invoke();
             if (resetStateAfterEvent)

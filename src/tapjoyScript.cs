@@ -277,6 +277,7 @@ public class tapjoyScript : MonoBehaviour
 	public void HandleSpendCurrencyResponseFailure(string error)
 	{
 		Debug.Log("C#: HandleSpendCurrencyResponseFailure: " + error);
+		bSpendingTapPoints = false;
 	}
 
 	

@@ -213,4 +213,25 @@ public class MultiplayerTests
         Assert.Equal("WAITING FOR OPPONENT TO START MATCH.", S.Room.Status.text);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void StartButtonFiresJustAfterItsClickAnimationEnds()
+    {
+        TestWorld.Fresh();
+        Animator.SetClipLength("Click", 2f);
+        var go = new GameObject("PressStart");
+        go.AddComponent<Animator>();
+        frontendButton start = go.AddComponent<frontendButton>();
+        start.ClickAnimation = "Click";
+        int fired = 0;
+        start.buttonEvent.AddListener(() => fired++);
+        TestWorld.Frames(1);
+        start.PointerDown();
+        TestWorld.Frames(1);
+        start.PointerUp();
+        TestWorld.Frames(108);
+        Assert.Equal(0, fired);
+        TestWorld.Frames(30);
+        Assert.Equal(1, fired);
+    }
 }

@@ -199,11 +199,13 @@ public class StoreTests
         {
             menu.buttonSettings[0].OnClick.AddListener(menu.EarnCredits);
             menu.buttonSettings[1].OnClick.AddListener(menu.WatchVideo);
+            UnityEngine.Object.Destroy(menu.transform.Find("MenuButton_00").GetComponent<Animator>());
         });
         Open("Menu_CreditOptions");
         TapjoyUnity.Tapjoy.SetCurrencyBalance(30);
 
-        // The offerwall has no content: nothing shows and nothing is added.
+        // The offerwall has no content: nothing shows and nothing is added. Its button has no Animator, so it acts at once
+        // and leaves the menu's input on for the next button.
         Tap("MenuButton_00");
         Assert.Equal(50, Player.GetCredits());
         Assert.Equal(30, TapjoyUnity.Tapjoy.CurrencyBalance);
@@ -213,6 +215,17 @@ public class StoreTests
         Assert.Equal(80, Player.GetCredits());
         Assert.Equal(0, TapjoyUnity.Tapjoy.CurrencyBalance);
         Assert.Equal("YOU HAVE 80 CREDITS", ToolTip());
+
+        // The SDK refuses a spend (the points went meanwhile); later points are still spent and awarded.
+        TapjoyUnity.Tapjoy.SetCurrencyBalance(30);
+        tapjoyScript.Instance.CheckBalance();
+        TestWorld.Frames(1);
+        TapjoyUnity.Tapjoy.SetCurrencyBalance(0);
+        TestWorld.Frames(1);
+        TapjoyUnity.Tapjoy.SetCurrencyBalance(20);
+        tapjoyScript.Instance.CheckBalance();
+        TestWorld.Frames(2);
+        Assert.Equal(100, Player.GetCredits());
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -83,8 +83,8 @@ namespace FrameworkOverlay
 
         private void Update()
         {
-            // A resize and a pending expand never run in the same Update. An expand waits for the
-            // first Update with no resize pending, so it measures the resized layout.
+            // A pending expand runs after any resize in the same Update, so it measures the
+            // resized layout.
             if (m_dirty)
             {
                 // Only LandscapeLeft gets the landscape header height; every other orientation
@@ -102,7 +102,7 @@ namespace FrameworkOverlay
                 ((RectTransform)transform).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, m_achievementsParent.rect.height + m_header.rect.height);
                 m_dirty = false;
             }
-            else if (m_requestExpanded)
+            if (m_requestExpanded)
             {
                 // Cleared before expanding, so each refresh triggers at most one expand.
                 m_requestExpanded = false;

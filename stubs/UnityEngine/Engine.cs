@@ -60,7 +60,7 @@ namespace UnityEngine
 
         // One frame: posted actions, Start, Update, coroutines, animators, Ticked, deferred destroys, pending scene load.
         // OnGUI is never called: there is no immediate-mode GUI here (AchievementGroup's OnGUI dirty flag stays unset,
-        // so a deferred expand runs on the Update after a resize).
+        // so it resizes only on its first Update).
         public static void Step(float dt)
         {
             Time.frameCount++;
