@@ -31,9 +31,9 @@ public class KittyPanel : MonoBehaviour
 		// 10 = 50 s; this is the fill bar's full width.
 		totalTimerLength = GameVariables.Instance().KittyIncreaseTimer * (GameVariables.Instance().KittyMaxValue / GameVariables.Instance().KittyIncreaseValue);
 
-		// These divisions are integer divisions, so with kittyValue below the step count the start
-		// position truncates to 0.
-		currentTimerPosition = kittyValue / (GameVariables.Instance().KittyMaxValue / GameVariables.Instance().KittyIncreaseValue) * GameVariables.Instance().KittyIncreaseTimer;
+		// The time the pot takes to grow from zero to its start value, e.g. 1000 in steps of 500
+		// every 2 s gives 4 s.
+		currentTimerPosition = (float)kittyValue / GameVariables.Instance().KittyIncreaseValue * GameVariables.Instance().KittyIncreaseTimer;
 
 		valueText.text = string.Format("{0:n0}", kittyValue);
 		running = false;
@@ -129,8 +129,8 @@ public class KittyPanel : MonoBehaviour
 		kittyValue = GameVariables.Instance().KittyStartValue;
 		valueText.text = string.Format("{0:n0}", kittyValue);
 
-		// Restarts the bar near zero, offset by the time still left in the current tick.
-		currentTimerPosition = 0.5f - counter;
+		// Restarts the bar near zero, offset by the time already spent in the current tick.
+		currentTimerPosition = timerLength - counter;
 
 		kittyFull = false;
 

@@ -8,6 +8,7 @@ public class Menu_PlayerProfile : Menu_PlayerProfileBase
 	public GameObject[] counters;
 
 	private int m_iNumTokens = 0;
+	private int m_iRoundsWon = 0;
 
 	// Use this for initialization
 	protected override void Start () {
@@ -25,6 +26,8 @@ public class Menu_PlayerProfile : Menu_PlayerProfileBase
 	{
 		if (!Win) {
 			counters[m_iNumTokens].transform.Find("Loss").gameObject.SetActive(true);
+		} else {
+			m_iRoundsWon++;
 		}
 
 		ShowCounter(m_iNumTokens, showImmediate);
@@ -33,11 +36,12 @@ public class Menu_PlayerProfile : Menu_PlayerProfileBase
 
 	public int GetRoundsWon()
 	{
-		return m_iNumTokens;
+		return m_iRoundsWon;
 	}
 
 	public void Init() {
 		m_iNumTokens = 0;
+		m_iRoundsWon = 0;
 	}
 
 	public void ShowCounter(int counterIndex, bool showImmediate) {

@@ -100,9 +100,9 @@ public class MultiplayerGame : MonoBehaviour
 				//chance to find secret
 				int rand = Random.Range(0, 100);
 
-				// The AI goes for a secret word only if one is left, the roll passes
+				// The AI goes for a secret word only if one is left, the roll is under
 				// aiSecretChance, and the last normal word has not been reached.
-				if(!wordList.FoundAllHiddenWords() && rand > GameVariables.Instance().aiSecretChance && !isLastWord)
+				if(!wordList.FoundAllHiddenWords() && rand < GameVariables.Instance().aiSecretChance && !isLastWord)
 				{
 					//String index to check
 					bool foundSecret = false;

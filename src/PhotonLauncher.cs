@@ -114,7 +114,7 @@ public class PhotonLauncher : Photon.PunBehaviour
 				PhotonNetwork.Disconnect();
 			}
 		}
-		else if(playersMatched && PhotonNetwork.room.PlayerCount < 2)
+		else if(playersMatched && PhotonNetwork.room != null && PhotonNetwork.room.PlayerCount < 2)
 		{
 			playersMatched = false;
 
@@ -236,9 +236,8 @@ public class PhotonLauncher : Photon.PunBehaviour
 
 		////Picture
 		List<string> imgs = m_resourceDownloaderService.GetResourceIDs("ProfilePictures/", StringComparator.StartsWith);
-		// Random.Range with ints excludes the upper bound, so the first and last picture IDs are
-		// never chosen; fewer than three pictures gives an empty or invalid range.
-		int randImage = UnityEngine.Random.Range(1, imgs.Count - 1);
+		// Random.Range with ints excludes the upper bound, so any picture ID can be chosen.
+		int randImage = UnityEngine.Random.Range(0, imgs.Count);
 
 		profileData.m_pictureID = imgs[randImage];
 

@@ -11,6 +11,9 @@ public class mpWinnerPanel : MonoBehaviour
 	public Text playerName;
 	public Text winningText;
 	public GameObject background;
+
+	// The panel's own winning text, put back for a win or loss after a draw has replaced it.
+	string winText;
 	
 	// Use this for initialization
 	void Start ()
@@ -38,6 +41,8 @@ public class mpWinnerPanel : MonoBehaviour
 	public void SetWinner(int index)
 	{
 		background.SetActive(true);
+		winText = winText ?? winningText.text;
+		winningText.text = winText;
 
 		// On a draw the local player's profile is shown with the winning text changed.
 		if(index == 0 || index == 2)

@@ -224,7 +224,7 @@ public class LegacyScreenTests
         Assert.True(profile.counters[1].transform.Find("Loss").gameObject.activeSelf);
         Assert.False(profile.counters[1].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("CounterAnimation_Idle_Appear"));
         Assert.False(profile.counters[2].activeSelf);
-        Assert.Equal(2, profile.GetRoundsWon());
+        Assert.Equal(1, profile.GetRoundsWon());
         Assert.Empty(Engine.Exceptions);
     }
 }

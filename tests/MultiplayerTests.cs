@@ -74,6 +74,13 @@ public class MultiplayerTests
         Assert.True(b.PlayerOne.GetScore() > b.PlayerTwo.GetScore());
         Assert.Equal(CoreFramework.GlobalDirector.Service<FrameworkOverlay.ProfileService>().GetDisplayName(), b.Winner.playerName.text);
 
+        // A draw's text does not stay on the panel for a later result.
+        string won = b.Winner.winningText.text;
+        b.Winner.SetWinner(2);
+        Assert.Equal("DRAW", b.Winner.winningText.text);
+        b.Winner.SetWinner(0);
+        Assert.Equal(won, b.Winner.winningText.text);
+
         b.Winner.ExitClick();
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 600));
         Assert.Empty(Engine.Exceptions);
@@ -152,6 +159,23 @@ public class MultiplayerTests
         GameObject.Find("Popup_Notification").GetComponent<popupQuestionScript>().onOKClick();
         Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 600));
         Assert.False(PhotonNetwork.connected);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BackAfterMatchingReturnsToTheMenu()
+    {
+        TestWorld.Fresh();
+        S.BootToMenu();
+        S.Menu.PlayRandomClicked();
+        S.Menu.AnimationEnded();
+        MatchWithPeer(new PhotonRemotePeer("PEER-2"), "Rival");
+
+        // Leaving the room on back must not break the launcher's check for a departed opponent.
+        S.Room.Launcher.BackClicked();
+        TestWorld.Frames(5);
+        S.Room.Menu.Animation_AnimateOutroEnd();
+        Assert.True(TestWorld.Until(() => Engine.ActiveScene == "Menu_Main_Layout", 10));
         Assert.Empty(Engine.Exceptions);
     }
 

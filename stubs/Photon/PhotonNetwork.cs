@@ -26,7 +26,7 @@ public static class PhotonNetwork
     public static string playerName { get { return s_Player.NickName; } set { s_Player.NickName = value; } }
     public static bool connected { get { return s_Connected; } }
     public static bool inRoom { get { return s_Room != null && s_Rooms.Contains(s_Room); } }
-    // After leaving, the last room stays readable with the players it had (the launcher reads it every frame).
+    // Null when not in a room, as after leaving or disconnecting.
     public static Room room { get { return s_Room; } }
     public static bool isMasterClient { get { return inRoom && s_Room.Master == s_Player; } }
     public static PhotonPlayer[] playerList { get { return inRoom ? s_Room.m_Players.ToArray() : new[] { s_Player }; } }
@@ -141,7 +141,7 @@ public static class PhotonNetwork
     {
         if (!inRoom) return;
         Room left = s_Room;
-        s_Room = new Room(left.Name, left.MaxPlayers) { m_Players = new List<PhotonPlayer>(left.m_Players) };
+        s_Room = null;
         left.m_Players.Remove(s_Player);
         if (left.PlayerCount == 0) s_Rooms.Remove(left);
         s_Player.ID = -1;
