@@ -24,13 +24,19 @@ public class MultiplayerTests
 
     static int Sent(PhotonRemotePeer peer, string method) { return peer.Received.Count(r => r.Method == method); }
 
-    [Fact]
-    public void ARandomOpponentWhoNeverComesIsTheComputer()
+    // Boots to the menu and presses the random match, which loads the join scene.
+    static void PlayRandom()
     {
         TestWorld.Fresh();
         S.BootToMenu();
         S.Menu.PlayRandomClicked();
         S.Menu.AnimationEnded();
+    }
+
+    [Fact]
+    public void ARandomOpponentWhoNeverComesIsTheComputer()
+    {
+        PlayRandom();
         TestWorld.Frames(1);
         Assert.Equal("Multiplayer_JoinRandomRoom", Engine.ActiveScene);
         Assert.True(TestWorld.Until(() => PhotonNetwork.inRoom, 10));
@@ -115,10 +121,7 @@ public class MultiplayerTests
     [Fact]
     public void ARandomOpponentWhoComesPlaysOverTheNetwork()
     {
-        TestWorld.Fresh();
-        S.BootToMenu();
-        S.Menu.PlayRandomClicked();
-        S.Menu.AnimationEnded();
+        PlayRandom();
         var peer = new PhotonRemotePeer("PEER-1");
         MatchWithPeer(peer, "Rival");
 
@@ -165,10 +168,7 @@ public class MultiplayerTests
     [Fact]
     public void BackAfterMatchingReturnsToTheMenu()
     {
-        TestWorld.Fresh();
-        S.BootToMenu();
-        S.Menu.PlayRandomClicked();
-        S.Menu.AnimationEnded();
+        PlayRandom();
         MatchWithPeer(new PhotonRemotePeer("PEER-2"), "Rival");
 
         // Leaving the room on back must not break the launcher's check for a departed opponent.
