@@ -60,32 +60,27 @@ namespace CoreFramework
 
         public static int GetInt(this Dictionary<string, object> data, string key, bool assert = false)
         {
-            int value = JsonWrapper.AsInt(JsonWrapper.GetValue(data, key));
-            return value;
+            return JsonWrapper.AsInt(JsonWrapper.GetValue(data, key));
         }
 
         public static float GetFloat(this Dictionary<string, object> data, string key, bool assert = false)
         {
-            float value = JsonWrapper.AsFloat(JsonWrapper.GetValue(data, key));
-            return value;
+            return JsonWrapper.AsFloat(JsonWrapper.GetValue(data, key));
         }
 
         public static bool GetBool(this Dictionary<string, object> data, string key, bool assert = false)
         {
-            bool value = JsonWrapper.AsBool(JsonWrapper.GetValue(data, key));
-            return value;
+            return JsonWrapper.AsBool(JsonWrapper.GetValue(data, key));
         }
 
         public static string GetString(this Dictionary<string, object> data, string key, bool assert = false)
         {
-            string value = JsonWrapper.AsString(JsonWrapper.GetValue(data, key));
-            return value;
+            return JsonWrapper.AsString(JsonWrapper.GetValue(data, key));
         }
 
         public static DateTime GetDateTime(this Dictionary<string, object> data, string key)
         {
-            DateTime value = JsonWrapper.AsDateTime(JsonWrapper.GetValue(data, key));
-            return value;
+            return JsonWrapper.AsDateTime(JsonWrapper.GetValue(data, key));
         }
     }
 }
