@@ -172,7 +172,7 @@ namespace FrameworkOverlay
         /// </summary>
         private AchievementItemView CreateAchievementItem(AchievementModel achievement)
         {
-            GameObject go = (GameObject)GameObject.Instantiate(m_achievementItemPrefab, m_achievementsHolder);
+            GameObject go = GameObject.Instantiate(m_achievementItemPrefab, m_achievementsHolder);
             go.name = achievement.m_achievementData.m_id;
 
             AchievementItemView view = go.GetComponent<AchievementItemView>();
