@@ -143,7 +143,7 @@ public class playfabManager : MonoBehaviour
                 PlayFabClientAPI.LoginWithAndroidDeviceID(request, OnLoginSuccess, OnLoginFailed, null, null);
 
                 Debug.Log("LOGGING INTO PLAYFAB WITH DEVICE ID: " + globals.m_UniqueDUID);
-                LoginType = LoginType = loginDeviceID;
+                LoginType = loginDeviceID;
             }
             else if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
@@ -155,7 +155,7 @@ public class playfabManager : MonoBehaviour
                 PlayFabClientAPI.LoginWithIOSDeviceID(request, OnLoginSuccess, OnLoginFailed, null, null);
 
                 Debug.Log("LOGGING INTO PLAYFAB WITH DEVICE ID: " + globals.m_UniqueDUID);
-                LoginType = LoginType = loginDeviceID;
+                LoginType = loginDeviceID;
             }
             else
             {
@@ -494,16 +494,16 @@ public class playfabManager : MonoBehaviour
         Debug.Log("FBLoggedIn result: " + result);
         // Facebook result 1 is an error and reports no connection. Result 2 is a cancel and calls
         // nothing back. Result 0 continues to the PlayFab login.
-        if (result == 1)
+        if (result == facebookManager.FACEBOOK_LOGIN_RESULT_ERROR)
         {
             Debug.Log("FBLoggedIn error");
             m_loginCallback(LOGIN_RESULT_NO_CONNECTION);
         }
-        else if (result == 2)
+        else if (result == facebookManager.FACEBOOK_LOGIN_RESULT_CANCELLED)
         {
             Debug.Log("FBLoggedIn cancelled");
         }
-        else if (result == 0)
+        else if (result == facebookManager.FACEBOOK_LOGIN_RESULT_SUCCESS)
         {
             Debug.Log("FBLoggedIn success");
 
@@ -578,17 +578,17 @@ public class playfabManager : MonoBehaviour
     void FacebookLoginToLink(int result)
     {
         Debug.Log("FacebookLoginToLink result: " + result);
-        if (result == 0)
+        if (result == facebookManager.FACEBOOK_LOGIN_RESULT_SUCCESS)
         {
             LinkFacebookAccount(m_loginWithFacebookResultCallback, false);   
         }
-        else if(result == 2)
+        else if(result == facebookManager.FACEBOOK_LOGIN_RESULT_CANCELLED)
         {
             // Cancellation reports LOGIN_RESULT_NO_CONNECTION, whose value 2 equals
             // FACEBOOK_LINK_ACCOUNT_CANCELLED.
             m_loginWithFacebookResultCallback(LOGIN_RESULT_NO_CONNECTION, -1);
         }
-        else if (result == 1)
+        else if (result == facebookManager.FACEBOOK_LOGIN_RESULT_ERROR)
         {
             m_loginWithFacebookResultCallback(FACEBOOK_LINK_ACCOUNT_ERROR, -1);
         }
@@ -660,14 +660,14 @@ public class playfabManager : MonoBehaviour
         // Starts at -1, which also means "no data". Each non-zero digit left in mapData after the
         // ref call adds one, and one more is added at the end. For example, "0110" gives -1 + 2 +
         // 1 = 2. Data with no non-zero digits still reports -1.
-        int cardsLit = -1;
+        int otherAccountLevel = -1;
 
         if(result.Data.Count > 0)
         {
             // Throws if Data has entries but no "LevelMapData" key. The request asks only for that
             // key, so any entry present is that one.
             string mapData = result.Data["LevelMapData"].Value;
-            int roundNum = helper.GetCommaSeperatedValue(ref mapData, ",");
+            int version = helper.GetCommaSeperatedValue(ref mapData, ",");
 
             for(int i = 0; i < mapData.Length; i++)
             {
@@ -678,17 +678,17 @@ public class playfabManager : MonoBehaviour
 
                 if(iStatus != 0)
                 {
-                    cardsLit++;
+                    otherAccountLevel++;
                 }   
             }
         }
 
-        if(cardsLit != -1)
+        if(otherAccountLevel != -1)
         {
-            cardsLit++;
+            otherAccountLevel++;
         }
 
-        m_loginWithFacebookResultCallback(LOGIN_RESULT_DIFFERENT_ACCOUNT, cardsLit);
+        m_loginWithFacebookResultCallback(LOGIN_RESULT_DIFFERENT_ACCOUNT, otherAccountLevel);
     }
 
     public void SwitchAccountError(PlayFabError error)
