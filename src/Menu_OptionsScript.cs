@@ -78,7 +78,7 @@ public class Menu_OptionsScript : MenuBaseScript {
 	 ******************************************/
 	public void LoginFacebook()
 	{
-		if (playfabManager.Instance.GetLoginType () == 2)
+		if (playfabManager.Instance.GetLoginType () == playfabManager.loginFacebook)
 		{
 			// already logged in with Facebook
 		}
@@ -120,15 +120,15 @@ public class Menu_OptionsScript : MenuBaseScript {
 	{
 		Debug.Log ("POPUP FACEBOOK LoginCallback result: " + result);
 
-		if (result == 1)
+		if (result == playfabManager.LOGIN_RESULT_EXISTING_ACCOUNT)
 		{
 			playfabManager.Instance.GetFriends (friendsRecieved);
 		}
-		else if ( result == 3 )
+		else if ( result == playfabManager.LOGIN_RESULT_DIFFERENT_ACCOUNT )
 		{
 			popupManager.Instance.PopupFacebookAccount (otherAccountLevelNum);
 		}
-		else if ( result == 2 || result == 0 )
+		else if ( result == playfabManager.LOGIN_RESULT_NO_CONNECTION || result == playfabManager.FACEBOOK_LINK_ACCOUNT_ERROR )
 		{
       SceneManager.LoadScene ("Menu_Options");
     }

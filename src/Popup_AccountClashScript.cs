@@ -37,7 +37,7 @@ public class Popup_AccountClashScript : MonoBehaviour
         socialManager.Instance.DeleteAllFriends();
         facebookManager.Instance.DeleteAccount();
 		facebookManager.Instance.Logout ();
-        playfabManager.Instance.SetLoginType(1);
+        playfabManager.Instance.SetLoginType(playfabManager.loginDeviceID);
         PlayerPrefs.Save();
         playfabManager.Instance.PlayFabId = string.Empty;
         SceneManager.LoadScene("Startup");

@@ -29,7 +29,7 @@ public class Popup_FacebookAccountSelect : MonoBehaviour
         PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetString("FacebookID", facebookId);
 		PlayerPrefs.SetString ("FacebookToken", facebookToken);
-		playfabManager.Instance.SetLoginType(2);
+		playfabManager.Instance.SetLoginType(playfabManager.loginFacebook);
 		PlayerPrefs.Save();
         // Set after Save, so it is held in memory until the next save.
         PlayerPrefs.SetInt("relink_account", 1);
@@ -56,7 +56,7 @@ public class Popup_FacebookAccountSelect : MonoBehaviour
 		string facebookToken = facebookManager.Instance.GetToken ();
 		PlayerPrefs.SetString("FacebookID", facebookId);
 		PlayerPrefs.SetString ("FacebookToken", facebookToken);
-		playfabManager.Instance.SetLoginType(2);
+		playfabManager.Instance.SetLoginType(playfabManager.loginFacebook);
 		PlayerPrefs.Save();
         playfabManager.Instance.GetFriends(friendsRecieved);
     }
@@ -85,7 +85,7 @@ public class Popup_FacebookAccountSelect : MonoBehaviour
 		PlayerPrefs.SetString ("FacebookToken", facebookToken);
         // Tells the restart to link the device ID to the Facebook login.
         PlayerPrefs.SetInt("link_device_id", 1);
-        playfabManager.Instance.SetLoginType(2);
+        playfabManager.Instance.SetLoginType(playfabManager.loginFacebook);
         PlayerPrefs.Save();
 		SceneManager.LoadScene("Startup");
     }

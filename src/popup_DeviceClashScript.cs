@@ -33,7 +33,7 @@ public class popup_DeviceClashScript : MonoBehaviour
         socialManager.Instance.DeleteAllFriends();
         facebookManager.Instance.DeleteAccount();
         PlayerPrefs.DeleteAll();
-        playfabManager.Instance.SetLoginType(1);
+        playfabManager.Instance.SetLoginType(playfabManager.loginDeviceID);
         PlayerPrefs.Save();
         playfabManager.Instance.PlayFabId = string.Empty;
         SceneManager.LoadScene("Startup");

@@ -223,11 +223,11 @@ public class startupScript : MonoBehaviour
     void checkDeviceIDResult(int result)
     {
         // Result 0 is success, 1 a connection failure, anything else a clash with another device.
-        if (result == 0)
+        if (result == playfabManager.DEVICE_ID_CHECK_RESULT_OK)
         {
             NextLoginState();
         }
-        else if (result == 1)
+        else if (result == playfabManager.DEVICE_ID_CHECK_RESULT_ERROR)
         {
             ShowNoConnectionDialog();
         }

@@ -22,8 +22,8 @@ public class startup_DebugScript : MonoBehaviour
         globals.SHORT_TIMER = shortTimer;
         if (EnableTutorial)
         {
-            // Resets inventory item 0 to 0 so the tutorial runs again.
-            Inventory.Instance.SetItem(0, 0);
+            // Resets the tutorial item to 0 so the tutorial runs again.
+            Inventory.Instance.SetItem(InventoryItem.kiTutorialDisplayed, 0);
         }
     }
 
