@@ -63,12 +63,12 @@ namespace WordBling
         {
             // When this stays true, control passes straight to base. Only the migration path
             // defers it.
-            bool override_ = true;
+            bool continueToBase = true;
 
             // migrate if online and the old account isn't migrated yet
             if (m_connectionService.m_isOnline && !PlayerPrefs.HasKey(k_keyMigrated))
             {
-                override_ = false;
+                continueToBase = false;
 
                 // check PlayFab to see if non-migrated data exists for this account
                 m_serverDataService.SetUserCacheDirty();
@@ -110,7 +110,7 @@ namespace WordBling
                 });
             }
 
-            if (override_)
+            if (continueToBase)
                 base.OnSuccessfullyConnected();
         }
 
