@@ -140,11 +140,11 @@ public class MainMenu_ButtonScript : MonoBehaviour {
 		float new_alpha;
 		if (enable) {
 			IMAGEColor.a = new_alpha = 1.0f;
-			TextColor.a = new_alpha = new_alpha;
+			TextColor.a = new_alpha;
 			IconColor.a = new_alpha;
 		} else {
 			IMAGEColor.a = new_alpha = 0.2f;
-			TextColor.a = new_alpha = new_alpha;
+			TextColor.a = new_alpha;
 			IconColor.a = new_alpha;
 		}
 		isEnabled = enable;

@@ -10,7 +10,7 @@ public class Menu_AchievmentsScrollScript : MonoBehaviour
     VerticalScrollSnap m_ScrollBar;
     Menu_AchievementsButtonScript[] m_Tiles;
     int m_iButtonInFocus = 0;
-    int NUM_ACHIEVMENTS = 14;
+    int NUM_ACHIEVMENTS = achievementManager.NUM_ACHIEVEMENTS;
 
     // Use this for initialization
     void Start()
@@ -35,9 +35,7 @@ public class Menu_AchievmentsScrollScript : MonoBehaviour
 
         m_Tiles = new Menu_AchievementsButtonScript[NUM_ACHIEVMENTS];
 
-        int temp = NUM_ACHIEVMENTS;
-
-		for (int i = temp - 1; i >= 0; i--)
+		for (int i = NUM_ACHIEVMENTS - 1; i >= 0; i--)
         {
             m_Tiles[i] = m_ScrollBar.AddComponent(achievementPrefab).GetComponent<Menu_AchievementsButtonScript>();
             m_Tiles[i].Setup(i);

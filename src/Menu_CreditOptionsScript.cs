@@ -45,7 +45,7 @@ public class Menu_CreditOptionsScript : MenuBaseScript
     {
         // Text Updates
         iCreditBalance = saveDataManager.Instance.PlayerData.GetCredits();
-        SetToolTip("YOU HAVE " + (iCreditBalance).ToString() + " CREDITS");
+        SetToolTip("YOU HAVE " + iCreditBalance + " CREDITS");
     }
 
     //-------------------------

@@ -26,7 +26,7 @@ public class ceremonyManager_Script : MonoBehaviour
 
     public void RunCeremony_GameOver_NoLives(System.Action finishedCallback)
     {
-        GameObject newCeremony = (GameObject)Instantiate(Ceremony_GameOver, transform, false);
+        GameObject newCeremony = Instantiate(Ceremony_GameOver, transform, false);
 
         // Both game-over ceremonies use the same prefab and differ only in which animator state is
         // played.
@@ -36,7 +36,7 @@ public class ceremonyManager_Script : MonoBehaviour
 
     public void RunCeremony_GameOver_NoTime(System.Action finishedCallback)
     {
-        GameObject newCeremony = (GameObject)Instantiate(Ceremony_GameOver, transform, false);
+        GameObject newCeremony = Instantiate(Ceremony_GameOver, transform, false);
 
         newCeremony.GetComponent<Animator>().Play("MP_GameOverCeremoniesTimesUp");
         newCeremony.GetComponent<animationAutoDestroy>().SetFinishedCallback(finishedCallback);
@@ -44,13 +44,13 @@ public class ceremonyManager_Script : MonoBehaviour
 
     public void RunCeremony_UnlockAchievement(int achIndex, System.Action finishedCallback)
     {
-        GameObject newCeremony = (GameObject)Instantiate(Ceremony_Achievement, transform, false);
+        GameObject newCeremony = Instantiate(Ceremony_Achievement, transform, false);
         // The achievement prefab needs a child named "ROOT" that carries popupAchievementScript.
         newCeremony.transform.Find("ROOT").GetComponent<popupAchievementScript>().Setup(achIndex, finishedCallback);
     }
 
     public void RunPopup_Tutorial(int iTutorialStage, System.Action<int> finishedCallback)
     {
-        GameObject newCeremony = (GameObject)Instantiate(Popup_Tutorial, transform, false);
+        Instantiate(Popup_Tutorial, transform, false);
     }
 }

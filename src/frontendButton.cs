@@ -46,7 +46,6 @@ public class frontendButton : FrontendAnimatable
 
         if (checkForAnimEnd)
         {
-            float len = anim.GetCurrentAnimatorStateInfo(0).length;
             // The clip has ended once normalizedTime, a fraction of its length, passes 1.
             if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime > 1f)
             {

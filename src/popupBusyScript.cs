@@ -32,7 +32,7 @@ public class popupBusyScript : MonoBehaviour
     public void SetText(string text)
     {
         // An empty string leaves the current message unchanged.
-        if(text != ("" as string))
+        if(text != "")
         {
             Text blockText = transform.Find("MessageText").GetComponent<Text>();
             blockText.text = text;
