@@ -25,7 +25,7 @@ public class Menu_MultiplayerFriendsScript : MonoBehaviour {
 
 			for (int i = 0; i < socialManager.Instance.friendsList.GetNumFriends (); i++) {
 				GameObject newParent = gameObject.transform.GetChild (0).gameObject;
-				GameObject newSlot = (GameObject)Instantiate (friendButtonPrefab);
+				GameObject newSlot = Instantiate (friendButtonPrefab);
 				newSlot.transform.SetParent (newParent.transform, false);
 				friendButtons.Add (newSlot.GetComponent<Menu_MultiplayerFriendsButton> ());
 				friendButtons [i].Init (i, new_x, new_y);

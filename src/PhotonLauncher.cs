@@ -168,8 +168,7 @@ public class PhotonLauncher : Photon.PunBehaviour
 
 		List<RoomInfo> roomList = PhotonNetwork.GetRoomList().ToList();
 		RoomInfo room = roomList.FirstOrDefault(r => r.Name == roomName);
-		bool result = (room != null);
-		if(result)
+		if(room != null)
 		{
 			ConnectionText.text = "Joining Friend Match";
 			PhotonNetwork.JoinRoom(roomName);
