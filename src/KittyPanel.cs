@@ -55,12 +55,12 @@ public class KittyPanel : MonoBehaviour
 			{
 				// Online time is measured with the shared Photon clock as a delta since the last
 				// frame, so both clients advance the pot at the same rate.
-				double currentTime = PhotonNetwork.time - startTimer;
+				double elapsed = PhotonNetwork.time - startTimer;
 				// Re-base every frame so each delta is counted once.
 				startTimer = PhotonNetwork.time;
 
-				counter -= (float)currentTime;
-				currentTimerPosition += (float)currentTime;
+				counter -= (float)elapsed;
+				currentTimerPosition += (float)elapsed;
 			}
 			
 

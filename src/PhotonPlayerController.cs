@@ -59,20 +59,20 @@ public class PhotonPlayerController : Photon.PunBehaviour
                     {
                         keyDown = i;
 
-                        PlayerWordObject obj = new PlayerWordObject();
-                        obj.secretWord = false;
+                        PlayerWordObject wordObject = new PlayerWordObject();
+                        wordObject.secretWord = false;
                         // Keys 1-7 give word indexes 0-6; keys 8 and 9 give secret words 1 and 2,
                         // e.g. key 9 gives i=8, then index 2.
                         if( keyDown > 6 )
                         {
                             keyDown = keyDown - 6;
-                            obj.secretWord = true;
+                            wordObject.secretWord = true;
                         }
-                        obj.wordIndex = keyDown;
+                        wordObject.wordIndex = keyDown;
 
                         // Throws if nothing has subscribed, unlike the RPC handler, which checks
                         // for null first.
-                        OnDataObjectRecieved( obj );
+                        OnDataObjectRecieved( wordObject );
                     }
                 }
             }

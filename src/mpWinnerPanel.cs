@@ -56,37 +56,37 @@ public class mpWinnerPanel : MonoBehaviour
 		}
 		else
 		{
-			MultiplayerService ms = GlobalDirector.Service<MultiplayerService>();
+			MultiplayerService multiplayerService = GlobalDirector.Service<MultiplayerService>();
 
 			// A friend's profile is already held locally; a matched opponent's picture has to be
 			// downloaded.
-			if(ms.IsFriendChallenge())
+			if(multiplayerService.IsFriendChallenge())
 			{
-				string friendId = ms.GetFriendChallengeID();
-				ProfileData pd = GlobalDirector.Service<FriendsService>().GetFriendProfile(friendId);
-				playerName.text = pd.GetDisplayName();
+				string friendId = multiplayerService.GetFriendChallengeID();
+				ProfileData profile = GlobalDirector.Service<FriendsService>().GetFriendProfile(friendId);
+				playerName.text = profile.GetDisplayName();
 
 				///////////////// Picture
-				if(pd.m_facebookPicture != null)
+				if(profile.m_facebookPicture != null)
 				{
-					playerImage.sprite = pd.m_facebookPicture;
+					playerImage.sprite = profile.m_facebookPicture;
 				}
 				else
 				{
-					playerImage.sprite = pd.m_profilePicture;
+					playerImage.sprite = profile.m_profilePicture;
 				}
 				/////////////////
 
 			}
 			else
 			{
-				ProfileData pd = ms.GetOpponentProfile();
+				ProfileData profile = multiplayerService.GetOpponentProfile();
 
-				if(pd != null)
+				if(profile != null)
 				{
-					playerName.text = pd.GetDisplayName();
+					playerName.text = profile.GetDisplayName();
 
-					GlobalDirector.Service<ResourceDownloaderService>().RequestNewSprite(pd.m_pictureID,
+					GlobalDirector.Service<ResourceDownloaderService>().RequestNewSprite(profile.m_pictureID,
 					(Sprite sprite) =>
 					{
 						// The sprite arrives later; a null result leaves the current picture in
