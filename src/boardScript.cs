@@ -117,8 +117,7 @@ public class boardScript : MonoBehaviour
 			{
 				// Tiles are looked up by name in the scene, so the prefab names must follow
 				// Tile_NxN_{row}{col}, with an underscore after rows of 10 or more.
-				int yint = y;
-				string yString = yint.ToString();
+				string yString = y.ToString();
 				string prefabName = "Tile_8x8_" + yString;
 				if(globals.selectedDifficulty == 1)
 				{
@@ -130,7 +129,7 @@ public class boardScript : MonoBehaviour
 				}
 
 				string xString = x.ToString();
-				if (yint >= 10)
+				if (y >= 10)
 				{
 					prefabName += "_";
 				}
@@ -151,7 +150,7 @@ public class boardScript : MonoBehaviour
 	tile2DScript CreateTile(float xPos, float yPos, int x, int y, int tileIndex)
 	{
 		
-		GameObject newTile = Instantiate(myPrefab, transform, false) as GameObject;
+		GameObject newTile = Instantiate(myPrefab, transform, false);
 		tile2DScript newTileScript = newTile.GetComponent<tile2DScript>();
 		newTileScript.Init(tileIndex);
 
@@ -238,7 +237,7 @@ public class boardScript : MonoBehaviour
 
 			// Any selector left over is ended and counted as a failed word before a new one starts
 			// on this tile.
-			GameObject newSelector = Instantiate(selectorPrefab, transform, false) as GameObject;
+			GameObject newSelector = Instantiate(selectorPrefab, transform, false);
 
 			m_Selector = newSelector.GetComponent<selectorScript>();
 			m_Selector.Init();
@@ -431,11 +430,11 @@ public class boardScript : MonoBehaviour
 		{
 			touchPos.x = touchPos.x / 120;
 			touchPos.y = touchPos.y / 120;
-			int x = (int)touchPos.x;
-			int y1 = (int)touchPos.y;
+			int gridX = (int)touchPos.x;
+			int gridY = (int)touchPos.y;
 
-			touchPos.x = x;
-			touchPos.y = y1;
+			touchPos.x = gridX;
+			touchPos.y = gridY;
 
 			return touchPos;
 		}
@@ -845,8 +844,8 @@ public class boardScript : MonoBehaviour
 		int endX = gridPos[2];
 		int endY = gridPos[3];
 
-		int xDir = (int)Mathf.Clamp(endX - startX, -1, 1);
-		int yDir = (int)Mathf.Clamp(endY - startY, -1, 1);
+		int xDir = Mathf.Clamp(endX - startX, -1, 1);
+		int yDir = Mathf.Clamp(endY - startY, -1, 1);
 
 		for (int i = 0; i < wordlength; i++) //update the tiles
 		{
@@ -858,7 +857,7 @@ public class boardScript : MonoBehaviour
 			m_pTiles[(y * m_BoardSize) + x].SetFound();
 		}
 
-		GameObject newSelector = Instantiate(selectorPrefab, transform, false) as GameObject;
+		GameObject newSelector = Instantiate(selectorPrefab, transform, false);
 
 		selectorScript newScript = newSelector.GetComponent<selectorScript>();
 		newScript.Init();

@@ -86,7 +86,7 @@ public class boardScript_Generator : MonoBehaviour
     //create a tile (square) to use on the game board //
     tile2dScript_Generator CreateTile(float xPos, float yPos, int x, int y, int tileIndex)
     {
-        GameObject newTile = (GameObject)Instantiate(myPrefab, transform, false);
+        GameObject newTile = Instantiate(myPrefab, transform, false);
         tile2dScript_Generator s = newTile.GetComponent<tile2dScript_Generator>();
         s.Init(tileIndex);
         s.SetTilePosition(xPos, yPos);

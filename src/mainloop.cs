@@ -208,10 +208,10 @@ public class mainloop : MonoBehaviour
 				}
 
 				// test if anyone has disconnected before the game gets started
-				int cPNum = PhotonNetwork.playerList.Length;
+				int playerCount = PhotonNetwork.playerList.Length;
 				// If the opponent is already gone, skip waiting for the host and go straight to
 				// the disconnect handling.
-				if (cPNum < 2)
+				if (playerCount < 2)
 				{
 					multiGameState = MultiGameState.MG_STATE_CLIENT_WAIT_FOR_INIT;
 					SomeoneDisconnected();
@@ -728,7 +728,7 @@ public class mainloop : MonoBehaviour
 		if (true == file.Exists())
 		{
 			Debug.Log("file.Exists()");
-			globals.currentPuzzleData = (PuzzleData)file.Load();
+			globals.currentPuzzleData = file.Load();
 
 			themeName.text = dataStore.Instance.GetLevelName(globals.selectedLevelIndex);
 

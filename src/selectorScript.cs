@@ -203,8 +203,8 @@ public class selectorScript : MonoBehaviour {
 		} 
 		else 
 		{
-			Vector2 startPos = (Vector2)m_StartTile.GetPosition(); 
-			Vector2 endPos = (Vector2)m_EndTile.GetPosition (); 
+			Vector2 startPos = m_StartTile.GetPosition(); 
+			Vector2 endPos = m_EndTile.GetPosition (); 
 			Vector3 offsetPosition = m_StartPosition; 
 			// Shifts the centre by half the start-to-end distance, right and down.
 			offsetPosition.x = m_StartPosition.x + Mathf.Abs((startPos.x - endPos.x) / 2); 

@@ -24,7 +24,7 @@ public class tile2DScript : MonoBehaviour {
 		
 		m_Animation = GetComponent<Animator>();
 		
-		EventTrigger trigger = GetComponent<EventTrigger>() as EventTrigger;
+		EventTrigger trigger = GetComponent<EventTrigger>();
         EventTrigger.Entry entryDown = new EventTrigger.Entry() { eventID = EventTriggerType.PointerDown };
         entryDown.callback.AddListener((data) => { OnPointerDownDelegate((PointerEventData)data); });
 		trigger.triggers.Add(entryDown);
@@ -103,8 +103,7 @@ public class tile2DScript : MonoBehaviour {
 	/// </summary>
 	public Vector3 GetPosition()
 	{
-		Vector3 pos = transform.localPosition;
-		return pos;
+		return transform.localPosition;
 	}
     
 	/// <summary>
