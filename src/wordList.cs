@@ -39,8 +39,6 @@ public class wordList
     public void AddWord(string word, bool entertaining)
     {
 
-        // Assigned but never read; length checks elsewhere use the space-stripped word.
-        int length = word.Length;
         string entry = word;
 
         //if we have some odd formated words correct them for consistency 
@@ -133,17 +131,17 @@ public class wordList
     /// <param name="gridSize">Grid size.</param>
     public int GetNumEntertainingWords(int gridSize)
     {
-        int num = 0;
+        int count = 0;
         for(int i = 0; i < m_WordEntertaining.Count; i++)
         {
             // Length is measured without spaces, so "ICE CREAM" (8) counts for a grid size of 8 or
             // more.
             if(m_WordEntertaining[i] == true && m_Words[i].Length<=gridSize)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     /// <summary>

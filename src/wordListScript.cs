@@ -80,16 +80,16 @@ public class wordListScript : MonoBehaviour {
         {
             if (wordData[word].type == WORDTYPE.ONE_WORD)
             {
-                secretWord word1 = new secretWord();
-                word1.found = false;
-                word1.word = wordData[word].wordName;
-                word1.fullWord = dataStore.Instance.GetLongWordName(globals.selectedLevelIndex, word1.word);
+                secretWord secret = new secretWord();
+                secret.found = false;
+                secret.word = wordData[word].wordName;
+                secret.fullWord = dataStore.Instance.GetLongWordName(globals.selectedLevelIndex, secret.word);
 
-                word1.index = secretWords.Count;
-                word1.gridPosition = wordData[word].gridPosition;
-                secretWords.Add(word1);
+                secret.index = secretWords.Count;
+                secret.gridPosition = wordData[word].gridPosition;
+                secretWords.Add(secret);
 
-                Debug.Log("Secret word - " + word1.fullWord);
+                Debug.Log("Secret word - " + secret.fullWord);
 
             }
         }

@@ -99,9 +99,7 @@ public class wordPanelScript : MonoBehaviour
     
     public void SetFullWord(string text)
     {
-        string fullWord = dataStore.Instance.GetLongWordName(globals.selectedLevelIndex, text);
-        
-        m_FullWord = fullWord;
+        m_FullWord = dataStore.Instance.GetLongWordName(globals.selectedLevelIndex, text);
     }
     
     public void SetWord(string word)
