@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class Inventory
 {
-    public static class t_item { public const int Tutorial = InventoryItem.kiTutorialDisplayed; }
     static Inventory instance = null;
     InventoryItem[] m_InventoryItems;
     bool m_onlineDirty;

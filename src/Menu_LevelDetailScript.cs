@@ -101,7 +101,7 @@ public class Menu_LevelDetailScript : MonoBehaviour {
 			globals.isHintAwardVideo = false;
 			SceneManager.LoadScene( "Menu_ShowAd" );
 		}
-		else if ( globals.selectedLevel == 0 && Inventory.Instance.HasItem(0,false) == false ) {
+		else if ( globals.selectedLevel == 0 && Inventory.Instance.HasItem(InventoryItem.kiTutorialDisplayed,false) == false ) {
 			SceneManager.LoadScene( "Menu_Tutorial" );
 		}
 		else {
@@ -209,7 +209,7 @@ public class Menu_LevelDetailScript : MonoBehaviour {
 		hintPopup.SetActive( false );
 
 		if ( skipHintVideo ) {
-			if ( globals.selectedLevel == 0 && Inventory.Instance.HasItem(0,false) == false ) {
+			if ( globals.selectedLevel == 0 && Inventory.Instance.HasItem(InventoryItem.kiTutorialDisplayed,false) == false ) {
 				SceneManager.LoadScene( "Menu_Tutorial" );
 			}
 			else {

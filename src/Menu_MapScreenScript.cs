@@ -55,7 +55,7 @@ public class Menu_MapScreenScript : MonoBehaviour {
         {
             // Reads the state of the level after the one last played; each map row holds three
             // levels, so level / 3 gives its row (level 7 focuses row 2).
-            if (saveDataManager.Instance.LevelMapData.LevelMap_LevelStates[globals.selectedLevel + 1] == 1)
+            if (saveDataManager.Instance.LevelMapData.LevelMap_LevelStates[globals.selectedLevel + 1] == MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_LOCKED_AVAILABLE)
             {
                 int level = globals.selectedLevel;
                 m_ScrollView.SetFocusLevel(level / 3);
@@ -87,9 +87,9 @@ public class Menu_MapScreenScript : MonoBehaviour {
             return;
         }  
 
-        if (Inventory.Instance.HasItem(1, false))
+        if (Inventory.Instance.HasItem(InventoryItem.kiRateAppLastDisplayed, false))
         {
-            int lastShownPopupTime = Inventory.Instance.GetItem(1).GetNumItems();
+            int lastShownPopupTime = Inventory.Instance.GetItem(InventoryItem.kiRateAppLastDisplayed).GetNumItems();
             int currentTime = helper.GetCurrentTimestamp();
             int timePassed = currentTime - lastShownPopupTime;
             if(timePassed < 86400)
@@ -99,7 +99,7 @@ public class Menu_MapScreenScript : MonoBehaviour {
         }
         // The timestamp is stored before the level test, so a visit that doesn't match the level
         // still restarts the 24-hour wait.
-        Inventory.Instance.SetItem(1, helper.GetCurrentTimestamp());
+        Inventory.Instance.SetItem(InventoryItem.kiRateAppLastDisplayed, helper.GetCurrentTimestamp());
 
         int lastLevel = saveDataManager.Instance.LevelMapData.GetLastUnlockedLevel();
         if ( rateState == lastLevel )
@@ -128,7 +128,7 @@ public class Menu_MapScreenScript : MonoBehaviour {
                 }
 
                 // Level 0 goes to the tutorial until inventory item 0 is held.
-                if (globals.selectedLevel == 0 && !Inventory.Instance.HasItem(0, false))
+                if (globals.selectedLevel == 0 && !Inventory.Instance.HasItem(InventoryItem.kiTutorialDisplayed, false))
                 {
                     SceneManager.LoadScene("Menu_Tutorial");
                 }

@@ -27,7 +27,7 @@ public class Menu_TutorialScript : MonoBehaviour {
 	public void ClickedImage()
 	{
 		if (tutorial_page == tutorialPages.Length-1) {
-			Inventory.Instance.SetItem (Inventory.t_item.Tutorial, 1);
+			Inventory.Instance.SetItem (InventoryItem.kiTutorialDisplayed, 1);
 			SceneManager.LoadScene ("Gameboard_2d_Layout");
 		}
 		else {

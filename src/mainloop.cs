@@ -510,12 +510,12 @@ public class mainloop : MonoBehaviour
 
                 if (completedAllLevels)
                 {
-                    saveDataManager.Instance.LevelMapData.SetLevelState(globals.selectedLevel, 3);
+                    saveDataManager.Instance.LevelMapData.SetLevelState(globals.selectedLevel, MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_COMPLETE);
                     m_achievementService.LogEvent("CompleteList", 1);
                     achievementManager.Instance.RefreshAchievements();
                 }
                 //Unlock the next level!
-                saveDataManager.Instance.LevelMapData.SetLevelState(globals.selectedLevel + 1, 1);
+                saveDataManager.Instance.LevelMapData.SetLevelState(globals.selectedLevel + 1, MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_LOCKED_AVAILABLE);
 			}
             else
             {

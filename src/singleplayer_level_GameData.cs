@@ -166,10 +166,10 @@ public class singleplayer_level_GameData {
 
 	public bool HasUnlockedLastLevel ()
 	{
-		if (saveDataManager.Instance.LevelMapData.LevelMap_LevelStates [m_iLevelIndex] >= 3)
+		if (saveDataManager.Instance.LevelMapData.LevelMap_LevelStates [m_iLevelIndex] >= MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_COMPLETE)
 			return false;
 		
-		if (GetNumLevelsComplete() >= 15) {
+		if (GetNumLevelsComplete() >= NUM_LEVELS) {
 			return true;
 		}
 		return false;

@@ -35,11 +35,11 @@ public class spLevelData
 
 		for (int i = 0; i < LevelMap_LevelStates.Length; i++) 
 		{
-			LevelMap_LevelStates [i] = 0;
+			LevelMap_LevelStates [i] = MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_LOCKED_UNAVAILABLE;
 		}
 
 		// Entry 0 is the tutorial level and starts at state 2.
-		LevelMap_LevelStates [0] = 2;
+		LevelMap_LevelStates [0] = MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_UNLOCKED;
 	}
 	
 	public void MakeDirty()
@@ -121,14 +121,14 @@ public class spLevelData
 	public int GetLastUnlockedLevel()
 	{
 		// Until the tutorial reaches state 2 only level 0 counts as unlocked.
-		if (LevelMap_LevelStates [0] < 2)
+		if (LevelMap_LevelStates [0] < MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_UNLOCKED)
 			return 0;
 
 		for (int i = 0; i < LevelMap_LevelStates.Length; i++) 
 		{
 			// Returns the level before the first state below 1; if every level is at least 1 the
 			// result is the last level.
-			if( LevelMap_LevelStates[i] < 1 )
+			if( LevelMap_LevelStates[i] < MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_LOCKED_AVAILABLE )
 				return i-1;
 		}
 
@@ -141,7 +141,7 @@ public class spLevelData
 
 		for (int i = 0; i < LevelMap_LevelStates.Length; i++) 
 		{
-			if( LevelMap_LevelStates[i] >= 3 )
+			if( LevelMap_LevelStates[i] >= MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_COMPLETE )
 				count++;
 		}
 		

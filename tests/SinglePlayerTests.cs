@@ -273,7 +273,7 @@ public class SinglePlayerTests
         Level(0, 1);
         Load("Menu_Tutorial");
         Menu_TutorialScript tutorial = Find<Menu_TutorialScript>("Canvas");
-        Assert.Equal(0, Inventory.Instance.GetNumItems(Inventory.t_item.Tutorial));
+        Assert.Equal(0, Inventory.Instance.GetNumItems(InventoryItem.kiTutorialDisplayed));
         for (int page = 0; page < 3; page++)
         {
             for (int i = 0; i < 3; i++) Assert.Equal(i == page, tutorial.tutorialPages[i].activeSelf);
