@@ -59,8 +59,7 @@ public class Debug_LevelSelectScript : MonoBehaviour {
 	public void SetPuzzleNumber()
 	{
 		int displayNum = levelIndex + 1;
-		string displayNum_S = displayNum.ToString();
-		levelSelect.text = displayNum_S;
+		levelSelect.text = displayNum.ToString();
 
 		PlayerPrefs.SetInt("debug_puzzleindex", levelIndex);
 		PlayerPrefs.Save();

@@ -57,8 +57,7 @@ public class Menu_MapScreenScript : MonoBehaviour {
             // levels, so level / 3 gives its row (level 7 focuses row 2).
             if (saveDataManager.Instance.LevelMapData.LevelMap_LevelStates[globals.selectedLevel + 1] == MapScreen_LevelButtonScript.LEVEL_BUTTON_STATE_LOCKED_AVAILABLE)
             {
-                int level = globals.selectedLevel;
-                m_ScrollView.SetFocusLevel(level / 3);
+                m_ScrollView.SetFocusLevel(globals.selectedLevel / 3);
             }
             CheckRateApp();
         }

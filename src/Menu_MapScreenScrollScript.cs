@@ -56,7 +56,7 @@ public class Menu_MapScreenScrollScript : MonoBehaviour {
         // Trailing rows at end of scroll view
         for (int i = 0; i < rows; ++i)
         {
-            GameObject level = (GameObject)Instantiate(levelButtonPrefab);
+            GameObject level = Instantiate(levelButtonPrefab);
             m_Levels[iCurrentLevel] = level.GetComponent<levelIconRowScript>();
             m_Levels[iCurrentLevel].Setup( iLevelIndex, -1, -1 );
             iCurrentLevel ++;
@@ -67,7 +67,7 @@ public class Menu_MapScreenScrollScript : MonoBehaviour {
         {
             for (int j = 0; j < rowsPerBand; ++j)
             {
-                GameObject level = (GameObject)Instantiate(levelButtonPrefab);
+                GameObject level = Instantiate(levelButtonPrefab);
                 m_Levels[iCurrentLevel] = level.GetComponent<levelIconRowScript>();
                 m_Levels[iCurrentLevel].Setup( iLevelIndex, i, j );
                 iCurrentLevel ++;
@@ -108,7 +108,7 @@ public class Menu_MapScreenScrollScript : MonoBehaviour {
             iCurrentRow++;
 
             
-            iNumLevels = iNumLevels - 9;
+            iNumLevels = iNumLevels - rowsPerBand;
         }
         
         // Add remaining rows
@@ -164,9 +164,8 @@ public class Menu_MapScreenScrollScript : MonoBehaviour {
 	public void PageChanged( int page , bool onEnter = false)
     {
 		globals.currentMapScreenPage = page;
-        int startingRow = page;
         
-        SetVisibleRows( startingRow, onEnter );
+        SetVisibleRows( page, onEnter );
 	}
 
     /// <summary>
