@@ -71,16 +71,16 @@ public class Inventory
         return item == null ? 0 : item.GetNumItems();
     }
 
-    public void SetItem(int iType, int iFlag = 1)
+    public void SetItem(int iType, int iNumItems = 1)
     {
         InventoryItem item = GetItem(iType);
         if (item == null)
         {
-            AddItem(iType, iFlag);
+            AddItem(iType, iNumItems);
         }
         else
         {
-            item.SetNumItems(iFlag);
+            item.SetNumItems(iNumItems);
         }
 
         m_onlineDirty = true;
@@ -88,9 +88,9 @@ public class Inventory
         PlayerPrefs.Save();
     }
 
-    public void AddItem(int iType, int iFlag)
+    public void AddItem(int iType, int iNumItems)
     {
-        m_InventoryItems[iType].SetNumItems(iFlag);
+        m_InventoryItems[iType].SetNumItems(iNumItems);
     }
 
     public string GetInventoryAsServerValue()
@@ -182,9 +182,9 @@ public class InventoryItem
         return m_bExists;
     }
 
-    public void SetNumItems(int iFlag)
+    public void SetNumItems(int iNumItems)
     {
-        m_iNumItems = iFlag;
+        m_iNumItems = iNumItems;
         Save();
     }
 
